@@ -1,0 +1,7 @@
+namespace Common.Upgrade
+{
+    public interface IVersionChecker
+    {
+        bool GetNewVersionInfo(int id, out VersionInformation version);
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+
+namespace SharpChinese.System.同步对象
+{
+    /// <summary>
+    /// Shared Int16 value. Setting 值 notifies only on a change; 更新 applies a value received from
+    /// outside.
+    /// </summary>
+    public class 短整数 : 同步对象基类
+    {
+        Int16 _值;
+
+        public 短整数(Int16 值)
+        {
+            _值 = 值;
+        }
+
+        public static implicit operator Int16(短整数 短整数)
+        {
+            return 短整数._值;
+        }
+
+        public Int16 值
+        {
+            get { return _值; }
+            set
+            {
+                if (_值 != value)
+                {
+                    _值 = value;
+                    通知更改(_值);
+                }
+            }
+        }
+        /// <summary>
+        /// Values outside -32768..32767 throw inside; the old value is then kept with no event.
+        /// </summary>
+        public override void 更新(object 源值)
+        {
+            Int16 旧值 = _值;
+            try
+            {
+                _值 = (Int16)Convert.ChangeType(源值, typeof(Int16));
+                触发被更改事件(旧值, 源值);
+            }
+            catch
+            {
+                _值 = 旧值;
+            }
+        }
+
+        public override string ToString()
+        {
+            return _值.ToString();
+        }
+    }
+
+}
