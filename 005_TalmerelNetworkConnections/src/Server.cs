@@ -1528,7 +1528,18 @@ namespace Talmerel.NetworkConnections
 
             // 安排下次连接
             StartAccept(_listeningSockets, arg);
-            
+
+            AddConnection(clientTemp, key, true);
+        }
+
+        /// <summary>
+        /// 登记已连接的Socket并开始接收数据; Client也用它接管已连接到服务端的Socket.
+        /// </summary>
+        /// <param name="clientTemp">已连接的Socket.</param>
+        /// <param name="key">远程端点的字符串形式.</param>
+        /// <param name="acceptConnection">是否回应一次连接确认.</param>
+        internal void AddConnection(Socket clientTemp, String key, Boolean acceptConnection)
+        {
             // 收集此用户的连接信息, 准备尽快接收数据.
             var handle = clientTemp.Handle.ToInt64();
             _socketHandles[key] = handle;
@@ -1581,7 +1592,10 @@ namespace Talmerel.NetworkConnections
             }
 
             // 回应一次连接确认
-            this.AcceptConnection(clientTemp);
+            if (acceptConnection == true)
+            {
+                this.AcceptConnection(clientTemp);
+            }
 
             lock (this._connectedSockets)
             {

@@ -95,7 +95,7 @@ namespace SharpChinese.Talmerel.NetworkConnections
         }
         public static void 当出现未知Socket错误后执行(this Client 客户端, global::Talmerel.NetworkConnections.SocketEventHandler 语句)
         {
-            客户端.OnServerClosed += 语句;
+            客户端.OnUnknownSocketError += 语句;
         }
         public static void 当客户端接收到数据后执行(this Client 客户端, ReceiveEventHandler 语句)
         {

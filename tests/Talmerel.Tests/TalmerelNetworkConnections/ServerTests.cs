@@ -1,0 +1,75 @@
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Talmerel.NetworkConnections;
+using Xunit;
+
+namespace Talmerel.Tests.TalmerelNetworkConnections
+{
+    /// <summary>Server with a plain TcpClient as its peer, speaking the frames by hand.</summary>
+    public class ServerTests
+    {
+        [Fact]
+        public void PeerGetsConnectFrameAndEachFrameIsAnsweredByItsHash()
+        {
+            Log log = new Log();
+            int port;
+            using (Server server = Wire.Listen(out port))
+            {
+                server.OnClientConnected += (s, remote, local) => log.Add("connected");
+                server.OnReceived += (s, remote, local, type, data) => log.Add(type + ":" + Wire.Hex(data));
+                using (TcpClient peer = Wire.Peer(port))
+                {
+                    NetworkStream stream = peer.GetStream();
+                    byte[] connect = Wire.Read(stream, 32);
+                    Assert.Equal(Wire.Frame(DefinedMessages.MSG_CONNECT, null, true).Skip(16), connect.Skip(16));
+                    Assert.Equal(new byte[16], connect.Take(16));
+                    Assert.Equal("connected", log.Next());
+
+                    foreach (var sent in new[] {
+                        new { Frame = Wire.Frame(7, new byte[] { 1, 2, 3 }, true), Reply = DefinedMessages.MSG_DATA_CORRECT },
+                        new { Frame = Wire.Frame(8, new byte[] { 4 }, false), Reply = DefinedMessages.MSG_DATA_ERROR },
+                        new { Frame = Wire.Frame(9, null, false), Reply = DefinedMessages.MSG_DATA_ERROR },
+                        new { Frame = Wire.Frame(10, null, true), Reply = DefinedMessages.MSG_DATA_CORRECT } })
+                    {
+                        stream.Write(sent.Frame, 0, sent.Frame.Length);
+                        byte[] reply = Wire.Read(stream, 32);
+                        Assert.Equal(sent.Reply, Wire.Type(reply));
+                        Assert.True(Wire.SameHash(sent.Frame, reply));
+                    }
+                    // Only the frames whose hash matched were raised.
+                    Assert.Equal("7:01-02-03", log.Next());
+                    Assert.Equal("10:null", log.Next());
+                }
+            }
+        }
+
+        [Fact]
+        public void CloseClientAndPeerCloseAreReported()
+        {
+            Log log = new Log();
+            int port;
+            using (Server server = Wire.Listen(out port))
+            {
+                server.OnClientClosed += (s, remote, local) => log.Add("closed " + remote.Port);
+                using (TcpClient first = Wire.Peer(port))
+                using (TcpClient second = Wire.Peer(port))
+                {
+                    Wire.Read(first.GetStream(), 32);
+                    Wire.Read(second.GetStream(), 32);
+                    IPEndPoint firstAtServer = new IPEndPoint(IPAddress.Loopback, ((IPEndPoint)first.Client.LocalEndPoint).Port);
+                    Assert.True(server.IsClientConnected(firstAtServer));
+
+                    server.CloseClient(firstAtServer);
+                    Assert.Equal("closed " + firstAtServer.Port, log.Next());
+                    Assert.Equal(0, first.GetStream().Read(new byte[1], 0, 1));
+                    Assert.False(server.IsClientConnected(firstAtServer));
+
+                    int secondPort = ((IPEndPoint)second.Client.LocalEndPoint).Port;
+                    second.Close();
+                    Assert.Equal("closed " + secondPort, log.Next());
+                }
+            }
+        }
+    }
+}
