@@ -36,6 +36,14 @@ namespace Talmerel.Tests.TalmerelNetworkConnections
             return frame;
         }
 
+        /// <summary>The 32-byte answer to a frame: its hash, no data, the given type.</summary>
+        public static byte[] Reply(uint type, byte[] frame)
+        {
+            byte[] reply = Frame(type, null, true);
+            Array.Copy(frame, reply, 16);
+            return reply;
+        }
+
         /// <summary>Reads one frame: its header, then as many bytes as the header's length.</summary>
         public static byte[] ReadFrame(Stream stream)
         {
