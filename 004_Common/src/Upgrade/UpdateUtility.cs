@@ -312,7 +312,7 @@ namespace Common.Upgrade
 			}
 			catch (Exception exce)
 			{
-				Common.Upgrade.Utility.WriteLog("Exception in check version: " + exce.ToString());
+				Common.Utility.WriteLog("Exception in check version: " + exce.ToString());
 			}
 			finally
 			{
