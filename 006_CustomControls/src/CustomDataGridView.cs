@@ -13,5 +13,5 @@ namespace CustomControls
         CheckBox, RadioButton, List, Date, Time, Parent, IPV6Input
     }
     public enum TabAlign { Left, Right };
-    public enum MyMessageBoxIcon { Information, Alarm, Question, Error };
+    public enum MyMessageBoxIcon { Information, Alarm, Question, Error, Exclamation };
 }

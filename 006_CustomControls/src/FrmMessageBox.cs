@@ -393,14 +393,15 @@ namespace CustomControls
                             System.Drawing.GraphicsUnit.Pixel, GetImageAttribute(Properties.Resources.Info));
                         break;
                     case MyMessageBoxIcon.Alarm:
+                    case MyMessageBoxIcon.Exclamation:
                         _beep_type = MB_ICONEXCLAMATION;
                         gp.DrawImage(Properties.Resources.Alarm, new Rectangle(5, 35, 70, 70), 0, 0, Properties.Resources.Alarm.Width, Properties.Resources.Alarm.Height,
                             System.Drawing.GraphicsUnit.Pixel, GetImageAttribute(Properties.Resources.Alarm));
                         break;
                     case MyMessageBoxIcon.Question:
                         _beep_type = MB_ICONQUESTION;
-                        gp.DrawImage(Properties.Resources.Question, new Rectangle(5, 35, 70, 70), 0, 0, Properties.Resources.Info.Width, Properties.Resources.Info.Height,
-                            System.Drawing.GraphicsUnit.Pixel, GetImageAttribute(Properties.Resources.Info));
+                        gp.DrawImage(Properties.Resources.Question, new Rectangle(5, 35, 70, 70), 0, 0, Properties.Resources.Question.Width, Properties.Resources.Question.Height,
+                            System.Drawing.GraphicsUnit.Pixel, GetImageAttribute(Properties.Resources.Question));
                         break;
                     case MyMessageBoxIcon.Error:
                         _beep_type = MB_ICONEXCLAMATION;

@@ -237,7 +237,7 @@ namespace CustomControls.Graph
 			// 
 			// imageList
 			// 
-			this.imageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList.ImageStream")));
+			this.imageList.Images.Add(global::CustomControls.Properties.Resources.Parentheses);
 			this.imageList.TransparentColor = System.Drawing.Color.Transparent;
 			this.imageList.Images.SetKeyName(0, "Parentheses.PNG");
 			this.ResumeLayout(false);

@@ -2230,10 +2230,7 @@ namespace CustomControls.Graph {
 		/// 改变颜色菜单项上的字符
 		/// </summary>
 		public static string ColorMenuText = "Change Colors";
-		/// <summary>
-		/// Both labels currently read "Background 2".
-		/// </summary>
-		public static string Color1 = "Background 2";
+		public static string Color1 = "Background";
 		public static string Color2 = "Background 2";
 		public static string Color3 = "Font";
 		public static string Color4 = "GridLines";

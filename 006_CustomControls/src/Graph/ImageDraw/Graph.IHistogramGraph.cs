@@ -2,6 +2,9 @@ using System.Drawing;
 
 namespace CustomControls.Graph.ImageDraw
 {
+    // Graph.CurveData (MultiCurveGraph.cs) is the copy the graphs use; this one stays out of the
+    // build.
+#if IMAGEDRAW_CURVEDATA
     /// <summary>
     /// One named, colored series of points for multi-curve charts. This is a struct, so copies
     /// share only the points array.
@@ -19,6 +22,7 @@ namespace CustomControls.Graph.ImageDraw
         public Color color;
         public string title;
     }
+#endif
 
 
     /// <summary>

@@ -4,6 +4,9 @@ using System.Drawing;
 
 namespace CustomControls.Graph.ImageDraw
 {
+    // Graph.SpectrumData (SpectrumData.cs) is the copy the graphs use; this one stays out of the
+    // build.
+#if IMAGEDRAW_SPECTRUMDATA
     /// <summary>
     /// One series for the spectrum chart. This is a struct with public fields, so copies share only
     /// the data array.
@@ -14,6 +17,7 @@ namespace CustomControls.Graph.ImageDraw
         public Color color;
         public string title;
     }
+#endif
 
     /// <summary>
     /// Contract for the spectrum chart. It supports several series, per-index colors and
