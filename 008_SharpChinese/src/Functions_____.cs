@@ -24,7 +24,7 @@ namespace SharpChinese
             }
         }
 
-        public 无序集合(System.Collections.IEnumerable 元素组)
+        public 无序集合(global::System.Collections.IEnumerable 元素组)
         {
             // Items that are not T are dropped without notice.
             IEnumerable<T> datas = 元素组.OfType<T>();
@@ -97,7 +97,7 @@ namespace SharpChinese
             //元素排序的目的是为了让每个顺序不同但元素相同的集合散列码一致。
             散列码组.Sort();
 
-            System.Text.StringBuilder 字符组 = new System.Text.StringBuilder();
+            global::System.Text.StringBuilder 字符组 = new global::System.Text.StringBuilder();
 
 
             foreach (var 码 in 散列码组)

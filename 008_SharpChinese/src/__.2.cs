@@ -186,6 +186,7 @@ namespace SharpChinese
         /// <param name="对象">要注销的对象</param>
         public static void 注销远程同步对象(单向同步对象基类 对象)
         {
+            远程同步注册操作._远程对象字典.Remove(对象);
             Remoting服务.注销服务对象(对象);
         }
 

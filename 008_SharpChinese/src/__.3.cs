@@ -103,10 +103,8 @@ namespace SharpChinese
         {
             try
             {
-                // The no-exception event is raised before the code runs, so it fires on every
-                // call, including ones that later throw and also raise the exception event.
-                异常调试.产生无异常执行事件();
                 _检测代码();
+                异常调试.产生无异常执行事件();
             }
             catch (Exception ex)
             {
@@ -124,8 +122,8 @@ namespace SharpChinese
         {
             try
             {
-                异常调试.产生无异常执行事件();
                 _检测代码();
+                异常调试.产生无异常执行事件();
             }
             catch
             {
@@ -192,8 +190,8 @@ namespace SharpChinese
             {
                 try
                 {
-                    异常调试.产生无异常执行事件();
                     _检测代码();
+                    异常调试.产生无异常执行事件();
                 }
                 catch (Exception ex)
                 {
@@ -214,8 +212,8 @@ namespace SharpChinese
             {
                 try
                 {
-                    异常调试.产生无异常执行事件();
                     _检测代码();
+                    异常调试.产生无异常执行事件();
                 }
                 catch
                 {
@@ -260,8 +258,8 @@ namespace SharpChinese
         {
             try
             {
-                异常调试.产生无异常执行事件();
                 _检测代码();
+                异常调试.产生无异常执行事件();
             }
             catch (Exception ex)
             {
@@ -310,8 +308,8 @@ namespace SharpChinese
             {
                 try
                 {
-                    异常调试.产生无异常执行事件();
                     _检测代码();
+                    异常调试.产生无异常执行事件();
                 }
                 catch (Exception ex)
                 {

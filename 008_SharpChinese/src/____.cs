@@ -255,9 +255,9 @@ namespace SharpChinese
                             {
                                 if (结果.已设置) return;
                                 var 结果集合 = 部分集合.Where<T>(this._条件);
-                                System.Threading.Thread.SpinWait(10);
+                                global::System.Threading.Thread.SpinWait(10);
                                 if (结果.已设置) return;
-                                结果.对象 = 结果集合.First<T>();
+                                foreach (var 元素 in 结果集合) { 结果.对象 = 元素; break; }
                             }
                             finally
                             {
@@ -290,7 +290,7 @@ namespace SharpChinese
 
             倒数等待 等待对象 = new 倒数等待(1, () =>
             {
-                代码((T)结果);
+                if (结果.已设置) 代码((T)结果);
             });
             异步.执行(() =>
             {
@@ -313,9 +313,9 @@ namespace SharpChinese
                             {
                                 if (结果.已设置) return;
                                 var 结果集合 = 部分集合.Where<T>(this._条件);
-                                System.Threading.Thread.SpinWait(10);
+                                global::System.Threading.Thread.SpinWait(10);
                                 if (结果.已设置) return;
-                                结果.对象 = 结果集合.First<T>();
+                                foreach (var 元素 in 结果集合) { 结果.对象 = 元素; break; }
                             }
                             finally
                             {

@@ -62,13 +62,9 @@ namespace SharpChinese.System
         {
             return 类型.IsInterface;
         }
-        /// <summary>
-        /// Returns Type.IsByRef, so it is true only for by-reference types such as a ref or out
-        /// parameter type.
-        /// </summary>
         public static bool 是引用类型(this Type 类型)
         {
-            return 类型.IsByRef;
+            return !类型.IsValueType;
         }
         public static bool 是数组(this Type 类型)
         {
