@@ -144,7 +144,7 @@ namespace Common {
             if (File.Exists(_fileName)) {
                 if (_saveAllLog) {
                     try {
-                        File.Copy(this._fileName, this._fileName + "_" + DateTime.Now.ToString("yyyyMMddhhmmss") + ".bak", true);
+                        File.Copy(this._fileName, this._fileName + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".bak", true);
                     } catch (Exception ex) {
                         Utility.WriteLog("Failed to create backup file, exception=" + ex.ToString());
                     }

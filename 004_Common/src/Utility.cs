@@ -787,6 +787,8 @@ namespace Common
                 return 1;
 
             string[] v1str = ver1.Split('.'), v2str = ver2.Split('.');
+            Array.Resize(ref v1str, Math.Max(v1str.Length, v2str.Length));   //a missing part counts as empty
+            Array.Resize(ref v2str, v1str.Length);
             for (int i = 0; i < v1str.Length; ++i)
             {
                 if (i < v2str.Length)      //Don't exceed the scope of the array.

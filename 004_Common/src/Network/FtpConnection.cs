@@ -55,9 +55,8 @@ namespace Common.Network
                 FtpWebRequest request = CreateRequest("/", true);
                 request.Method = "PWD";
                 response = (FtpWebResponse)request.GetResponse();
-                reader = new StreamReader(response.GetResponseStream());
-                string str = reader.ReadToEnd();
-                return str;
+                // The reply holds the path in quotes: 257 "/" is the current directory.
+                return response.StatusDescription.Split('"')[1];
             }
             catch
             {

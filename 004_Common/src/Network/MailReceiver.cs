@@ -234,12 +234,17 @@ namespace Common.Network {
                         retList.Add((string)null);
                         continue;
                     }
-                    while (!msg.ToLower().StartsWith("subject")) {
-                        msg = sr.ReadLine();
-                        if (msg.StartsWith(MailReceiver.ERR)) {
-                            retList.Add((string)null);
+                    string subject = null;
+                    while ((msg = sr.ReadLine()) != ".") {
+                        if (subject == null && msg.ToLower().StartsWith("subject")) {
+                            subject = msg;
                         }
                     }
+                    if (subject == null) {
+                        retList.Add((string)null);
+                        continue;
+                    }
+                    msg = subject;
                     // Keeps the text after the first colon and drops one leading space. For
                     // example "Subject: Hello" becomes "Hello".
                     msg = msg.Substring(msg.IndexOf(":") + 1);

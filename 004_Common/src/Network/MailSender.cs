@@ -250,7 +250,7 @@ namespace Common.Network {
                     try {
                         SmtpClient client = args[0] as SmtpClient;
                         MailMessage mail = args[1] as MailMessage;
-                        if (mail.From.Equals(mail.To)) {
+                        if (mail.To.Contains(mail.From)) {
                             if (!client.Host.Contains(mail.From.Host))
                                 mail.From = new MailAddress("test@test.com");
                         }
