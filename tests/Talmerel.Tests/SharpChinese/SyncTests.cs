@@ -1,0 +1,102 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Remoting.Channels;
+using SharpChinese;
+using SharpChinese.System.同步对象;
+using Xunit;
+
+namespace Talmerel.Tests.SharpChinese
+{
+    public class SyncTests
+    {
+        public class 计算器 : 远程对象基类
+        {
+            public int 加(int a, int b) { return a + b; }
+        }
+
+        private static ushort 空闲端口()
+        {
+            var 监听 = new TcpListener(IPAddress.Loopback, 0);
+            监听.Start();
+            ushort 端口 = (ushort)((IPEndPoint)监听.LocalEndpoint).Port;
+            监听.Stop();
+            return 端口;
+        }
+
+        /// <summary>
+        /// Stops listening on the port the test opened.
+        /// </summary>
+        private static void 关闭频道(ushort 端口)
+        {
+            ChannelServices.UnregisterChannel(Remoting频道.所有Tcp频道[端口]);
+            Remoting频道.所有Tcp频道.Remove(端口);
+        }
+
+        [Fact]
+        public void SyncedValuesFollowEachOtherAndOneWayOnlyFromTheSource()
+        {
+            var 甲 = new 整数(0);
+            var 乙 = new 整数(0);
+            var 丙 = new 字符串("");
+            object 新值 = null;
+            乙.被更改 += (s, 原值, 值) => 新值 = 值;
+            同步.同步更新(甲, 乙);
+            同步.根据(甲).来更新(丙);
+            甲.值 = 5;
+            Assert.Equal(5, 乙.值);
+            Assert.Equal(5, 新值);
+            Assert.Equal("5", 丙.值);
+            乙.值 = 7;
+            Assert.Equal(7, 甲.值);
+            丙.值 = "9";
+            Assert.Equal(7, 甲.值);
+            丙.Dispose();
+        }
+
+        [Fact]
+        public void RemoteSyncedValueIsUpdatedOverLoopbackAndCanBeRegisteredAgainAfterUnregistering()
+        {
+            ushort 端口 = 空闲端口();
+            var 服务端值 = new 整数(0);
+            try
+            {
+                同步.注册远程同步对象(服务端值).端口和名称为(端口, "同步测试");
+                var 本地值 = new 整数(0);
+                同步.同步更新(本地值, 同步.从("127.0.0.1", 端口).获取远程同步对象("同步测试"));
+                本地值.值 = 42;
+                Assert.Equal(42, 服务端值.值);
+
+                同步.注销远程同步对象(服务端值);
+                Assert.ThrowsAny<Exception>(() => 同步.从("127.0.0.1", 端口).获取远程单向同步对象("同步测试"));
+                同步.注册远程同步对象(服务端值).端口和名称为(端口, "同步测试");
+                同步.从("127.0.0.1", 端口).获取远程单向同步对象("同步测试").更新(8);
+                Assert.Equal(8, 服务端值.值);
+            }
+            finally
+            {
+                同步.注销远程同步对象(服务端值);
+                关闭频道(端口);
+            }
+        }
+
+        [Fact]
+        public void RemoteExecutionCallsThePublishedObjectUntilItIsUnregistered()
+        {
+            ushort 端口 = 空闲端口();
+            var 计算 = new 计算器();
+            try
+            {
+                远程执行.注册远程执行对象(计算).到端口(端口);
+                Assert.Equal(5, 远程执行.从("127.0.0.1", 端口).获取<计算器>().加(2, 3));
+                远程执行.注销远程执行对象(计算);
+                Assert.ThrowsAny<Exception>(() => 远程执行.从("127.0.0.1", 端口).获取<计算器>());
+            }
+            finally
+            {
+                远程执行.注销远程执行对象(计算);
+                关闭频道(端口);
+            }
+        }
+    }
+}
