@@ -41,16 +41,16 @@ namespace Common
             [DllImport("avifil32.dll")]
             public static extern int AVIMakeCompressedStream(out IntPtr ppsCompressed, IntPtr aviStream, ref AVICOMPRESSOPTIONS ao, int dummy);
             [DllImport("avifil32.dll")]
-            public static extern bool AVISaveOptions(IntPtr hwnd, uint uiFlags, int nStreams, ref IntPtr ppavi, ref AVICOMPRESSOPTIONS_CLASS plpOptions);
+            public static extern bool AVISaveOptions(IntPtr hwnd, uint uiFlags, int nStreams, ref IntPtr ppavi, ref IntPtr plpOptions);
             [DllImport("avifil32.dll")]
-            public static extern long AVISaveOptionsFree(int nStreams, ref AVICOMPRESSOPTIONS_CLASS plpOptions);
+            public static extern long AVISaveOptionsFree(int nStreams, ref IntPtr plpOptions);
             [DllImport("winmm.dll", EntryPoint = "mmioStringToFOURCCA")]
             public static extern int mmioStringToFOURCC(String sz, int uFlags);
 
             /// <summary>
-            /// Class form of the compression options so it can be passed by reference to
-            /// AVISaveOptions; the field order must stay identical to the AVICOMPRESSOPTIONS struct
-            /// below.
+            /// Class form of the compression options so it can be copied to and from the block
+            /// that AVISaveOptions fills; the field order must stay identical to the
+            /// AVICOMPRESSOPTIONS struct below.
             /// </summary>
             [StructLayout(LayoutKind.Sequential, Pack = 1)]
             public class AVICOMPRESSOPTIONS_CLASS
@@ -215,10 +215,16 @@ namespace Common
 
             // Shows the modal compression dialog. The return value is not checked, so when the
             // user cancels, opts keeps the defaults set above.
-            AVIConverter.AVI.AVISaveOptions(IntPtr.Zero, 0, 1, ref uncompStream, ref opts);
+            // Mono passes a class by ref as a pointer into the caller's stack frame, not to a copy,
+            // so the options travel in an unmanaged block of their own.
+            IntPtr optsBlock = Marshal.AllocHGlobal(Marshal.SizeOf(opts));
+            Marshal.StructureToPtr(opts, optsBlock, false);
+            AVIConverter.AVI.AVISaveOptions(IntPtr.Zero, 0, 1, ref uncompStream, ref optsBlock);
             // Frees the buffers the dialog allocated for lpFormat and lpParms. ToStruct runs after
             // this and copies those pointer values as they are.
-            AVIConverter.AVI.AVISaveOptionsFree(1, ref opts);
+            AVIConverter.AVI.AVISaveOptionsFree(1, ref optsBlock);
+            Marshal.PtrToStructure(optsBlock, opts);
+            Marshal.FreeHGlobal(optsBlock);
 
             AVIConverter.AVI.AVICOMPRESSOPTIONS opts2 = opts.ToStruct();
             // Make compressed stream from uncompressed
