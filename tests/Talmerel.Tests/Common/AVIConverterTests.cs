@@ -27,16 +27,28 @@ namespace Talmerel.Tests.Common
             return chunks;
         }
 
-        /// <summary>The bitmap's rows bottom-up, as a DIB holds them.</summary>
+        /// <summary>The pixel bytes of a 24bpp bitmap's rows bottom-up, as a DIB holds them.</summary>
         private static byte[] BottomUp(Bitmap bitmap)
         {
             BitmapData data = bitmap.LockBits(new Rectangle(Point.Empty, bitmap.Size), ImageLockMode.ReadOnly, bitmap.PixelFormat);
-            byte[] rows = new byte[data.Stride * data.Height];
+            int row = data.Width * 3;
+            byte[] rows = new byte[row * data.Height];
             for (int y = 0; y < data.Height; y++)
             {
-                Marshal.Copy(data.Scan0 + y * data.Stride, rows, (data.Height - 1 - y) * data.Stride, data.Stride);
+                Marshal.Copy(data.Scan0 + y * data.Stride, rows, (data.Height - 1 - y) * row, row);
             }
             bitmap.UnlockBits(data);
+            return rows;
+        }
+
+        /// <summary>A frame's pixel bytes without the padding (left undefined) that ends each row.</summary>
+        private static byte[] Unpadded(byte[] file, int offset, int stride, int row, int height)
+        {
+            byte[] rows = new byte[row * height];
+            for (int y = 0; y < height; y++)
+            {
+                Array.Copy(file, offset + y * stride, rows, y * row, row);
+            }
             return rows;
         }
 
@@ -80,9 +92,8 @@ namespace Talmerel.Tests.Common
                 int movi = chunks.Find(c => c.Item1 == "movi").Item2;
                 for (int i = 0; i < 3; i++)
                 {
-                    byte[] frame = new byte[frames[i].Item3];
-                    Array.Copy(file, frames[i].Item2, frame, 0, frame.Length);
-                    Assert.Equal(expected[i], frame);
+                    Assert.Equal(100 * 20, frames[i].Item3);
+                    Assert.Equal(expected[i], Unpadded(file, frames[i].Item2, 100, 99, 20));
                     // The index entry points at the frame's chunk, counted from the 'movi' id.
                     Assert.Equal(frames[i].Item2 - 8 - movi, BitConverter.ToInt32(file, idx1.Item2 + 16 * i + 8));
                     // The bitmap is handed back the way it came.
