@@ -46,7 +46,7 @@ namespace Talmerel.Tests.Common
 
         public static string RepoRoot()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string dir = Path.GetDirectoryName(typeof(StandIns).Assembly.Location);
             while (!File.Exists(Path.Combine(dir, "stubs", "start-servers.sh")))
             {
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
