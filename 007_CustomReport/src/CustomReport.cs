@@ -114,6 +114,8 @@ namespace CustomReport
         ColorText, ColorTable, Title, ColorTitle,
     };
 
+#if DUPLICATE_REPORT_STATE_TYPE
+    // Kept out of the build: ReportStateType stands in ReportElementEnableState.cs, beside its users.
     [Serializable]
     public enum ReportStateType
     {
@@ -127,6 +129,7 @@ namespace CustomReport
         Title,
         Title2,
     };
+#endif
 
     /// <summary>
     /// Bundles one result: its descriptive strings plus a list of file names and an untyped list of

@@ -232,6 +232,7 @@ namespace CustomReport
             /// </summary>
             static PDFConverter()
             {
+                PdfFontResolver.Install();
                 // Looks in the Font folder under the program folder for one of two private fonts;
                 // the first one found is used for text in the ranges checked by
                 // CheckTextUnicodeRange.
@@ -338,7 +339,7 @@ namespace CustomReport
                     _currentpage.Orientation = _orientation;
                 }
 
-                _xFont = NewXFont(_dDefaultFontSize, XFontStyle.Regular, false);
+                _xFont = NewXFont(_dDefaultFontSize, XFontStyleEx.Regular, false);
                 _textDrawStruct = new TextDrawStruct();
                 _textDrawStruct.bIsOneLine = false;
                 _pageindex = 1;
@@ -413,7 +414,7 @@ namespace CustomReport
                 }
 
                 _pageindex = 1;
-                _xFont = NewXFont(_dDefaultFontSize, XFontStyle.Regular, false);
+                _xFont = NewXFont(_dDefaultFontSize, XFontStyleEx.Regular, false);
                 _textDrawStruct = new TextDrawStruct();
                 _textDrawStruct.bIsOneLine = false;
                 _headerelements = null;
@@ -521,7 +522,7 @@ namespace CustomReport
                 _startY = 30;
                 _currentPageMaxHeight = _currentpage.Height.Value - _iDefaultBottomHeight;
                 _headerelements = headerElements;
-                _xFont = NewXFont(_dDefaultFontSize, XFontStyle.Regular, false);
+                _xFont = NewXFont(_dDefaultFontSize, XFontStyleEx.Regular, false);
                 _textDrawStruct = new TextDrawStruct();
                 _textDrawStruct.bIsOneLine = false;
                 BuildComplexHeader();
@@ -1233,7 +1234,7 @@ namespace CustomReport
                     _xStringFormat.Alignment = XStringAlignment.Near;
                     _xStringFormat.LineAlignment = XLineAlignment.Center;
                     DrawString(title, 12,
-                        XFontStyle.Regular, (double)_currentpage.Width - _startX * 2, false);
+                        XFontStyleEx.Regular, (double)_currentpage.Width - _startX * 2, false);
                     _bIsLastTitle = false;
                     _textDrawStruct = new TextDrawStruct();
                     _textDrawStruct.bIsOneLine = false;
@@ -1241,8 +1242,8 @@ namespace CustomReport
 
                 // Percent scales are converted from image pixels to points using the image's DPI.
                 // Example: 100% of a 96 dpi image gives a factor of 0.75.
-                widthPercent = widthPercent * 72 / image.HorizontalResolution;
-                heightPercent = heightPercent * 72 / image.VerticalResolution;
+                widthPercent = widthPercent * 72 / (image.HorizontalResolution > 0 ? image.HorizontalResolution : 96);
+                heightPercent = heightPercent * 72 / (image.VerticalResolution > 0 ? image.VerticalResolution : 96);
                 double startx = (_currentpage.Width.Value - image.Width * widthPercent) / 2;
                 // An image wider than the page minus 50 pt margins is shrunk to page width - 100
                 // pt; its height scale is left as it was.
@@ -1784,32 +1785,32 @@ namespace CustomReport
             /// <param name="color">颜色。</param>
             private static void ColorToXBrush(Color color)
             {
-                _xBrush = new XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(color));
+                _xBrush = new XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(color.ToArgb()));
             }
             /// <summary>
             /// FontStyle到XFontStyle转换。
             /// </summary>
             /// <param name="fontStyle">字体风格。</param>
             /// <returns>PDF格式字体风格。</returns>
-            private static XFontStyle FontStyleToXFontStyle(FontStyle fontStyle)
+            private static XFontStyleEx FontStyleToXFontStyle(FontStyle fontStyle)
             {
-                XFontStyle xFontStyle = XFontStyle.Regular;
+                XFontStyleEx xFontStyle = XFontStyleEx.Regular;
                 switch (fontStyle)
                 {
                     case FontStyle.Bold:
-                        xFontStyle = XFontStyle.Bold;
+                        xFontStyle = XFontStyleEx.Bold;
                         break;
                     case FontStyle.Italic:
-                        xFontStyle = XFontStyle.Italic;
+                        xFontStyle = XFontStyleEx.Italic;
                         break;
                     case FontStyle.Regular:
-                        xFontStyle = XFontStyle.Regular;
+                        xFontStyle = XFontStyleEx.Regular;
                         break;
                     case FontStyle.Strikeout:
-                        xFontStyle = XFontStyle.Strikeout;
+                        xFontStyle = XFontStyleEx.Strikeout;
                         break;
                     case FontStyle.Underline:
-                        xFontStyle = XFontStyle.Underline;
+                        xFontStyle = XFontStyleEx.Underline;
                         break;
                 }
                 return xFontStyle;
@@ -2047,7 +2048,7 @@ namespace CustomReport
             /// <param name="xFontStyle">字体风格。</param>
             /// <param name="width">文本宽度。</param>
             /// <param name="bIsTitle">是否标题。</param>
-            private static void DrawString(string strContent, double emSize, XFontStyle xFontStyle, double width, bool bIsTitle)
+            private static void DrawString(string strContent, double emSize, XFontStyleEx xFontStyle, double width, bool bIsTitle)
             {
                 DrawString(strContent, emSize, xFontStyle, width, false, 0, bIsTitle);
             }
@@ -2060,7 +2061,7 @@ namespace CustomReport
             /// <param name="width">文本宽度。</param>
             /// <param name="bIsContinueLineText">是否是连续文本。</param>
             /// <param name="bIsTitle">是否标题。</param>
-            private static void DrawString(string strContent, double emSize, XFontStyle xFontStyle, double width, bool bIsContinueLineText, bool bIsTitle)
+            private static void DrawString(string strContent, double emSize, XFontStyleEx xFontStyle, double width, bool bIsContinueLineText, bool bIsTitle)
             {
                 DrawString(strContent, emSize, xFontStyle, width, bIsContinueLineText, 0, bIsTitle);
             }
@@ -2075,7 +2076,7 @@ namespace CustomReport
             /// <param name="bIsContinueLineText">是否是连续文本。</param>
             /// <param name="outlineID">大纲标识ID。</param>
             /// <param name="bIsTitle">是否是标题。</param>
-            private static void DrawString(string strContent, double emSize, XFontStyle xFontStyle, double width, bool bIsContinueLineText, int outlineID, bool bIsTitle)
+            private static void DrawString(string strContent, double emSize, XFontStyleEx xFontStyle, double width, bool bIsContinueLineText, int outlineID, bool bIsTitle)
             {
                 if (_currentpage == null) { throw new System.Exception("The page can not be null."); }
                 try
@@ -2182,7 +2183,7 @@ namespace CustomReport
             {
                 if (_currentpage == null) { throw new System.Exception("The page can not be null."); }
                 // Always uses 0.75 pt line width; the color and width arguments are not applied.
-                _xPen = new XPen(color, 0.75);
+                _xPen = new XPen(XColor.FromArgb(color.ToArgb()), 0.75);
                 _xGraphics.DrawLine(_xPen, start, end);
             }
 
@@ -2241,7 +2242,7 @@ namespace CustomReport
             /// <para>如果该配置项为假：则系统直接从_listExistFont集合中查找相同规格的字体，没找到再进行新建</para>
             /// </param>
             /// <returns>字体对象。</returns>
-            static XFont NewXFont(double emSize, XFontStyle style, bool bIsPrivateFontCollection)
+            static XFont NewXFont(double emSize, XFontStyleEx style, bool bIsPrivateFontCollection)
             {
                 // The private font is used only when a font file was found at startup; fonts are
                 // cached by name, size and style so each is created once.
@@ -2251,7 +2252,7 @@ namespace CustomReport
                     {
                         foreach (XFont xFontT in _listExistFont)
                         {
-                            if ((xFontT.Name == _privateFonts.Families[0].Name) && (xFontT.Size == emSize) && (xFontT.Style == style))
+                            if ((xFontT.Name2 == _privateFonts.Families[0].Name) && (xFontT.Size == emSize) && (xFontT.Style == style))
                             {
                                 return xFontT;
                             }
@@ -2269,7 +2270,7 @@ namespace CustomReport
                             MyFileStream.Close();
                             if (n1 == _byteFontData.Length)
                             {
-                                XFont newXFont = new XFont(_privateFonts.Families[0], _byteFontData, emSize, style, _options);
+                                XFont newXFont = new XFont(PdfFontResolver.AddPrivateFont(_privateFonts.Families[0].Name, _byteFontData), emSize, style, _options);
                                 _listExistFont.Add(newXFont);
                                 return newXFont;
                             }
@@ -2286,7 +2287,7 @@ namespace CustomReport
                 {
                     foreach (XFont xFontT in _listExistFont)
                     {
-                        if ((xFontT.Name == _strDefaultFont) && (xFontT.Size == emSize) && (xFontT.Style == style))
+                        if ((xFontT.Name2 == _strDefaultFont) && (xFontT.Size == emSize) && (xFontT.Style == style))
                         {
                             return xFontT;
                         }
@@ -2354,7 +2355,7 @@ namespace CustomReport
                     _startY = 15;
                     _xStringFormat.Alignment = XStringAlignment.Near;
                     _xStringFormat.LineAlignment = XLineAlignment.Center;
-                    DrawString(_header, _dDefaultFontSize, XFontStyle.Italic, (double)_currentpage.Width.Value - _startX * 2, false);
+                    DrawString(_header, _dDefaultFontSize, XFontStyleEx.Italic, (double)_currentpage.Width.Value - _startX * 2, false);
                 }
                 catch
                 {
@@ -2373,7 +2374,7 @@ namespace CustomReport
                     // "(*)" in the footer is replaced by the current page number; the footer is
                     // drawn once per page as each page is created.
                     string name = _footer.Replace("(*)", _pageindex.ToString());
-                    _xFont = NewXFont(_dDefaultFontSize, XFontStyle.Italic, CheckTextUnicodeRange(name));
+                    _xFont = NewXFont(_dDefaultFontSize, XFontStyleEx.Italic, CheckTextUnicodeRange(name));
                     _xStringFormat.Alignment = XStringAlignment.Center;
                     _xStringFormat.LineAlignment = XLineAlignment.Center;
                     // The footer band is at least 20 pt tall; the usable page height ends a
@@ -2408,13 +2409,13 @@ namespace CustomReport
                 {
                     if (e.IsText)
                     {
-                        DrawString(e.Text.Replace("(*)", _pageindex.ToString()), _dDefaultFontSize, XFontStyle.Italic,
+                        DrawString(e.Text.Replace("(*)", _pageindex.ToString()), _dDefaultFontSize, XFontStyleEx.Italic,
                             (double)_currentpage.Width.Value - _startX * 2, false);
                     }
                     else
                     {
                         width = e.Image.Width;
-                        percenth = e.ImageHeightPercent * 72 / e.Image.VerticalResolution;
+                        percenth = e.ImageHeightPercent * 72 / (e.Image.VerticalResolution > 0 ? e.Image.VerticalResolution : 96);
                         startx = (int)_startX;
                         width = (int)(_currentpage.Width.Value - _startX * 2);
                         // Images present in _headerimageobj are skipped; nothing in the shown code
@@ -2451,7 +2452,7 @@ namespace CustomReport
                     }
                     if (e.IsText)
                     {
-                        _xFont = NewXFont(_dDefaultFontSize, XFontStyle.Italic, CheckTextUnicodeRange(e.Text.Replace("(*)", _pageindex.ToString())));
+                        _xFont = NewXFont(_dDefaultFontSize, XFontStyleEx.Italic, CheckTextUnicodeRange(e.Text.Replace("(*)", _pageindex.ToString())));
                         _xStringFormat.Alignment = XStringAlignment.Center;
                         _xStringFormat.LineAlignment = XLineAlignment.Center;
                         h = _xFont.Height > 20 ? _xFont.Height : 20;
@@ -2462,7 +2463,7 @@ namespace CustomReport
                     }
                     else
                     {
-                        percenth = e.ImageHeightPercent * 72 / e.Image.VerticalResolution;
+                        percenth = e.ImageHeightPercent * 72 / (e.Image.VerticalResolution > 0 ? e.Image.VerticalResolution : 96);
                         if (_footerimageobj.Contains(e.Image) == false)
                         {
                             _xGraphics.DrawImage(e.Image, new Rectangle((int)_startX, (int)starty, (int)(_currentpage.Width.Value - _startX * 2), (int)(percenth * e.Image.Height)));
@@ -2732,7 +2733,7 @@ namespace CustomReport
                 public bool bIsOneLine;
                 public string strContent;
                 public double emSize;
-                public XFontStyle xFontStyle;
+                public XFontStyleEx xFontStyle;
                 public double width;
                 public bool bIsContinueLineText;
                 public int outlineID;
