@@ -1794,7 +1794,7 @@ namespace CustomReport
             /// <returns>PDF格式字体风格。</returns>
             private static XFontStyleEx FontStyleToXFontStyle(FontStyle fontStyle)
             {
-                XFontStyleEx xFontStyle = XFontStyleEx.Regular;
+                XFontStyleEx xFontStyle = (XFontStyleEx)(int)fontStyle;
                 switch (fontStyle)
                 {
                     case FontStyle.Bold:
@@ -2467,9 +2467,7 @@ namespace CustomReport
                         if (_footerimageobj.Contains(e.Image) == false)
                         {
                             _xGraphics.DrawImage(e.Image, new Rectangle((int)_startX, (int)starty, (int)(_currentpage.Width.Value - _startX * 2), (int)(percenth * e.Image.Height)));
-                            // Footer images advance _startY rather than the footer's own position,
-                            // so several images overlap each other and push down the page content.
-                            _startY += (int)(percenth * e.Image.Height);
+                            starty += (int)(percenth * e.Image.Height);
                         }
                     }
                 }

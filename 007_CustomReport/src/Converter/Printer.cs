@@ -721,6 +721,7 @@ namespace CustomReport.Converter
                         // is drawn.
                         return;
                     case PrintCommand.Finish:
+                        _pageIndex = 1;
                         return;
                 }
             }
