@@ -74,7 +74,7 @@ namespace CustomControls
             // Two bytes per RGB565 pixel: 240 * 320 * 2 = 153,600 bytes, the exact length Data
             // must supply.
             _bytes = new byte[_screenWidth * _screenHeight * 2];
-            _image = new Bitmap(_screenWidth, _screenHeight, PixelFormat.Format16bppRgb565);
+            _image = new Bitmap(_screenWidth, _screenHeight);
             base.BackgroundImage = _image;
             base.BackgroundImageLayout = ImageLayout.Stretch;
         }
@@ -228,11 +228,18 @@ namespace CustomControls
 
             lock (_objImage)
             {
-                // Rows are copied back to back, so this matches the bitmap only while its stride
-                // equals width * 2; with an even width such as 240 the stride is 480 bytes and no
-                // row padding exists.
-                BitmapData bmpData = _image.LockBits(new Rectangle(0, 0, _image.Width, _image.Height), ImageLockMode.ReadWrite, PixelFormat.Format16bppRgb565);
-                Marshal.Copy(_bytes, 0, bmpData.Scan0, _bytes.Length);
+                // libgdiplus cannot lock RGB565, so each little-endian 5-6-5 pixel is widened to
+                // 32 bpp here (top bits repeated into the low ones: 0x1F becomes 0xFF). Rows of 32
+                // bpp pixels have no padding, so they are copied back to back.
+                int[] pixels = new int[_bytes.Length / 2];
+                for (int i = 0; i < pixels.Length; i++)
+                {
+                    int v = _bytes[2 * i] | (_bytes[2 * i + 1] << 8);
+                    int r = (v >> 11) & 0x1F, g = (v >> 5) & 0x3F, b = v & 0x1F;
+                    pixels[i] = unchecked((int)0xFF000000) | (((r << 3) | (r >> 2)) << 16) | (((g << 2) | (g >> 4)) << 8) | ((b << 3) | (b >> 2));
+                }
+                BitmapData bmpData = _image.LockBits(new Rectangle(0, 0, _image.Width, _image.Height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+                Marshal.Copy(pixels, 0, bmpData.Scan0, pixels.Length);
                 _image.UnlockBits(bmpData);
             }
 

@@ -193,11 +193,13 @@ namespace CustomControls.Base
             }
             if (_userDefinedBorder && _borderWidth > 0)
             {
-                using (Pen pen = new Pen(_borderColor, _borderWidth))
+                // Four filled strips keep a border of any width inside the client area.
+                using (SolidBrush brush = new SolidBrush(_borderColor))
                 {
-                    // Inset alignment keeps a wide border inside the client area.
-                    pen.Alignment = PenAlignment.Inset;
-                    e.Graphics.DrawRectangle(pen, 0, 0, rect.Width - 1, rect.Height - 1);
+                    e.Graphics.FillRectangle(brush, 0, 0, rect.Width, _borderWidth);
+                    e.Graphics.FillRectangle(brush, 0, rect.Height - _borderWidth, rect.Width, _borderWidth);
+                    e.Graphics.FillRectangle(brush, 0, 0, _borderWidth, rect.Height);
+                    e.Graphics.FillRectangle(brush, rect.Width - _borderWidth, 0, _borderWidth, rect.Height);
                 }
             }
             base.OnPaint(e);
