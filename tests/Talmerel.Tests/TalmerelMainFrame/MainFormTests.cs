@@ -239,7 +239,7 @@ namespace Talmerel.Tests.TalmerelMainFrame
                 List<Control> top = new List<Control>();
                 foreach (Control c in frame.Controls)
                 {
-                    if (c is CustomControls.ImageButton && c != back && c != forward)
+                    if (c is global::CustomControls.ImageButton && c != back && c != forward)
                     {
                         top.Add(c);
                     }
