@@ -106,13 +106,13 @@ namespace RemoteControlPlugin
             this._controlEnable = enable;
             if (tx300S)
             {
-                this.ibtHelp.NormalImage = RemoteControlPlugin.Properties.Resources.function_lock_n;
-                this.ibtHelp.HoverImage = RemoteControlPlugin.Properties.Resources.function_lock_n;
-                this.ibtHelp.PushedImage = RemoteControlPlugin.Properties.Resources.function_lock_p;
+                this.ibtHelp.NormalImage = global::RemoteControlPlugin.Properties.Resources.function_lock_n;
+                this.ibtHelp.HoverImage = global::RemoteControlPlugin.Properties.Resources.function_lock_n;
+                this.ibtHelp.PushedImage = global::RemoteControlPlugin.Properties.Resources.function_lock_p;
                 this.toolTip.SetToolTip(this.ibtHelp, "Lock");
-                this.ibtLock.NormalImage = RemoteControlPlugin.Properties.Resources.function_app_n;
-                this.ibtLock.HoverImage = RemoteControlPlugin.Properties.Resources.function_app_n;
-                this.ibtLock.PushedImage = RemoteControlPlugin.Properties.Resources.function_app_p;
+                this.ibtLock.NormalImage = global::RemoteControlPlugin.Properties.Resources.function_app_n;
+                this.ibtLock.HoverImage = global::RemoteControlPlugin.Properties.Resources.function_app_n;
+                this.ibtLock.PushedImage = global::RemoteControlPlugin.Properties.Resources.function_app_p;
                 this.toolTip.SetToolTip(this.ibtLock, "App");
             }
         }
@@ -202,7 +202,7 @@ namespace RemoteControlPlugin
         /// </summary>
         private void FrmRemoteControl_FormClosing(object sender, FormClosingEventArgs e)
         {
-            this._stopRunning = false;
+            this._stopRunning = true;
             this._run = false;
             while (!this._runOver)
             {
@@ -1171,6 +1171,15 @@ namespace RemoteControlPlugin
                                 foreach (CommandWithTimestamp timestamp in cmds)
                                 {
                                     MethodInvoker invoker3 = null;
+                                    // Time is an offset from the start of recording, so each
+                                    // command waits until that much time has passed since replay
+                                    // started and then goes out. Polling every millisecond lets a
+                                    // stop request take effect within about a millisecond, even
+                                    // during a long gap.
+                                    while ((!this._stopRunning && (((DateTime.Now - now)).TotalMilliseconds < timestamp.Time)))
+                                    {
+                                        Thread.Sleep(1);
+                                    }
                                     if (this._stopRunning)
                                     {
                                         break;
@@ -1325,18 +1334,6 @@ namespace RemoteControlPlugin
                                             base.Invoke(invoker6);
                                             break;
                                         }
-                                    }
-                                    // The wait comes after the send, and Time is an offset from
-                                    // the start of recording, not a gap since the previous entry.
-                                    // Each command therefore goes out once the previous entry's
-                                    // time has passed. For example, entries at 0, 120 and 300 ms
-                                    // are sent at about 0, 0 and 120 ms, and the loop ends at
-                                    // about 300 ms. Polling every millisecond lets a stop request
-                                    // take effect within about a millisecond, even during a long
-                                    // gap.
-                                    while ((!this._stopRunning && (((DateTime.Now - now)).TotalMilliseconds < timestamp.Time)))
-                                    {
-                                        Thread.Sleep(1);
                                     }
                                 }
                                 // This runs whether the loop finished, was stopped, or broke on a
@@ -1520,7 +1517,7 @@ namespace RemoteControlPlugin
             this.tsMain.TabIndex = 2;
             this.tsbMacro.DisplayStyle = ToolStripItemDisplayStyle.Image;
             this.tsbMacro.DropDownItems.AddRange(new ToolStripItem[] { this.runMacroToolStripMenuItem, this.stopMacroToolStripMenuItem, this.startRecordingToolStripMenuItem, this.stopRecordingToolStripMenuItem });
-            this.tsbMacro.Image = RemoteControlPlugin.Properties.Resources.Control_Panel;
+            this.tsbMacro.Image = global::RemoteControlPlugin.Properties.Resources.Control_Panel;
             this.tsbMacro.ImageTransparentColor = Color.White;
             this.tsbMacro.Name = "tsbMacro";
             this.tsbMacro.Size = new Size(0x25, 0x1c);
@@ -1544,7 +1541,7 @@ namespace RemoteControlPlugin
             this.stopRecordingToolStripMenuItem.Click += new EventHandler(this.stopRecodingToolStripMenuItem_Click);
             this.tsbScreenShot.DisplayStyle = ToolStripItemDisplayStyle.Image;
             this.tsbScreenShot.DropDownItems.AddRange(new ToolStripItem[] { this.tsmiSaveAsPNG, this.tsmiSaveAsJPEG, this.tsmiClipboard });
-            this.tsbScreenShot.Image = RemoteControlPlugin.Properties.Resources.ScreenShot;
+            this.tsbScreenShot.Image = global::RemoteControlPlugin.Properties.Resources.ScreenShot;
             this.tsbScreenShot.ImageTransparentColor = Color.White;
             this.tsbScreenShot.Name = "tsbScreenShot";
             this.tsbScreenShot.Size = new Size(0x25, 0x1c);
@@ -1562,7 +1559,7 @@ namespace RemoteControlPlugin
             this.tsmiClipboard.Click += new EventHandler(this.tsmiClipboard_Click);
             this.tsbCapture.CheckOnClick = true;
             this.tsbCapture.DisplayStyle = ToolStripItemDisplayStyle.Image;
-            this.tsbCapture.Image = RemoteControlPlugin.Properties.Resources.Capture;
+            this.tsbCapture.Image = global::RemoteControlPlugin.Properties.Resources.Capture;
             this.tsbCapture.ImageTransparentColor = Color.White;
             this.tsbCapture.Name = "tsbCapture";
             this.tsbCapture.Size = new Size(0x1c, 0x1c);
@@ -1586,11 +1583,11 @@ namespace RemoteControlPlugin
             this.ibtRight.BackColor = Color.Transparent;
             this.ibtRight.ColorKey = Color.Magenta;
             this.ibtRight.DisabledImage = null;
-            this.ibtRight.HoverImage = RemoteControlPlugin.Properties.Resources.arrow_right_n;
+            this.ibtRight.HoverImage = global::RemoteControlPlugin.Properties.Resources.arrow_right_n;
             this.ibtRight.Location = new Point(0x41, 0x114);
             this.ibtRight.Name = "ibtRight";
-            this.ibtRight.NormalImage = RemoteControlPlugin.Properties.Resources.arrow_right_n;
-            this.ibtRight.PushedImage = RemoteControlPlugin.Properties.Resources.arrow_right_p;
+            this.ibtRight.NormalImage = global::RemoteControlPlugin.Properties.Resources.arrow_right_n;
+            this.ibtRight.PushedImage = global::RemoteControlPlugin.Properties.Resources.arrow_right_p;
             this.ibtRight.Size = new Size(30, 30);
             this.ibtRight.TabIndex = 13;
             this.ibtRight.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1603,11 +1600,11 @@ namespace RemoteControlPlugin
             this.ibtLeft.BackColor = Color.Transparent;
             this.ibtLeft.ColorKey = Color.Magenta;
             this.ibtLeft.DisabledImage = null;
-            this.ibtLeft.HoverImage = RemoteControlPlugin.Properties.Resources.arrow_left_n;
+            this.ibtLeft.HoverImage = global::RemoteControlPlugin.Properties.Resources.arrow_left_n;
             this.ibtLeft.Location = new Point(5, 0x114);
             this.ibtLeft.Name = "ibtLeft";
-            this.ibtLeft.NormalImage = RemoteControlPlugin.Properties.Resources.arrow_left_n;
-            this.ibtLeft.PushedImage = RemoteControlPlugin.Properties.Resources.arrow_left_p;
+            this.ibtLeft.NormalImage = global::RemoteControlPlugin.Properties.Resources.arrow_left_n;
+            this.ibtLeft.PushedImage = global::RemoteControlPlugin.Properties.Resources.arrow_left_p;
             this.ibtLeft.Size = new Size(30, 30);
             this.ibtLeft.TabIndex = 12;
             this.ibtLeft.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1620,11 +1617,11 @@ namespace RemoteControlPlugin
             this.ibtDown.BackColor = Color.Transparent;
             this.ibtDown.ColorKey = Color.Magenta;
             this.ibtDown.DisabledImage = null;
-            this.ibtDown.HoverImage = RemoteControlPlugin.Properties.Resources.arrow_down_n;
+            this.ibtDown.HoverImage = global::RemoteControlPlugin.Properties.Resources.arrow_down_n;
             this.ibtDown.Location = new Point(0x23, 0x132);
             this.ibtDown.Name = "ibtDown";
-            this.ibtDown.NormalImage = RemoteControlPlugin.Properties.Resources.arrow_down_n;
-            this.ibtDown.PushedImage = RemoteControlPlugin.Properties.Resources.arrow_down_p;
+            this.ibtDown.NormalImage = global::RemoteControlPlugin.Properties.Resources.arrow_down_n;
+            this.ibtDown.PushedImage = global::RemoteControlPlugin.Properties.Resources.arrow_down_p;
             this.ibtDown.Size = new Size(30, 30);
             this.ibtDown.TabIndex = 11;
             this.ibtDown.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1637,11 +1634,11 @@ namespace RemoteControlPlugin
             this.ibtUp.BackColor = Color.Transparent;
             this.ibtUp.ColorKey = Color.Magenta;
             this.ibtUp.DisabledImage = null;
-            this.ibtUp.HoverImage = RemoteControlPlugin.Properties.Resources.arrow_top_n;
+            this.ibtUp.HoverImage = global::RemoteControlPlugin.Properties.Resources.arrow_top_n;
             this.ibtUp.Location = new Point(0x23, 0xf6);
             this.ibtUp.Name = "ibtUp";
-            this.ibtUp.NormalImage = RemoteControlPlugin.Properties.Resources.arrow_top_n;
-            this.ibtUp.PushedImage = RemoteControlPlugin.Properties.Resources.arrow_top_p;
+            this.ibtUp.NormalImage = global::RemoteControlPlugin.Properties.Resources.arrow_top_n;
+            this.ibtUp.PushedImage = global::RemoteControlPlugin.Properties.Resources.arrow_top_p;
             this.ibtUp.Size = new Size(30, 30);
             this.ibtUp.TabIndex = 10;
             this.ibtUp.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1654,11 +1651,11 @@ namespace RemoteControlPlugin
             this.ibtLock.BackColor = Color.Transparent;
             this.ibtLock.ColorKey = Color.Magenta;
             this.ibtLock.DisabledImage = null;
-            this.ibtLock.HoverImage = RemoteControlPlugin.Properties.Resources.function_lock_n;
+            this.ibtLock.HoverImage = global::RemoteControlPlugin.Properties.Resources.function_lock_n;
             this.ibtLock.Location = new Point(0x23, 0xb3);
             this.ibtLock.Name = "ibtLock";
-            this.ibtLock.NormalImage = RemoteControlPlugin.Properties.Resources.function_lock_n;
-            this.ibtLock.PushedImage = RemoteControlPlugin.Properties.Resources.function_lock_p;
+            this.ibtLock.NormalImage = global::RemoteControlPlugin.Properties.Resources.function_lock_n;
+            this.ibtLock.PushedImage = global::RemoteControlPlugin.Properties.Resources.function_lock_p;
             this.ibtLock.Size = new Size(30, 30);
             this.ibtLock.TabIndex = 8;
             this.ibtLock.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1671,11 +1668,11 @@ namespace RemoteControlPlugin
             this.ibtEsc.BackColor = Color.Transparent;
             this.ibtEsc.ColorKey = Color.Magenta;
             this.ibtEsc.DisabledImage = null;
-            this.ibtEsc.HoverImage = RemoteControlPlugin.Properties.Resources.esc_n;
+            this.ibtEsc.HoverImage = global::RemoteControlPlugin.Properties.Resources.esc_n;
             this.ibtEsc.Location = new Point(20, 0x175);
             this.ibtEsc.Name = "ibtEsc";
-            this.ibtEsc.NormalImage = RemoteControlPlugin.Properties.Resources.esc_n;
-            this.ibtEsc.PushedImage = RemoteControlPlugin.Properties.Resources.esc_p;
+            this.ibtEsc.NormalImage = global::RemoteControlPlugin.Properties.Resources.esc_n;
+            this.ibtEsc.PushedImage = global::RemoteControlPlugin.Properties.Resources.esc_p;
             this.ibtEsc.Size = new Size(60, 0x19);
             this.ibtEsc.TabIndex = 6;
             this.ibtEsc.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1688,11 +1685,11 @@ namespace RemoteControlPlugin
             this.ibtEnter.BackColor = Color.Transparent;
             this.ibtEnter.ColorKey = Color.Magenta;
             this.ibtEnter.DisabledImage = null;
-            this.ibtEnter.HoverImage = RemoteControlPlugin.Properties.Resources.enter_n;
+            this.ibtEnter.HoverImage = global::RemoteControlPlugin.Properties.Resources.enter_n;
             this.ibtEnter.Location = new Point(20, 0x156);
             this.ibtEnter.Name = "ibtEnter";
-            this.ibtEnter.NormalImage = RemoteControlPlugin.Properties.Resources.enter_n;
-            this.ibtEnter.PushedImage = RemoteControlPlugin.Properties.Resources.enter_p;
+            this.ibtEnter.NormalImage = global::RemoteControlPlugin.Properties.Resources.enter_n;
+            this.ibtEnter.PushedImage = global::RemoteControlPlugin.Properties.Resources.enter_p;
             this.ibtEnter.Size = new Size(60, 0x19);
             this.ibtEnter.TabIndex = 5;
             this.ibtEnter.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1705,11 +1702,11 @@ namespace RemoteControlPlugin
             this.ibtHome.BackColor = Color.Transparent;
             this.ibtHome.ColorKey = Color.Magenta;
             this.ibtHome.DisabledImage = null;
-            this.ibtHome.HoverImage = RemoteControlPlugin.Properties.Resources.home;
+            this.ibtHome.HoverImage = global::RemoteControlPlugin.Properties.Resources.home;
             this.ibtHome.Location = new Point(20, 0xd7);
             this.ibtHome.Name = "ibtHome";
-            this.ibtHome.NormalImage = RemoteControlPlugin.Properties.Resources.home;
-            this.ibtHome.PushedImage = RemoteControlPlugin.Properties.Resources.home_p;
+            this.ibtHome.NormalImage = global::RemoteControlPlugin.Properties.Resources.home;
+            this.ibtHome.PushedImage = global::RemoteControlPlugin.Properties.Resources.home_p;
             this.ibtHome.Size = new Size(60, 0x19);
             this.ibtHome.TabIndex = 4;
             this.ibtHome.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1722,11 +1719,11 @@ namespace RemoteControlPlugin
             this.ibtHelp.BackColor = Color.Transparent;
             this.ibtHelp.ColorKey = Color.Magenta;
             this.ibtHelp.DisabledImage = null;
-            this.ibtHelp.HoverImage = RemoteControlPlugin.Properties.Resources.help_n;
+            this.ibtHelp.HoverImage = global::RemoteControlPlugin.Properties.Resources.help_n;
             this.ibtHelp.Location = new Point(0x23, 0x8f);
             this.ibtHelp.Name = "ibtHelp";
-            this.ibtHelp.NormalImage = RemoteControlPlugin.Properties.Resources.help_n;
-            this.ibtHelp.PushedImage = RemoteControlPlugin.Properties.Resources.help_p;
+            this.ibtHelp.NormalImage = global::RemoteControlPlugin.Properties.Resources.help_n;
+            this.ibtHelp.PushedImage = global::RemoteControlPlugin.Properties.Resources.help_p;
             this.ibtHelp.Size = new Size(30, 30);
             this.ibtHelp.TabIndex = 3;
             this.ibtHelp.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1739,11 +1736,11 @@ namespace RemoteControlPlugin
             this.ibtClearHistory.BackColor = Color.Transparent;
             this.ibtClearHistory.ColorKey = Color.Magenta;
             this.ibtClearHistory.DisabledImage = null;
-            this.ibtClearHistory.HoverImage = RemoteControlPlugin.Properties.Resources.lock_n;
+            this.ibtClearHistory.HoverImage = global::RemoteControlPlugin.Properties.Resources.lock_n;
             this.ibtClearHistory.Location = new Point(0x23, 0x6b);
             this.ibtClearHistory.Name = "ibtClearHistory";
-            this.ibtClearHistory.NormalImage = RemoteControlPlugin.Properties.Resources.lock_n;
-            this.ibtClearHistory.PushedImage = RemoteControlPlugin.Properties.Resources.lock_p;
+            this.ibtClearHistory.NormalImage = global::RemoteControlPlugin.Properties.Resources.lock_n;
+            this.ibtClearHistory.PushedImage = global::RemoteControlPlugin.Properties.Resources.lock_p;
             this.ibtClearHistory.Size = new Size(30, 30);
             this.ibtClearHistory.TabIndex = 2;
             this.ibtClearHistory.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1756,11 +1753,11 @@ namespace RemoteControlPlugin
             this.ibtSave.BackColor = Color.Transparent;
             this.ibtSave.ColorKey = Color.Magenta;
             this.ibtSave.DisabledImage = null;
-            this.ibtSave.HoverImage = RemoteControlPlugin.Properties.Resources.function_file_n;
+            this.ibtSave.HoverImage = global::RemoteControlPlugin.Properties.Resources.function_file_n;
             this.ibtSave.Location = new Point(0x23, 0x47);
             this.ibtSave.Name = "ibtSave";
-            this.ibtSave.NormalImage = RemoteControlPlugin.Properties.Resources.function_file_n;
-            this.ibtSave.PushedImage = RemoteControlPlugin.Properties.Resources.function_file_p;
+            this.ibtSave.NormalImage = global::RemoteControlPlugin.Properties.Resources.function_file_n;
+            this.ibtSave.PushedImage = global::RemoteControlPlugin.Properties.Resources.function_file_p;
             this.ibtSave.Size = new Size(30, 30);
             this.ibtSave.TabIndex = 1;
             this.ibtSave.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -1784,7 +1781,7 @@ namespace RemoteControlPlugin
             this.screenBox.OnCapture += new EventHandler(this.screenBox_OnCapture);
             this.screenBox.MouseDown += new MouseEventHandler(this.screenBox_MouseDown);
             this.screenBox.MouseUp += new MouseEventHandler(this.screenBox_MouseUp);
-            this.pnControl.BackgroundImage = RemoteControlPlugin.Properties.Resources.Background;
+            this.pnControl.BackgroundImage = global::RemoteControlPlugin.Properties.Resources.Background;
             this.pnControl.BackgroundImageLayout = ImageLayout.Stretch;
             this.pnControl.Controls.Add(this.pbLogo);
             this.pnControl.Controls.Add(this.ibtRight);
@@ -1807,7 +1804,7 @@ namespace RemoteControlPlugin
             this.pbLogo.BackgroundImage = (Image) resources.GetObject("pbLogo.BackgroundImage");
             this.pbLogo.BackgroundImageLayout = ImageLayout.Stretch;
             this.pbLogo.ColorKey = Color.White;
-            this.pbLogo.Image = RemoteControlPlugin.Properties.Resources.Logo;
+            this.pbLogo.Image = global::RemoteControlPlugin.Properties.Resources.Logo;
             this.pbLogo.Location = new Point(0, 0);
             this.pbLogo.Name = "pbLogo";
             this.pbLogo.Size = new Size(100, 0x1e);
