@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Talmerel.Plugin;
+using Talmerel.UI;
+using Xunit;
+
+namespace Talmerel.Tests.RemoteControlPlugin
+{
+    public class RemoteControlPluginTests
+    {
+        /// <summary>
+        /// A host answering the codes the plugin calls. It records every call with its time.
+        /// </summary>
+        private class Host : ApplicationBase
+        {
+            public int HostVersion = 4;
+            public bool Allow = true;
+            public readonly List<KeyValuePair<long, string>> Calls = new List<KeyValuePair<long, string>>();
+            private readonly Stopwatch _clock = Stopwatch.StartNew();
+
+            public override int Version
+            {
+                get { return HostVersion; }
+            }
+
+            public long Now
+            {
+                get { return _clock.ElapsedMilliseconds; }
+            }
+
+            /// <summary>
+            /// Gets the calls of the given codes made since the given time: time and "code:arguments".
+            /// </summary>
+            public KeyValuePair<long, string>[] Since(long time, params int[] types)
+            {
+                lock (Calls)
+                {
+                    return Calls.Where(c => c.Key >= time && types.Contains(int.Parse(c.Value.Split(':')[0]))).ToArray();
+                }
+            }
+
+            public override object Invoke(IPlugin invoker, int type, params object[] parameters)
+            {
+                lock (Calls)
+                {
+                    Calls.Add(new KeyValuePair<long, string>(Now, type + ":" + string.Join(",", parameters ?? new object[0])));
+                }
+                switch (type)
+                {
+                    case (int)InvokeType.RemoteControlPluginIsAllow:
+                        return Allow;
+                    case MethodConst.IsRemoteControlEnabled:
+                        return true;
+                    case MethodConst.GetLanguage:
+                        return "text";
+                    case MethodConst.GetScreen:
+                        // An 800x480 RGB565 frame, all green (0x07E0, low byte first).
+                        byte[] frame = new byte[800 * 480 * 2];
+                        for (int i = 0; i < frame.Length; i += 2)
+                        {
+                            frame[i] = 0xE0;
+                            frame[i + 1] = 0x07;
+                        }
+                        return frame;
+                }
+                return null;
+            }
+        }
+
+        private static readonly int[] Sends = { MethodConst.SendMouseDown, MethodConst.SendMouseUp, MethodConst.SendKeyDown, MethodConst.SendKeyUp };
+
+        private static readonly Lazy<string> Plugins = new Lazy<string>(delegate
+        {
+            // A plugins folder holding the RemoteControlPlugin.plug the build puts beside the tests.
+            string dir = Path.Combine(Path.GetTempPath(), "plugins-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RemoteControlPlugin.plug"), Path.Combine(dir, "RemoteControlPlugin.plug"));
+            return dir;
+        });
+
+        private static IPlugin LoadPlugin(Host host)
+        {
+            host.LoadPlugin(Plugins.Value);
+            return host.GetPlugin("RemoteControlPlugin.plug", "RemoteControlPlugin.RemoteControlPlugin");
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.ElapsedMilliseconds < 20000, "timed out");
+                Thread.Sleep(20);
+            }
+        }
+
+        private static Form OpenForm(Func<Form, bool> match)
+        {
+            try
+            {
+                return Application.OpenForms.Cast<Form>().ToArray().FirstOrDefault(f => match(f) && f.Visible);
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Types a path into the file dialog the window opens and accepts it.
+        /// </summary>
+        private static void AnswerFileDialog(string path)
+        {
+            Form dialog = null;
+            WaitFor(() => (dialog = OpenForm(f => f.GetType().Name == "DialogForm")) != null);
+            dialog.Invoke(new MethodInvoker(delegate
+            {
+                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                ((Button)dialog.AcceptButton).PerformClick();
+            }));
+        }
+
+        private sealed class ThreadContext : SynchronizationContext
+        {
+            private readonly Control _control;
+
+            public ThreadContext(Control control)
+            {
+                _control = control;
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                _control.BeginInvoke(d, state);
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                _control.Invoke(d, state);
+            }
+
+            public override SynchronizationContext CreateCopy()
+            {
+                return this;
+            }
+        }
+
+        /// <summary>
+        /// The plugin's window, opened by Load on a thread of its own; the test acts as the user.
+        /// </summary>
+        private sealed class Window : IDisposable
+        {
+            private static readonly MethodInfo OnMouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+            private static readonly MethodInfo OnMouseUp = typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
+            public readonly Host Host = new Host();
+            public Form Form;
+            private readonly Thread _ui;
+            private Exception _error;
+
+            public Window()
+            {
+                IPlugin plugin = LoadPlugin(Host);
+                _ui = new Thread(delegate()
+                {
+                    // Mono posts every WindowsFormsSynchronizationContext callback to the thread
+                    // that made the process's first control, so the window's BackgroundWorker
+                    // would report to another test's thread: it reports to this one instead.
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
+                    using (Control poster = new Control())
+                    {
+                        poster.CreateControl();
+                        SynchronizationContext.SetSynchronizationContext(new ThreadContext(poster));
+                        try
+                        {
+                            plugin.Load();
+                        }
+                        catch (Exception e)
+                        {
+                            _error = e;
+                        }
+                        if (Form != null)
+                        {
+                            Form.Dispose();
+                        }
+                    }
+                    WindowsFormsSynchronizationContext.AutoInstall = true;
+                });
+                _ui.SetApartmentState(ApartmentState.STA);
+                _ui.Start();
+                WaitFor(() => _error != null || (Form = OpenForm(f => f.Name == "FrmRemoteControl")) != null);
+                Assert.Null(_error);
+                WaitFor(() => Host.Since(0, MethodConst.GetScreen).Length > 1);
+            }
+
+            public void Ui(MethodInvoker action)
+            {
+                Form.Invoke(action);
+            }
+
+            public T Find<T>(string name) where T : Control
+            {
+                return (T)Form.Controls.Find(name, true)[0];
+            }
+
+            public ToolStripItem MacroItem(string name)
+            {
+                return ((ToolStripDropDownButton)Find<ToolStrip>("tsMain").Items["tsbMacro"]).DropDownItems[name];
+            }
+
+            public void Press(string name, bool down, int x, int y)
+            {
+                Control control = Find<Control>(name);
+                Ui(() => (down ? OnMouseDown : OnMouseUp).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) }));
+            }
+
+            public void Dispose()
+            {
+                Ui(Form.Close);
+                Assert.True(_ui.Join(20000));
+                Assert.Null(_error);
+            }
+        }
+
+        [Fact]
+        public void LoadOpensNothingWhenTheHostForbidsItOrIsOlderThanVersion3()
+        {
+            Host old = new Host { HostVersion = 2 };
+            LoadPlugin(old).Load();
+            Assert.Empty(old.Calls);
+
+            Host forbidding = new Host { Allow = false };
+            LoadPlugin(forbidding).Load();
+            Assert.Equal(new[] { (int)InvokeType.RemoteControlPluginIsAllow + ":", (int)InvokeType.ShowRemoteControlPluginNotAllow + ":" },
+                forbidding.Calls.Select(c => c.Value));
+        }
+
+        [Fact]
+        public void WindowShowsTheDeviceScreenAndSendsKeysAndTouchesAtDeviceCoordinates()
+        {
+            using (Window w = new Window())
+            {
+                Color pixel = Color.Empty;
+                w.Ui(() => pixel = ((Bitmap)w.Find<Control>("screenBox").BackgroundImage).GetPixel(400, 240));
+                Assert.True(pixel.G > 240 && pixel.R < 16 && pixel.B < 16, pixel.ToString());
+
+                long start = w.Host.Now;
+                w.Press("ibtEnter", true, 5, 5);
+                w.Press("ibtEnter", false, 5, 5);
+                // Half the size on screen: box pixels are scaled to the device's 800x480.
+                w.Ui(() => w.Form.ClientSize = new Size(400 + w.Find<Control>("pnControl").Width, 240 + w.Find<Control>("tsMain").Height));
+                w.Press("screenBox", true, 100, 60);
+                w.Press("screenBox", false, 300, 230);
+                Assert.Equal(new[] { "125:28", "126:28", "123:200,120", "124:600,460" }, w.Host.Since(start, Sends).Select(c => c.Value));
+            }
+        }
+
+        [Fact]
+        public void MacroRecordedSavedLoadedAndReplayedSendsTheSameCommandsAtTheirRecordedOffsetsUntilTheWindowCloses()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".m3");
+            Host host;
+            long closing;
+            try
+            {
+                using (Window w = new Window())
+                {
+                    host = w.Host;
+                    long recording = w.Host.Now;
+                    w.Ui(w.MacroItem("startRecordingToolStripMenuItem").PerformClick);
+                    Thread.Sleep(300);
+                    w.Press("ibtEsc", true, 5, 5);
+                    Thread.Sleep(600);
+                    w.Press("ibtEsc", false, 5, 5);
+                    w.Press("screenBox", true, 100, 60);
+                    Thread.Sleep(300);
+                    w.Press("screenBox", false, 100, 60);
+                    w.Form.BeginInvoke(new MethodInvoker(w.MacroItem("stopRecordingToolStripMenuItem").PerformClick));
+                    AnswerFileDialog(file);
+                    WaitFor(() => File.Exists(file));
+
+                    long replay = w.Host.Now;
+                    w.Form.BeginInvoke(new MethodInvoker(w.MacroItem("runMacroToolStripMenuItem").PerformClick));
+                    AnswerFileDialog(file);
+                    WaitFor(() => w.Host.Since(replay, Sends).Length == 4);
+
+                    string[] sent = w.Host.Since(recording, Sends).Select(c => c.Value).ToArray();
+                    Assert.Equal(new[] { "125:1", "126:1", "123:100,60", "124:100,60" }, sent.Take(4));
+                    Assert.Equal(sent.Take(4), sent.Skip(4));
+                    long[] recorded = w.Host.Since(recording, Sends).Select(c => c.Key).ToArray();
+                    long[] replayed = w.Host.Since(replay, Sends).Select(c => c.Key).ToArray();
+                    for (int i = 1; i < 4; i++)
+                    {
+                        Assert.InRange((replayed[i] - replayed[i - 1]) - (recorded[i] - recorded[i - 1]), -150, 150);
+                    }
+
+                    // Replayed again, the macro stops with the window after its first command.
+                    long again = w.Host.Now;
+                    w.Form.BeginInvoke(new MethodInvoker(w.MacroItem("runMacroToolStripMenuItem").PerformClick));
+                    AnswerFileDialog(file);
+                    WaitFor(() => w.Host.Since(again, Sends).Length == 1);
+                    closing = w.Host.Now;
+                }
+                Thread.Sleep(1000);
+                Assert.Empty(host.Since(closing, Sends));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
