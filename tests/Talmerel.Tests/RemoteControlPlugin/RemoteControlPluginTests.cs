@@ -81,7 +81,7 @@ namespace Talmerel.Tests.RemoteControlPlugin
             // A plugins folder holding the RemoteControlPlugin.plug the build puts beside the tests.
             string dir = Path.Combine(Path.GetTempPath(), "plugins-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RemoteControlPlugin.plug"), Path.Combine(dir, "RemoteControlPlugin.plug"));
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(RemoteControlPluginTests).Assembly.Location), "RemoteControlPlugin.plug"), Path.Combine(dir, "RemoteControlPlugin.plug"));
             return dir;
         });
 
@@ -118,6 +118,9 @@ namespace Talmerel.Tests.RemoteControlPlugin
         /// </summary>
         private static void AnswerFileDialog(string path)
         {
+            // Mono's file dialogs open on the user's Desktop folder and refuse a path while it is
+            // missing, as it is on a new machine.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             Form dialog = null;
             WaitFor(() => (dialog = OpenForm(f => f.GetType().Name == "DialogForm")) != null);
             dialog.Invoke(new MethodInvoker(delegate
