@@ -37,6 +37,8 @@ namespace Talmerel.Tests.TalmerelUI
         internal static void InitFrame()
         {
             FrameCommon.Init(Path.Combine(Folder, "Languages", "Languages.xml"));
+            // No main window yet (an earlier test's one is disposed).
+            FrameCommon.MainFrom = null;
         }
 
         internal static int FreePort()
