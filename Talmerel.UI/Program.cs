@@ -31,7 +31,10 @@ namespace Talmerel.UI
                 host.LoadPlugin(Path.Combine(folder, "plugins"));
                 device.Connect(new IPEndPoint(IPAddress.Parse(settings["DeviceAddress"] ?? "127.0.0.1"),
                     settings.ContainsKey("DevicePort") ? int.Parse(settings["DevicePort"]) : DataConst.TP_PORT));
-                Application.Run(new FrmMain(host, device));
+                FrmMain main = new FrmMain(host, device);
+                Updates.Start(main, settings, Path.Combine(folder, "updates"));
+                Application.Run(main);
+                main.StopUpdateChecking();
             }
         }
     }
