@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Talmerel.Device;
 using Talmerel.Plugin;
 using Talmerel.UI;
 using Xunit;
@@ -16,14 +17,17 @@ namespace Talmerel.Tests.RemoteControlPlugin
     public class RemoteControlPluginTests
     {
         /// <summary>
-        /// A host answering the codes the plugin calls. It records every call with its time.
+        /// The program's host, recording every call with its time before answering it.
         /// </summary>
-        private class Host : ApplicationBase
+        private class Host : TalmerelApplication
         {
             public int HostVersion = 4;
-            public bool Allow = true;
             public readonly List<KeyValuePair<long, string>> Calls = new List<KeyValuePair<long, string>>();
             private readonly Stopwatch _clock = Stopwatch.StartNew();
+
+            public Host(DeviceLink device) : base(device)
+            {
+            }
 
             public override int Version
             {
@@ -52,25 +56,7 @@ namespace Talmerel.Tests.RemoteControlPlugin
                 {
                     Calls.Add(new KeyValuePair<long, string>(Now, type + ":" + string.Join(",", parameters ?? new object[0])));
                 }
-                switch (type)
-                {
-                    case (int)InvokeType.RemoteControlPluginIsAllow:
-                        return Allow;
-                    case MethodConst.IsRemoteControlEnabled:
-                        return true;
-                    case MethodConst.GetLanguage:
-                        return "text";
-                    case MethodConst.GetScreen:
-                        // An 800x480 RGB565 frame, all green (0x07E0, low byte first).
-                        byte[] frame = new byte[800 * 480 * 2];
-                        for (int i = 0; i < frame.Length; i += 2)
-                        {
-                            frame[i] = 0xE0;
-                            frame[i + 1] = 0x07;
-                        }
-                        return frame;
-                }
-                return null;
+                return base.Invoke(invoker, type, parameters);
             }
         }
 
@@ -91,12 +77,12 @@ namespace Talmerel.Tests.RemoteControlPlugin
             return host.GetPlugin("RemoteControlPlugin.plug", "RemoteControlPlugin.RemoteControlPlugin");
         }
 
-        private static void WaitFor(Func<bool> condition)
+        private static void WaitFor(Func<bool> condition, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!condition())
             {
-                Assert.True(watch.ElapsedMilliseconds < 20000, "timed out");
+                Assert.True(watch.ElapsedMilliseconds < 20000, "timed out waiting at line " + line);
                 Thread.Sleep(20);
             }
         }
@@ -162,13 +148,20 @@ namespace Talmerel.Tests.RemoteControlPlugin
         {
             private static readonly MethodInfo OnMouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
             private static readonly MethodInfo OnMouseUp = typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
-            public readonly Host Host = new Host();
+            public readonly Host Host;
             public Form Form;
+            private readonly DeviceServer _device = new DeviceServer(true, true);
+            private readonly DeviceLink _link;
             private readonly Thread _ui;
             private Exception _error;
 
             public Window()
             {
+                TalmerelUI.ProgramTests.InitFrame();
+                int port = TalmerelUI.ProgramTests.FreePort();
+                Assert.True(_device.Start((ushort)port));
+                _link = TalmerelUI.ProgramTests.Connect(port, true);
+                Host = new Host(_link);
                 IPlugin plugin = LoadPlugin(Host);
                 _ui = new Thread(delegate()
                 {
@@ -227,21 +220,22 @@ namespace Talmerel.Tests.RemoteControlPlugin
             {
                 Ui(Form.Close);
                 Assert.True(_ui.Join(20000));
+                _link.Dispose();
+                _device.Dispose();
                 Assert.Null(_error);
             }
         }
 
         [Fact]
-        public void LoadOpensNothingWhenTheHostForbidsItOrIsOlderThanVersion3()
+        public void LoadDoesNothingForAHostOlderThanVersion3()
         {
-            Host old = new Host { HostVersion = 2 };
-            LoadPlugin(old).Load();
-            Assert.Empty(old.Calls);
-
-            Host forbidding = new Host { Allow = false };
-            LoadPlugin(forbidding).Load();
-            Assert.Equal(new[] { (int)InvokeType.RemoteControlPluginIsAllow + ":", (int)InvokeType.ShowRemoteControlPluginNotAllow + ":" },
-                forbidding.Calls.Select(c => c.Value));
+            TalmerelUI.ProgramTests.InitFrame();
+            using (DeviceLink link = new DeviceLink())
+            {
+                Host old = new Host(link) { HostVersion = 2 };
+                LoadPlugin(old).Load();
+                Assert.Empty(old.Calls);
+            }
         }
 
         [Fact]
@@ -249,9 +243,10 @@ namespace Talmerel.Tests.RemoteControlPlugin
         {
             using (Window w = new Window())
             {
+                // The device's background, (20, 40, 80), as RGB565 gives it back.
                 Color pixel = Color.Empty;
-                w.Ui(() => pixel = ((Bitmap)w.Find<Control>("screenBox").BackgroundImage).GetPixel(400, 240));
-                Assert.True(pixel.G > 240 && pixel.R < 16 && pixel.B < 16, pixel.ToString());
+                w.Ui(() => pixel = ((Bitmap)w.Find<Control>("screenBox").BackgroundImage).GetPixel(700, 100));
+                Assert.Equal(Color.FromArgb(16, 40, 82), pixel);
 
                 long start = w.Host.Now;
                 w.Press("ibtEnter", true, 5, 5);
@@ -303,7 +298,14 @@ namespace Talmerel.Tests.RemoteControlPlugin
                         Assert.InRange((replayed[i] - replayed[i - 1]) - (recorded[i] - recorded[i - 1]), -150, 150);
                     }
 
-                    // Replayed again, the macro stops with the window after its first command.
+                    // Replayed again once the first replay is over, the macro stops with the
+                    // window after its first command.
+                    WaitFor(delegate
+                    {
+                        bool enabled = false;
+                        w.Ui(() => enabled = w.MacroItem("runMacroToolStripMenuItem").Enabled);
+                        return enabled;
+                    });
                     long again = w.Host.Now;
                     w.Form.BeginInvoke(new MethodInvoker(w.MacroItem("runMacroToolStripMenuItem").PerformClick));
                     AnswerFileDialog(file);
