@@ -260,6 +260,48 @@ namespace Talmerel.Tests.RemoteControlPlugin
         }
 
         [Fact]
+        public void CaptureSavesTheFramesItTookAsAnAviFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".avi");
+            int captured = 0;
+            try
+            {
+                using (Window w = new Window())
+                {
+                    ToolStrip bar = w.Find<ToolStrip>("tsMain");
+                    ToolStripButton capture = (ToolStripButton)bar.Items["tsbCapture"];
+                    global::CustomControls.ScreenBox screen = w.Find<global::CustomControls.ScreenBox>("screenBox");
+                    w.Ui(() => capture.Checked = true);
+                    WaitFor(delegate
+                    {
+                        w.Ui(() => captured = screen.CapturedImageCount);
+                        return captured >= 2;
+                    });
+                    w.Form.BeginInvoke(new MethodInvoker(() => capture.Checked = false));
+                    AnswerFileDialog(file);
+                    // The progress bar is reset once the file is written.
+                    WaitFor(delegate
+                    {
+                        int progress = -1;
+                        w.Ui(() => progress = ((ToolStripProgressBar)bar.Items["tspbCapture"]).Value);
+                        return progress == 0;
+                    });
+                    w.Ui(() => captured = screen.CapturedImageCount);
+                }
+                // The main header: total frames, width and height.
+                byte[] avi = File.ReadAllBytes(file);
+                Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(avi, 0, 4));
+                Assert.Equal(captured, BitConverter.ToInt32(avi, 48));
+                Assert.Equal(800, BitConverter.ToInt32(avi, 64));
+                Assert.Equal(480, BitConverter.ToInt32(avi, 68));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void MacroRecordedSavedLoadedAndReplayedSendsTheSameCommandsAtTheirRecordedOffsetsUntilTheWindowCloses()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".m3");
