@@ -59,7 +59,7 @@ namespace Talmerel.Tests.Common
             return "'" + s + "'";
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -158,7 +158,7 @@ namespace Talmerel.Tests.RemoteControlPlugin
             public Window()
             {
                 TalmerelUI.ProgramTests.InitFrame();
-                int port = TalmerelUI.ProgramTests.FreePort();
+                int port = Common.StandIns.FreePort();
                 Assert.True(_device.Start((ushort)port));
                 _link = TalmerelUI.ProgramTests.Connect(port, true);
                 Host = new Host(_link);

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -41,15 +40,6 @@ namespace Talmerel.Tests.TalmerelUI
             FrameCommon.MainFrom = null;
         }
 
-        internal static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         internal static DeviceLink Connect(int port, bool expectConnected)
         {
             DeviceLink link = new DeviceLink();
@@ -74,7 +64,7 @@ namespace Talmerel.Tests.TalmerelUI
         public void TheHostFetchesTheDeviceScreenAndAKeyChangesTheNextOne()
         {
             InitFrame();
-            int port = FreePort();
+            int port = Common.StandIns.FreePort();
             using (DeviceServer device = new DeviceServer(true, true))
             {
                 Assert.True(device.Start((ushort)port));
@@ -98,7 +88,7 @@ namespace Talmerel.Tests.TalmerelUI
         public void WithoutADeviceTheRemoteControlIsNotAllowedAndLoadOnlyShowsTheMessage()
         {
             InitFrame();
-            using (DeviceLink link = Connect(FreePort(), false))
+            using (DeviceLink link = Connect(Common.StandIns.FreePort(), false))
             {
                 TalmerelApplication host = NewHost(link);
                 Assert.Equal(false, host.Invoke(null, (int)InvokeType.RemoteControlPluginIsAllow));
@@ -114,7 +104,7 @@ namespace Talmerel.Tests.TalmerelUI
         public void TheMainWindowHasATopButtonPerPluginThatGoesToItsPage()
         {
             InitFrame();
-            using (DeviceLink link = Connect(FreePort(), false))
+            using (DeviceLink link = Connect(Common.StandIns.FreePort(), false))
             {
                 TalmerelApplication host = NewHost(link);
                 using (FrmMain frame = new FrmMain(host, link))
