@@ -1,8 +1,8 @@
 #!/usr/bin/python3
 # Stands in for the mail server that Common.Network.MailReceiver reads: a small POP3 server
-# (RFC 1939: greeting, USER, PASS, STAT, UIDL, TOP, RETR, DELE, NOOP, RSET, QUIT) on 127.0.0.1,
+# (RFC 1939: greeting, USER, PASS, UIDL, TOP, DELE, QUIT) on 127.0.0.1,
 # serving the messages of a Maildir folder (the one aiosmtpd's Mailbox handler writes).
-# DELE marks a message; QUIT deletes the marked files.
+# DELE deletes the message's file.
 # usage: pop3.py PORT MAILDIR [USER PASSWORD]   (without USER, any login is accepted)
 import mailbox
 import socketserver
@@ -32,8 +32,6 @@ class Pop3(socketserver.StreamRequestHandler):
             cmd, args = parts[0].upper(), parts[1:]
             live = [(n, k) for n, k in enumerate(keys, 1) if k not in deleted]
             if cmd == 'QUIT':
-                for key in deleted:
-                    box.discard(key)
                 self.send('+OK bye')
                 return
             elif cmd == 'USER' and args and not authed:
@@ -45,13 +43,6 @@ class Pop3(socketserver.StreamRequestHandler):
                 self.send('+OK %d messages' % len(keys) if authed else '-ERR invalid login')
             elif not authed:
                 self.send('-ERR log in first')
-            elif cmd == 'NOOP':
-                self.send('+OK')
-            elif cmd == 'RSET':
-                deleted.clear()
-                self.send('+OK')
-            elif cmd == 'STAT':
-                self.send('+OK %d %d' % (len(live), sum(len(box.get_bytes(k)) for _, k in live)))
             elif cmd == 'UIDL' and not args:
                 self.send('+OK')
                 for n, k in live:
@@ -65,13 +56,13 @@ class Pop3(socketserver.StreamRequestHandler):
                     self.send('+OK %s %s' % (args[0], key))
                 elif cmd == 'DELE':
                     deleted.add(key)
+                    box.discard(key)
                     self.send('+OK message %s deleted' % args[0])
-                elif cmd in ('RETR', 'TOP'):
+                elif cmd == 'TOP':
                     data = box.get_bytes(key).replace(b'\r\n', b'\n')
-                    if cmd == 'TOP':
-                        head, _, body = data.partition(b'\n\n')
-                        count = int(args[1]) if len(args) > 1 and args[1].isdigit() else 0
-                        data = head + b'\n\n' + b'\n'.join(body.split(b'\n')[:count])
+                    head, _, body = data.partition(b'\n\n')
+                    count = int(args[1]) if len(args) > 1 and args[1].isdigit() else 0
+                    data = head + b'\n\n' + b'\n'.join(body.split(b'\n')[:count])
                     self.send('+OK')
                     self.send_lines(data)
                 else:
