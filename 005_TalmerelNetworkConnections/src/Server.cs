@@ -1424,7 +1424,12 @@ namespace Talmerel.NetworkConnections
             {
                 try
                 {
-                    ret = socket.Send(data);
+                    // Replies go out from the receive thread while other threads send: one frame
+                    // at a time, so a large frame sent in parts is not interleaved with another.
+                    lock (socket)
+                    {
+                        ret = socket.Send(data);
+                    }
                 }
                 catch(SocketException ex)
                 {

@@ -64,6 +64,52 @@ namespace Talmerel.Tests.TalmerelNetworkConnections
         }
 
         [Fact]
+        public void LargeFramesAndAcknowledgementsGoingOutTogetherStayWhole()
+        {
+            Log serverLog = new Log();
+            int port;
+            int received = 0;
+            byte[] large = new byte[768000];
+            new System.Random(1).NextBytes(large);
+            using (Server server = Listen(serverLog, out port))
+            using (Client client = new Client())
+            {
+                client.OnReceived += (s, remote, local, type, data) =>
+                {
+                    if (type == 30 && System.Linq.Enumerable.SequenceEqual(data, large))
+                    {
+                        System.Threading.Interlocked.Increment(ref received);
+                    }
+                };
+                client.Connect(new IPEndPoint(IPAddress.Loopback, port));
+                IPEndPoint clientAtServer = new IPEndPoint(IPAddress.Loopback, int.Parse(serverLog.Next().Substring(10)));
+                // The server sends large frames while it acknowledges the client's small ones
+                // from its receive thread.
+                Task<bool> sending = Task.Run(delegate
+                {
+                    bool all = true;
+                    for (int i = 0; i < 10; i++)
+                    {
+                        all &= server.Send(clientAtServer, 30, large, 5000);
+                    }
+                    return all;
+                });
+                Stopwatch watch = Stopwatch.StartNew();
+                while (!sending.IsCompleted && watch.ElapsedMilliseconds < 60000)
+                {
+                    Assert.True(client.Send(31, new byte[] { 1 }, 5000));
+                }
+                Assert.True(sending.Result);
+                // Received frames are raised in order on the client's own thread.
+                while (received < 10 && watch.ElapsedMilliseconds < 60000)
+                {
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.Equal(10, received);
+            }
+        }
+
+        [Fact]
         public async Task SendResendsAfterDataErrorAndFailsWhenNeverAcknowledged()
         {
             Log log = new Log();
