@@ -1424,7 +1424,12 @@ namespace Talmerel.NetworkConnections
             {
                 try
                 {
-                    ret = socket.Send(data);
+                    // A large frame goes out in several writes: a reply sent meanwhile from the
+                    // receiving thread must not land inside it.
+                    lock (socket)
+                    {
+                        ret = socket.Send(data);
+                    }
                 }
                 catch(SocketException ex)
                 {
