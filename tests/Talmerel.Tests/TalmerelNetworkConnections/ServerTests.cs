@@ -51,12 +51,15 @@ namespace Talmerel.Tests.TalmerelNetworkConnections
             int port;
             using (Server server = Wire.Listen(out port))
             {
+                server.OnClientConnected += (s, remote, local) => log.Add("connected");
                 server.OnClientClosed += (s, remote, local) => log.Add("closed " + remote.Port);
                 using (TcpClient first = Wire.Peer(port))
                 using (TcpClient second = Wire.Peer(port))
                 {
                     Wire.Read(first.GetStream(), 32);
                     Wire.Read(second.GetStream(), 32);
+                    // The server sends the connect frame before it can close the connection.
+                    Assert.Equal(new[] { "connected", "connected" }, new[] { log.Next(), log.Next() });
                     IPEndPoint firstAtServer = new IPEndPoint(IPAddress.Loopback, ((IPEndPoint)first.Client.LocalEndPoint).Port);
                     Assert.True(server.IsClientConnected(firstAtServer));
 
