@@ -109,6 +109,15 @@ namespace Talmerel.Tests.RemoteControlPlugin
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             Form dialog = null;
             WaitFor(() => (dialog = OpenForm(f => f.GetType().Name == "DialogForm")) != null);
+            // Mono hangs for good scrolling the name box of a dialog that has not painted yet (a
+            // name the box lists is selected and scrolled into view): type once it has painted.
+            bool painted = false;
+            dialog.Invoke(new MethodInvoker(delegate
+            {
+                dialog.Paint += delegate { painted = true; };
+                dialog.Invalidate();
+            }));
+            WaitFor(() => painted);
             dialog.Invoke(new MethodInvoker(delegate
             {
                 dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
