@@ -178,22 +178,22 @@ namespace Talmerel.Tests.RemoteControlPlugin
                     // that made the process's first control, so the window's BackgroundWorker
                     // would report to another test's thread: it reports to this one instead.
                     WindowsFormsSynchronizationContext.AutoInstall = false;
-                    using (Control poster = new Control())
+                    try
                     {
-                        poster.CreateControl();
-                        SynchronizationContext.SetSynchronizationContext(new ThreadContext(poster));
-                        try
+                        using (Control poster = new Control())
                         {
+                            poster.CreateControl();
+                            SynchronizationContext.SetSynchronizationContext(new ThreadContext(poster));
                             plugin.Load();
+                            if (Form != null)
+                            {
+                                Form.Dispose();
+                            }
                         }
-                        catch (Exception e)
-                        {
-                            _error = e;
-                        }
-                        if (Form != null)
-                        {
-                            Form.Dispose();
-                        }
+                    }
+                    catch (Exception e)
+                    {
+                        _error = e;
                     }
                     WindowsFormsSynchronizationContext.AutoInstall = true;
                 });
