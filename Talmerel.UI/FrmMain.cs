@@ -39,8 +39,9 @@ namespace Talmerel.UI
             ShowDeviceStatus();
             _device.ConnectionChanged += Device_ConnectionChanged;
 
-            AddPage(new PluginsPage(HomePageName, host.AllPlugins));
-            foreach (IPlugin plugin in host.AllPlugins ?? new IPlugin[0])
+            IPlugin[] plugins = host.AllPlugins ?? new IPlugin[0];
+            AddPage(new PluginsPage(HomePageName, plugins));
+            foreach (IPlugin plugin in plugins)
             {
                 IPlugin current = plugin;
                 PluginsPage page = new PluginsPage(plugin.GetType().FullName, new[] { plugin });

@@ -21,7 +21,7 @@ namespace Talmerel.UI
             BackColor = Color.White;
             AutoScroll = true;
             int top = 0;
-            foreach (IPlugin plugin in plugins ?? new IPlugin[0])
+            foreach (IPlugin plugin in plugins)
             {
                 Controls.Add(new PictureBox { Image = plugin.Icon, Location = new Point(0, top), Size = new Size(48, 48), SizeMode = PictureBoxSizeMode.Zoom });
                 Controls.Add(new Label { Text = plugin.Title, Location = new Point(60, top), AutoSize = true, Font = new Font(Font, FontStyle.Bold) });

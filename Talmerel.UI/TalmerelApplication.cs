@@ -42,8 +42,7 @@ namespace Talmerel.UI
                 return MyMessageBox.Show(FrameCommon.MainFrom, FrameCommon.LanguageManager["msgNoDevice"],
                     FrameCommon.LanguageManager["titleInformation"], MessageBoxButtons.OK, MyMessageBoxIcon.Information);
             });
-            Register(MethodConst.GetScreen, CallDevice);
-            foreach (int type in new[] { MethodConst.SendMouseDown, MethodConst.SendMouseUp, MethodConst.SendKeyDown, MethodConst.SendKeyUp,
+            foreach (int type in new[] { MethodConst.GetScreen, MethodConst.SendMouseDown, MethodConst.SendMouseUp, MethodConst.SendKeyDown, MethodConst.SendKeyUp,
                 MethodConst.SetStopWaitingFlag, MethodConst.IsRemoteControlEnabled, MethodConst.NotTX300S })
             {
                 Register(type, CallDevice);
