@@ -2088,7 +2088,9 @@ namespace Talmerel.NetworkConnections
         private void RaiseClientClosedEventCore(Socket client)
         {
             var handle = client.Handle.ToInt64();
-            if (this._connectedSockets.ContainsKey(handle) == false)
+            // A closed socket's handle is given to the next one: go on only for this very socket.
+            Socket registered;
+            if (this._connectedSockets.TryGetValue(handle, out registered) == false || registered != client)
             {
                 return;
             }

@@ -67,6 +67,7 @@ namespace Talmerel.Tests.TalmerelNetworkConnections
         public void LargeFramesAndAcknowledgementsGoingOutTogetherStayWhole()
         {
             Log serverLog = new Log();
+            Log clientLog = new Log();
             int port;
             int received = 0;
             byte[] large = new byte[768000];
@@ -81,7 +82,10 @@ namespace Talmerel.Tests.TalmerelNetworkConnections
                         System.Threading.Interlocked.Increment(ref received);
                     }
                 };
+                client.OnConnected += (s, remote, local, succeeded) => clientLog.Add("connected " + succeeded);
                 client.Connect(new IPEndPoint(IPAddress.Loopback, port));
+                // The client sends only once it has read the server's connect frame.
+                Assert.Equal("connected True", clientLog.Next());
                 IPEndPoint clientAtServer = new IPEndPoint(IPAddress.Loopback, int.Parse(serverLog.Next().Substring(10)));
                 // The server sends large frames while it acknowledges the client's small ones
                 // from its receive thread.
@@ -168,6 +172,34 @@ namespace Talmerel.Tests.TalmerelNetworkConnections
                 server.CloseClient(new IPEndPoint(IPAddress.Loopback, int.Parse(connected.Substring(10))));
                 Assert.Equal("server closed", clientLog.Next());
                 Assert.False(client.Send(40));
+            }
+        }
+
+        [Fact]
+        public void AClientConnectedAgainAtOnceIsNotDroppedByItsOldSocketsLateClose()
+        {
+            Log serverLog = new Log();
+            Log clientLog = new Log();
+            int port;
+            using (Server server = Listen(serverLog, out port))
+            using (Client client = Connect(port, clientLog))
+            {
+                Assert.Equal("connected True", clientLog.Next());
+                serverLog.Next();
+                // Connected again from the close handler, the new socket takes the old one's
+                // handle number before the old socket's aborted receive reports its close.
+                string[] again = new string[2];
+                client.OnClientClosed += delegate
+                {
+                    client.Connect(new IPEndPoint(IPAddress.Loopback, port));
+                    again[0] = clientLog.Next();
+                    again[1] = clientLog.Next();
+                };
+                client.Disconnect();
+                Assert.Equal(new[] { "client closed", "connected True" }, again);
+                System.Threading.Thread.Sleep(200);
+                Assert.True(client.Send(41));
+                Assert.Equal(0, clientLog.Count);
             }
         }
 
