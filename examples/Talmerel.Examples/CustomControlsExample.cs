@@ -50,12 +50,23 @@ namespace Talmerel.Examples
         #region Sample data, shared by the controls and their ImageDraw twins
         private static void Sample(IAnalogChannelGraph g) { g.Video = 12; g.Audio1 = 6; g.Audio2 = -3; g.Adj = 1; g.ResumeDraw(); }
         private static void Sample(IDigitalChannelGraph g) { g.QAM = 18; g.Adj = 4; g.ResumeDraw(); }
-        private static void Sample(ICurveGraph g) { g.Max = 10; g.Title = "Level"; g.Values = new float[] { 2, 6, 4, 8, 5 }; g.Labels = new[] { "Mon", "Tue", "Wed", "Thu", "Fri" }; g.ResumeDraw(); }
-        private static void Sample(IFrameLossGraph g) { g.LossPercent = 12.5f; g.ResumeDraw(); }
+        private static void Sample(ICurveGraph g) { g.Max = 10; g.Title = "Level"; g.Values = new float[] { 2, 6, 4, 8, 5 }; g.Labels = new[] { "Mon", "Tue", "Wed", "Thu", "Fri" }; g.ForeColor = Color.Black; g.LineColor = Color.SteelBlue; g.PointColor = Color.OrangeRed; g.ResumeDraw(); }
+        private static void Sample(IFrameLossGraph g) { g.LossPercent = 0.125f; g.ForeColor = Color.Black; g.FrameColor = Color.SeaGreen; g.LossFrameColor = Color.IndianRed; g.ResumeDraw(); }
         private static void Sample(IHistogramGraph g) { g.Max = 10; g.Title = "Errors"; g.Values = new float[] { 3, 7, 5 }; g.Labels = new[] { "CRC", "Align", "Drop" }; g.Colors = new[] { Color.IndianRed, Color.SeaGreen, Color.SteelBlue }; g.ResumeDraw(); }
         private static void Sample(IPercentGraph g) { g.Value = 64; g.PercentColor = Color.SeaGreen; g.ResumeDraw(); }
         private static void Sample(IPieGraph g) { g.Value = 35; g.Caption = "Load"; g.PieColor = Color.LightSkyBlue; g.PointerColor = Color.Red; g.ResumeDraw(); }
-        private static void Sample(ITandFGraph g) { g.Test = 40; g.VLAN = 25; g.NonTest = 35; g.Unicast = 60; g.Broadcast = 10; g.Multicast = 25; g.Pause = 5; g.F64T127 = 30; g.F512T1023 = 50; g.Up1518 = 20; g.ResumeDraw(); }
+        private static void Sample(ITandFGraph g)
+        {
+            // Shares from 0 to 1; each group (frames, traffic, sizes) adds up to 1.
+            g.Test = 0.40f; g.VLAN = 0.25f; g.NonTest = 0.35f;
+            g.Unicast = 0.60f; g.Broadcast = 0.10f; g.Multicast = 0.25f; g.Pause = 0.05f;
+            g.F64T127 = 0.30f; g.F512T1023 = 0.50f; g.Up1518 = 0.20f;
+            g.ForeColor = Color.Black;
+            g.TestColor = Color.SeaGreen; g.VLANColor = Color.Gold; g.NonTestColor = Color.LightSkyBlue;
+            g.UnicastColor = Color.SteelBlue; g.BroadcastColor = Color.IndianRed; g.MulticastColor = Color.MediumPurple; g.PauseColor = Color.Orange;
+            g.F64T127Color = Color.LightGreen; g.F512T1023Color = Color.CornflowerBlue; g.Up1518Color = Color.Salmon;
+            g.ResumeDraw();
+        }
         private static void Sample(ISignGraph g) { g.ForeColor = Color.Black; g.Data = Wave(); }
 
         private static void Sample(IConstellationGraph g)
