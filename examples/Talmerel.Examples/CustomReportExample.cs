@@ -250,7 +250,8 @@ namespace Talmerel.Examples
         {
             lock (Printer.Locker)
             {
-                Printer.Init(827, 1169, report.GetHeaderDocument()[0].GetText(), "Page (*)");
+                // A4 in points, the unit PrintPage draws in.
+                Printer.Init(595, 842, report.GetHeaderDocument()[0].GetText(), "Page (*)");
                 try
                 {
                     ReportDocument body = report.GetDocument();
@@ -283,7 +284,13 @@ namespace Talmerel.Examples
                     using (PrintDocument document = new PrintDocument())
                     {
                         document.DocumentName = "CustomReport example";
-                        document.PrintPage += (sender, e) => Printer.Print(e);
+                        document.PrintPage += (sender, e) =>
+                        {
+                            // Mono's printer Graphics draws text and images in points but lines in
+                            // 1/100 inch by default: one unit for all.
+                            e.Graphics.PageUnit = GraphicsUnit.Point;
+                            Printer.Print(e);
+                        };
                         document.Print();
                     }
                 }

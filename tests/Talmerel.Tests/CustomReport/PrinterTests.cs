@@ -137,7 +137,13 @@ namespace Talmerel.Tests.CustomReport
                     Queue(marker);
                     using (PrintDocument document = new PrintDocument())
                     {
-                        document.PrintPage += (sender, e) => Printer.Print(e);
+                        document.PrintPage += (sender, e) =>
+                        {
+                            // As in the CustomReport example: Mono's printer Graphics draws lines
+                            // in 1/100 inch but text in points unless the unit is set.
+                            e.Graphics.PageUnit = GraphicsUnit.Point;
+                            Printer.Print(e);
+                        };
                         document.Print();
                     }
                 }
@@ -161,8 +167,13 @@ namespace Talmerel.Tests.CustomReport
                 Thread.Sleep(100);
             }
             Assert.NotNull(text);
-            Assert.Equal(2, text.Split('\f').Count(page => page.Contains(marker)));
-            Assert.Contains("Page 2", text);
+            string[] pages = text.Split('\f');
+            Assert.Equal(2, pages.Count(page => page.Contains(marker)));
+            // The table's cells and each page's footer are printed too.
+            Assert.Contains("a1", pages[0]);
+            Assert.Contains("b2", pages[0]);
+            Assert.Contains("Page 1", pages[0]);
+            Assert.Contains("Page 2", pages[1]);
         }
     }
 }
