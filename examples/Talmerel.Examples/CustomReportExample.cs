@@ -59,8 +59,9 @@ namespace Talmerel.Examples
                 Console.WriteLine("state {0} applied (tables and images hidden): {1} pages", stateFile, box.ReportView.PageCount);
                 if (show)
                 {
-                    form.Hide();
-                    form.ShowDialog();
+                    // Until the window is closed (form.ShowDialog on a hidden form never returns
+                    // under Mono 6.8).
+                    Application.Run(form);
                 }
             }
 
