@@ -33,6 +33,7 @@ namespace Talmerel.Examples
             string folder = Path.GetFullPath(args[0]);
             Directory.CreateDirectory(folder);
             bool ok = Languages(folder) & Settings(folder) & Messages() & Patterns() & Conversions(folder) & Sound(folder);
+            string notDone = Environment.GetEnvironmentVariable("COMMON_SOUND_FILE") == null ? ", sound not checked" : string.Empty;
             if (args.Length >= 5)
             {
                 string user = args.Length >= 7 ? args[5] : "anonymous";
@@ -40,7 +41,13 @@ namespace Talmerel.Examples
                 ok &= Guarded("FTP", () => Ftp(folder, args[1], int.Parse(args[2]), user, password));
                 ok &= Guarded("Mail", () => Mail(args[1], int.Parse(args[3]), int.Parse(args[4]), user, password));
             }
-            Console.WriteLine(ok ? "all jobs done" : "some jobs failed");
+            else
+            {
+                Note("FTP", "skipped", "no server ports given");
+                Note("Mail", "skipped", "no server ports given");
+                notDone += ", FTP and mail skipped";
+            }
+            Console.WriteLine(!ok ? "some jobs failed" : notDone.Length > 0 ? "jobs done" + notDone : "all jobs done");
             return ok ? 0 : 1;
         }
 
@@ -48,6 +55,14 @@ namespace Talmerel.Examples
         {
             Console.WriteLine("{0,-12} {1}  {2}", job, ok ? "ok    " : "FAILED", detail);
             return ok;
+        }
+
+        /// <summary>
+        /// A job that ran without a check, or did not run: neither ok nor failed.
+        /// </summary>
+        private static void Note(string job, string status, string detail)
+        {
+            Console.WriteLine("{0,-12} {1}  {2}", job, status, detail);
         }
 
         private static bool Guarded(string job, Func<bool> run)
@@ -193,7 +208,8 @@ namespace Talmerel.Examples
             if (output == null)
             {
                 Thread.Sleep(1500);
-                return Report("Sound", true, "played " + wav + " (set COMMON_SOUND_FILE and ALSA_CONFIG_PATH to check the bytes)");
+                Note("Sound", "not checked", "played " + wav + " (set COMMON_SOUND_FILE and ALSA_CONFIG_PATH to check the bytes)");
+                return true;
             }
             byte[] played = new byte[0];
             for (int i = 0; i < 50 && (played.Length == 0 || played.Length != ReadShared(output).Length); i++)
