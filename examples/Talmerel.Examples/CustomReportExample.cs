@@ -59,8 +59,9 @@ namespace Talmerel.Examples
                 Console.WriteLine("state {0} applied (tables and images hidden): {1} pages", stateFile, box.ReportView.PageCount);
                 if (show)
                 {
-                    form.Hide();
-                    form.ShowDialog();
+                    // Until the window is closed (form.ShowDialog on a hidden form never returns
+                    // under Mono 6.8).
+                    Application.Run(form);
                 }
             }
 
@@ -250,7 +251,8 @@ namespace Talmerel.Examples
         {
             lock (Printer.Locker)
             {
-                Printer.Init(827, 1169, report.GetHeaderDocument()[0].GetText(), "Page (*)");
+                // A4 in points, the unit PrintPage draws in.
+                Printer.Init(595, 842, report.GetHeaderDocument()[0].GetText(), "Page (*)");
                 try
                 {
                     ReportDocument body = report.GetDocument();
@@ -283,7 +285,13 @@ namespace Talmerel.Examples
                     using (PrintDocument document = new PrintDocument())
                     {
                         document.DocumentName = "CustomReport example";
-                        document.PrintPage += (sender, e) => Printer.Print(e);
+                        document.PrintPage += (sender, e) =>
+                        {
+                            // Mono's printer Graphics draws text and images in points but lines in
+                            // 1/100 inch by default: one unit for all.
+                            e.Graphics.PageUnit = GraphicsUnit.Point;
+                            Printer.Print(e);
+                        };
                         document.Print();
                     }
                 }
