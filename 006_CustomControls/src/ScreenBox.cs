@@ -257,9 +257,10 @@ namespace CustomControls
                     _images.RemoveRange(0, _images.Count - _imageBufferCount + 1);
                 }
 
-                // A copy, so later Data does not change stored snapshots. The handler below runs
-                // while the buffer lock is held.
-                _images.Add(new Bitmap(_image));
+                // A copy, so later Data does not change stored snapshots; a clone, which libgdiplus
+                // can flip when the frames are saved. The handler below runs while the buffer lock
+                // is held.
+                _images.Add((Bitmap)_image.Clone());
                 EventHandler handler = OnCapture;
 
                 if (handler != null)

@@ -303,6 +303,11 @@ namespace Talmerel.Tests.RemoteControlPlugin
                 Assert.Equal(captured, BitConverter.ToInt32(avi, 48));
                 Assert.Equal(800, BitConverter.ToInt32(avi, 64));
                 Assert.Equal(480, BitConverter.ToInt32(avi, 68));
+                // The first frame's 32-bit rows are stored bottom-up, as its positive height says:
+                // the device's highlighted first menu item (orange, at 300, 90) lies in the row
+                // 90 from the last, where the upside-down frame has the last item (steel blue).
+                int pixel = System.Text.Encoding.ASCII.GetString(avi).IndexOf("movi", StringComparison.Ordinal) + 12 + (479 - 90) * 800 * 4 + 300 * 4;
+                Assert.True(avi[pixel + 2] > 200 && avi[pixel] < 60, "red " + avi[pixel + 2] + ", blue " + avi[pixel]);
             }
             finally
             {
