@@ -23,7 +23,7 @@ namespace SharpChinese
         }
 
         /// <summary>
-        /// 获取(必要时注册)端口上的Tcp频道; 端口为0时是只能发出调用的客户端频道
+        /// 获取(必要时注册)端口上的Tcp频道; 端口为0时在一个空闲端口上监听, 以便远端回调本进程的对象
         /// </summary>
         public static TcpChannel 获取Tcp频道(ushort 端口)
         {
@@ -33,7 +33,7 @@ namespace SharpChinese
                 if (_所有Tcp频道 != null && _所有Tcp频道.TryGetValue(端口, out 频道)) { return 频道; }
                 IDictionary 属性 = new Hashtable();
                 属性["name"] = "tcp" + 端口;
-                if (端口 != 0) { 属性["port"] = (int)端口; }
+                属性["port"] = (int)端口;
                 // Sync chains are passed to remote objects by reference, which needs the full level.
                 var 服务端 = new BinaryServerFormatterSinkProvider();
                 服务端.TypeFilterLevel = TypeFilterLevel.Full;

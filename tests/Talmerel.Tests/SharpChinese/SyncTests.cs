@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Remoting.Channels;
@@ -54,18 +55,49 @@ namespace Talmerel.Tests.SharpChinese
             丙.Dispose();
         }
 
+        /// <summary>
+        /// The caller's side of remote sync, in a process of its own: syncs a local value with the
+        /// one published on SYNC_PORT, sets it to 99, and once told prints the value it then holds.
+        /// </summary>
+        private const string 调用方 = @"
+using System;
+using SharpChinese;
+using SharpChinese.System.同步对象;
+
+static class 调用方
+{
+    static int Main(string[] 参数)
+    {
+        ushort 端口 = SYNC_PORT;
+        var 本地值 = new 整数(0);
+        同步.同步更新(本地值, 同步.从(""127.0.0.1"", 端口).获取远程同步对象(""同步测试""));
+        本地值.值 = 99;
+        Console.WriteLine(""set"");
+        Console.ReadLine();
+        Console.WriteLine(本地值.值);
+        return 0;
+    }
+}";
+
         [Fact]
-        public void RemoteSyncedValueIsUpdatedOverLoopbackAndCanBeRegisteredAgainAfterUnregistering()
+        public void RemoteSyncedValueFollowsAnotherProcessBothWaysAndCanBeRegisteredAgainAfterUnregistering()
         {
             ushort 端口 = 空闲端口();
             var 服务端值 = new 整数(0);
+            string 程序 = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".exe");
             try
             {
                 同步.注册远程同步对象(服务端值).端口和名称为(端口, "同步测试");
-                var 本地值 = new 整数(0);
-                同步.同步更新(本地值, 同步.从("127.0.0.1", 端口).获取远程同步对象("同步测试"));
-                本地值.值 = 42;
-                Assert.Equal(42, 服务端值.值);
+                using (ChildProgram 调用 = new ChildProgram(调用方.Replace("SYNC_PORT", 端口.ToString()), 程序, typeof(同步).Assembly.Location))
+                {
+                    Assert.Equal("set", 调用.ReadLine(20000));
+                    Assert.Equal(99, 服务端值.值);
+                    服务端值.值 = 55;
+                    调用.Process.StandardInput.WriteLine();
+                    Assert.Equal("55", 调用.ReadLine(20000));
+                    Assert.True(调用.WaitForExit(20000));
+                    Assert.Equal(0, 调用.Process.ExitCode);
+                }
 
                 同步.注销远程同步对象(服务端值);
                 Assert.ThrowsAny<Exception>(() => 同步.从("127.0.0.1", 端口).获取远程单向同步对象("同步测试"));
@@ -77,6 +109,7 @@ namespace Talmerel.Tests.SharpChinese
             {
                 同步.注销远程同步对象(服务端值);
                 关闭频道(端口);
+                File.Delete(程序);
             }
         }
 
