@@ -33,6 +33,7 @@ namespace Talmerel.UI
             _device = device;
             Text = FrameCommon.LanguageManager["titleMain"];
             Logo = MakeLogo(Text);
+            LogoSize = Logo.Size;
             Status.SetStatusText(FrameCommon.LanguageManager["textStatus"]);
             _deviceStatus.ItemText = FrameCommon.LanguageManager["textDevice"];
             Status.AddItem(_deviceStatus);

@@ -256,6 +256,8 @@ namespace Talmerel.MainFrame
         {
             if (disposing && (components != null))
             {
+                // Mono's NotifyIcon(IContainer) does not add itself to the container.
+                notifyIcon.Dispose();
                 components.Dispose();
             }
             base.Dispose(disposing);

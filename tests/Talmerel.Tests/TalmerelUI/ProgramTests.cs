@@ -27,7 +27,7 @@ namespace Talmerel.Tests.TalmerelUI
         /// <summary>
         /// The program's own output folder, with its languages, settings and plugins/.
         /// </summary>
-        private static readonly string Folder = Path.GetDirectoryName(typeof(ProgramTests).Assembly.Location)
+        internal static readonly string Folder = Path.GetDirectoryName(typeof(ProgramTests).Assembly.Location)
             .Replace(Path.Combine("tests", "Talmerel.Tests"), "Talmerel.UI");
 
         /// <summary>
@@ -114,6 +114,12 @@ namespace Talmerel.Tests.TalmerelUI
                         .Where(b => b.Name != "ibtPre" && b.Name != "ibtNext").ToArray();
                     Assert.Equal(new[] { "Remote Control" }, top.Select(b => b.Text).ToArray());
                     Assert.Equal(FrmMain.HomePageName, frame.CurrentPageName);
+                    // The title's logo, white on the top bar, is drawn at its right end.
+                    using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(frame.Width, frame.Height))
+                    {
+                        frame.DrawToBitmap(shot, new System.Drawing.Rectangle(0, 0, frame.Width, frame.Height));
+                        Assert.Contains(Enumerable.Range(0, 160 * 40), i => shot.GetPixel(frame.ClientSize.Width - 160 + i % 160, i / 160).ToArgb() == -1);
+                    }
 
                     string[] opened = RunClosingDialogs(() => CustomControls.Ui.Click(top[0], top[0]));
                     Assert.Equal(new[] { "FrmMessageBox" }, opened);

@@ -73,25 +73,58 @@ namespace Talmerel.Tests.TalmerelUI
             }
         }
 
-        /// <summary>The program's main window; MainForm's process-wide exception handlers are unhooked on dispose.</summary>
-        private sealed class Main : FrmMain
+        /// <summary>
+        /// Runs the program beside it as the program starts, with the update check set to come
+        /// at once; prints the Install button's text, and the message once Install is enabled,
+        /// then presses Install in the update window.
+        /// </summary>
+        private const string Driver = @"
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+
+static class Driver
+{
+    const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+    [STAThread]
+    static void Main()
+    {
+        bool checking = false;
+        Timer poll = new Timer();
+        poll.Interval = 100;
+        poll.Tick += delegate
         {
-            public Main(TalmerelApplication host, DeviceLink device) : base(host, device)
+            Form main = null;
+            foreach (Form form in Application.OpenForms)
             {
+                if (form.GetType().Name == ""FrmMain"") main = form;
             }
-
-            protected override void Dispose(bool disposing)
+            if (main == null) return;
+            Type frame = main.GetType().BaseType;
+            Form upgrade = (Form)frame.GetField(""_updaterForm"", Private).GetValue(main);
+            Button install = (Button)upgrade.Controls[""btnInstall""];
+            if (!checking)
             {
-                Application.ThreadException -= (ThreadExceptionEventHandler)Handler(typeof(ThreadExceptionEventHandler), "Application_ThreadException");
-                AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler)Handler(typeof(UnhandledExceptionEventHandler), "CurrentDomain_UnhandledException");
-                base.Dispose(disposing);
+                // The first check comes after 2 to 10 minutes: the timer is set to fire now.
+                object utility = frame.GetField(""_updateUtility"", Private).GetValue(main);
+                ((System.Timers.Timer)utility.GetType().GetField(""_checktimer"", Private).GetValue(utility)).Interval = 1;
+                checking = true;
+                Console.WriteLine(""install: "" + install.Text);
             }
-
-            private Delegate Handler(Type type, string name)
+            else if (install.Enabled)
             {
-                return Delegate.CreateDelegate(type, this, typeof(MainForm).GetMethod(name, Private));
+                poll.Stop();
+                Console.WriteLine(""message: "" + upgrade.Controls[""lblMessage""].Text);
+                upgrade.Show(main);
+                install.PerformClick();
             }
-        }
+        };
+        poll.Start();
+        Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ""Talmerel.UI.exe"")).EntryPoint.Invoke(null, null);
+    }
+}";
 
         private static string NewFolder()
         {
@@ -166,55 +199,44 @@ namespace Talmerel.Tests.TalmerelUI
         }
 
         [Fact]
-        public void TheProgramsMainWindowChecksDownloadsVerifiesAndInstallsTheNewVersion()
+        public void TheProgramChecksDownloadsVerifiesAndInstallsTheNewVersionThenEnds()
         {
+            // A copy of the program's folder, its settings pointing at the update server.
             string dir = NewFolder();
-            FrameCommon.Init(Path.Combine(Path.GetDirectoryName(typeof(FrmMain).Assembly.Location), "Languages", "Languages.xml"));
-            using (UpdateServer server = new UpdateServer())
-            using (DeviceLink device = new DeviceLink())
+            foreach (string file in Directory.GetFiles(ProgramTests.Folder, "*", SearchOption.AllDirectories))
             {
+                string copy = Path.Combine(dir, file.Substring(ProgramTests.Folder.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            ProgramTests.InitFrame();
+            // A system tray (Debian's trayer), which the program's tray icon goes into.
+            using (Process tray = Process.Start(new ProcessStartInfo("trayer") { UseShellExecute = false, RedirectStandardError = true }))
+            using (UpdateServer server = new UpdateServer())
+            {
+                Thread.Sleep(2000);
                 ProfileFileCore settings = new ProfileFileCore(Path.Combine(dir, "Settings.xml"));
-                settings["UpdateServer"] = "127.0.0.1";
+                settings.Load();
                 settings["UpdatePort"] = server.Port.ToString();
-                settings["UpdateUser"] = User;
-                settings["UpdatePassword"] = Password;
-                Main main = new Main(new TalmerelApplication(device), device);
-                main.Show();
-                Updates.Start(main, settings, dir);
-                Form upgrade = (Form)typeof(MainForm).GetField("_updaterForm", Private).GetValue(main);
-                Button install = (Button)upgrade.Controls["btnInstall"];
-                Control message = upgrade.Controls["lblMessage"];
-                try
+                settings["DevicePort"] = Talmerel.Tests.Common.StandIns.FreePort().ToString();
+                settings.Save();
+                using (ChildProgram program = new ChildProgram(Driver, Path.Combine(dir, "Driver.exe")))
                 {
-                    Assert.Equal(FrameCommon.LanguageManager["textUpdateInstall"], install.Text);
-                    // The first check comes after 2 to 10 minutes: the timer is set to fire now.
-                    object utility = typeof(MainForm).GetField("_updateUtility", Private).GetValue(main);
-                    System.Timers.Timer timer = (System.Timers.Timer)utility.GetType().GetField("_checktimer", Private).GetValue(utility);
-                    Assert.True(timer.Enabled);
-                    timer.Interval = 1;
-
-                    PumpUntil(delegate { return install.Enabled; });
-                    Assert.Equal(FrameCommon.LanguageManager["textUpdateFinished"], message.Text);
-                    string[] saved = Directory.GetDirectories(dir);
-                    Assert.Single(saved);
-                    Assert.StartsWith(Updates.SoftwareID + "_", Path.GetFileName(saved[0]));
-
-                    // Else Install shows a modal message box, which would hold the test.
-                    Assert.True(IsExecutable(Path.Combine(saved[0], "install.sh")));
-                    upgrade.Show(main);
-                    Application.DoEvents();
-                    install.PerformClick();
-                    // install.sh-q: the package runs and the program is asked to close.
-                    string mark = Path.Combine(saved[0], "installed.txt");
-                    PumpUntil(delegate { return File.Exists(mark) && main.IsDisposed; });
-                    Assert.StartsWith("Talmerel update installed", File.ReadAllText(mark));
+                    // install.sh-q: the package runs and the program is asked to close, and ends
+                    // at once (a tray icon left to the finalizer at exit hangs it for 40 s).
+                    Assert.True(program.WaitForExit(30000), "the program did not end");
+                    string output = program.Process.StandardOutput.ReadToEnd();
+                    Assert.Equal(0, program.Process.ExitCode);
+                    Assert.Contains("install: " + FrameCommon.LanguageManager["textUpdateInstall"], output);
+                    Assert.Contains("message: " + FrameCommon.LanguageManager["textUpdateFinished"], output);
                 }
-                finally
-                {
-                    main.StopUpdateChecking();
-                    upgrade.Dispose();
-                    main.Dispose();
-                }
+                string[] saved = Directory.GetDirectories(Path.Combine(dir, "updates"));
+                Assert.Single(saved);
+                Assert.StartsWith(Updates.SoftwareID + "_", Path.GetFileName(saved[0]));
+                string mark = Path.Combine(saved[0], "installed.txt");
+                PumpUntil(() => File.Exists(mark));
+                Assert.StartsWith("Talmerel update installed", File.ReadAllText(mark));
+                tray.Kill();
             }
             Directory.Delete(dir, true);
         }
