@@ -109,18 +109,14 @@ namespace Talmerel.Tests.RemoteControlPlugin
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             Form dialog = null;
             WaitFor(() => (dialog = OpenForm(f => f.GetType().Name == "DialogForm")) != null);
-            // Mono hangs for good scrolling the name box of a dialog that has not painted yet (a
-            // name the box lists is selected and scrolled into view): type once it has painted.
-            bool painted = false;
+            // Mono can hang for good scrolling the name box when the typed name is one the box
+            // lists (recently used files): it is selected and scrolled into view. The list is
+            // emptied first.
             dialog.Invoke(new MethodInvoker(delegate
             {
-                dialog.Paint += delegate { painted = true; };
-                dialog.Invalidate();
-            }));
-            WaitFor(() => painted);
-            dialog.Invoke(new MethodInvoker(delegate
-            {
-                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                ComboBox name = dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                name.Items.Clear();
+                name.Text = path;
                 ((Button)dialog.AcceptButton).PerformClick();
             }));
         }
@@ -320,7 +316,7 @@ namespace Talmerel.Tests.RemoteControlPlugin
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".m3");
             Host host;
-            long closing;
+            long again;
             try
             {
                 using (Window w = new Window())
@@ -362,14 +358,13 @@ namespace Talmerel.Tests.RemoteControlPlugin
                         w.Ui(() => enabled = w.MacroItem("runMacroToolStripMenuItem").Enabled);
                         return enabled;
                     });
-                    long again = w.Host.Now;
+                    again = w.Host.Now;
                     w.Form.BeginInvoke(new MethodInvoker(w.MacroItem("runMacroToolStripMenuItem").PerformClick));
                     AnswerFileDialog(file);
                     WaitFor(() => w.Host.Since(again, Sends).Length == 1);
-                    closing = w.Host.Now;
                 }
                 Thread.Sleep(1000);
-                Assert.Empty(host.Since(closing, Sends));
+                Assert.Single(host.Since(again, Sends));
             }
             finally
             {
