@@ -76,7 +76,7 @@ namespace Talmerel.Tests.TalmerelUI
         /// <summary>
         /// Runs the program beside it as the program starts, with the update check set to come
         /// at once; prints the Install button's text, and the message once Install is enabled,
-        /// then presses Install in the update window.
+        /// then the time it presses Install in the update window.
         /// </summary>
         private const string Driver = @"
 using System;
@@ -117,6 +117,7 @@ static class Driver
             {
                 poll.Stop();
                 Console.WriteLine(""message: "" + upgrade.Controls[""lblMessage""].Text);
+                Console.WriteLine(""pressed: "" + DateTime.Now.Ticks);
                 upgrade.Show(main);
                 install.PerformClick();
             }
@@ -142,6 +143,16 @@ static class Driver
                 Thread.Sleep(20);
             }
             Assert.True(done());
+        }
+
+        private static string Output(string file, string arguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
         }
 
         private static bool IsExecutable(string file)
@@ -210,11 +221,12 @@ static class Driver
                 File.Copy(file, copy);
             }
             ProgramTests.InitFrame();
-            // A system tray (Debian's trayer), which the program's tray icon goes into.
+            // A system tray (Debian's trayer), which the program's tray icon goes into, once its
+            // panel is up.
             using (Process tray = Process.Start(new ProcessStartInfo("trayer") { UseShellExecute = false, RedirectStandardError = true }))
             using (UpdateServer server = new UpdateServer())
             {
-                Thread.Sleep(2000);
+                PumpUntil(() => Output("xwininfo", "-root -children").Contains("\"panel\""));
                 ProfileFileCore settings = new ProfileFileCore(Path.Combine(dir, "Settings.xml"));
                 settings.Load();
                 settings["UpdatePort"] = server.Port.ToString();
@@ -223,10 +235,13 @@ static class Driver
                 using (ChildProgram program = new ChildProgram(Driver, Path.Combine(dir, "Driver.exe")))
                 {
                     // install.sh-q: the package runs and the program is asked to close, and ends
-                    // at once (a tray icon left to the finalizer at exit hangs it for 40 s).
-                    Assert.True(program.WaitForExit(30000), "the program did not end");
+                    // at once (a tray icon left to the finalizer at exit holds it for 40 s).
+                    bool ended = program.WaitForExit(120000);
                     string output = program.Process.StandardOutput.ReadToEnd();
+                    Assert.True(ended, "the program did not end; it wrote: " + output);
                     Assert.Equal(0, program.Process.ExitCode);
+                    long pressed = long.Parse(output.Substring(output.IndexOf("pressed: ") + 9).Split('\n')[0]);
+                    Assert.InRange((program.Process.ExitTime - new DateTime(pressed)).TotalSeconds, 0, 20);
                     Assert.Contains("install: " + FrameCommon.LanguageManager["textUpdateInstall"], output);
                     Assert.Contains("message: " + FrameCommon.LanguageManager["textUpdateFinished"], output);
                 }
