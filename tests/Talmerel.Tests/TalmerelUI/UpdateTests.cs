@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -19,7 +18,6 @@ namespace Talmerel.Tests.TalmerelUI
     public class UpdateTests
     {
         private const string User = "talmerel", Password = "update";
-        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
         /// <summary>
         /// stubs/update-server/serve.sh on a free loopback port, serving a new folder with a
