@@ -243,11 +243,11 @@ namespace Talmerel.Plugin
                                 found = true;
                                 break;
                             }
-                        if (found)
+                        if (found && !t.IsAbstract)
                         {
                             // CreateInstance needs a public parameterless constructor. Abstract
-                            // types and interfaces that implement IPlugin are not skipped and make
-                            // it throw, which stops the whole load.
+                            // types and interfaces that implement IPlugin are skipped, since they
+                            // cannot be instantiated.
                             IPlugin plat = (IPlugin)System.Activator.CreateInstance(t);
                             // The host is linked before the plugin is stored and before any Load
                             // call, so plugins can reach Application during loading.

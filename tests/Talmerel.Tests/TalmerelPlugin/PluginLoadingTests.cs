@@ -48,6 +48,25 @@ namespace Talmerel.Tests.TalmerelPlugin
             Assert.Null(host.AllPlugins);
         }
 
+        [Fact]
+        public void LoadPluginSkipsAbstractPluginTypesAndInterfaces()
+        {
+            string dir = MakePluginFolder(false);
+            CompilerParameters options = new CompilerParameters();
+            options.ReferencedAssemblies.Add(typeof(IPlugin).Assembly.Location);
+            options.OutputAssembly = Path.Combine(dir, "Base.plug");
+            Assert.False(new CSharpCodeProvider().CompileAssemblyFromSource(options,
+                "namespace Sample { public interface IMore : Talmerel.Plugin.IPlugin { } " +
+                "public abstract class BasePlugin : Talmerel.Plugin.PluginBase { } " +
+                "public class RealPlugin : BasePlugin { } }").Errors.HasErrors);
+
+            ApplicationBase host = new ApplicationBase();
+            host.LoadPlugin(dir);
+
+            Assert.Single(host.AllPlugins);
+            Assert.True(host.IsPluginExist("Base.plug", "Sample.RealPlugin"));
+        }
+
         private class CountingPlugin : PluginBase
         {
             public int LoadCoreCalls;
