@@ -419,6 +419,10 @@ namespace Common
 			if(this._languages.Tables.Contains(name))
 			{
 				this._languages.Tables.Remove(name);
+				if(name == this._languages.DataSetName && this._languages.Tables.Count > 0)
+				{
+					this.CurrentLanguage = this._languages.Tables[0].TableName;
+				}
 			}
 		}
 

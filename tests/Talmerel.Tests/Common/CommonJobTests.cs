@@ -55,6 +55,20 @@ namespace Talmerel.Tests.Common
         }
 
         [Fact]
+        public void RemovingTheCurrentLanguageSwitchesToAnotherOne()
+        {
+            using (Language language = new Language())
+            {
+                language.NewLanguage("English");
+                language.NewLanguage("French");
+                language.RemoveLanguage("French");
+                Assert.Equal("English", language.CurrentLanguage);
+                language["Hello"] = "Hello";
+                Assert.Equal("Hello", language.CurrentLanguageTable.Rows.Find("Hello")[1]);
+            }
+        }
+
+        [Fact]
         public void SettingsAreSavedWithATimedBackupAndLoaded()
         {
             string file = Path.Combine(NewFolder(), "settings.xml");
