@@ -164,13 +164,14 @@ namespace Common {
                         foreach (string name in _profileDic.Keys) {
                             dt.Rows.Add(name, _profileDic[name]);
                         }
+                        // Cleared together with the snapshot; a failed write sets it again, so a
+                        // failed save is retried on the next call.
+                        this._changed = false;
                     }
                     dt.WriteXml(this._fileName, XmlWriteMode.WriteSchema);
                 }
-                // Cleared only after a successful write, so a failed save is retried on the next
-                // call.
-                this._changed = false;
             } catch {
+                this._changed = true;
                 // If the write fails, the file is restored from the single ".bak" copy when one
                 // exists.
                 if (File.Exists(this._fileName + ".bak")) {
