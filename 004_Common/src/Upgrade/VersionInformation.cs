@@ -143,6 +143,10 @@ namespace Common.Upgrade
 								break;
 
 							case "PackageList":
+								if (r.IsEmptyElement)
+								{
+									break;
+								}
 								while (r.Read())
 								{
 									if (r.NodeType == System.Xml.XmlNodeType.EndElement && r.Name == "PackageList")
@@ -495,6 +499,10 @@ namespace Common.Upgrade
 								break;
 
 							case "PackageList":
+								if (r.IsEmptyElement)
+								{
+									break;
+								}
 								while (r.Read())
 								{
 									if (r.NodeType == System.Xml.XmlNodeType.EndElement && r.Name == "PackageList")

@@ -98,5 +98,20 @@ namespace Talmerel.Tests.Common
             Assert.Null(VersionInformation.FromFile(file));
             File.Delete(file);
         }
+
+        [Fact]
+        public void VersionInformationWithoutPackagesReadsBack()
+        {
+            string file = Path.GetTempFileName();
+            VersionInformation written = new VersionInformation(7, "Talmerel", "2.1.0", new DateTime(2024, 5, 6, 7, 8, 9),
+                new VersionInformation.Package[0], new VersionInformation.Action[0]);
+            written.WriteToFile(file);
+
+            VersionInformation read = VersionInformation.FromFile(file);
+            File.Delete(file);
+            Assert.NotNull(read);
+            Assert.Empty(read.Packages);
+            Assert.Equal("2.1.0", new VersionInformation(written.ToString()).Version);
+        }
     }
 }
