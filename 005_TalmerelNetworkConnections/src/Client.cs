@@ -326,7 +326,11 @@ namespace Talmerel.NetworkConnections
             ConnectEventHandler evt = OnConnected;
             if (evt != null)
             {
-                evt(this, remote ?? endPoint, local, succeeded);
+                try
+                {
+                    evt(this, remote ?? endPoint, local, succeeded);
+                }
+                catch { }
             }
         }
 

@@ -73,6 +73,7 @@ namespace Talmerel.NetworkConnections
                 }
 
                 _keepRunning = true;
+                _stop.Reset();
                 try
                 {
                     _executingThread = new Thread(new ThreadStart(this.DoEvent));
@@ -165,7 +166,11 @@ namespace Talmerel.NetworkConnections
                             _executing = false;
                             break;
                         }
-                        _handler.Invoke(data);
+                        try
+                        {
+                            _handler.Invoke(data);
+                        }
+                        catch { }
                     }
                 }
                 _executing = false;

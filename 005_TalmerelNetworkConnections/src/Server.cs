@@ -1631,7 +1631,11 @@ namespace Talmerel.NetworkConnections
 
                 if (remote != null)
                 {
-                    acceptH(this, remote, local);
+                    try
+                    {
+                        acceptH(this, remote, local);
+                    }
+                    catch { }
                 }
             }
         }

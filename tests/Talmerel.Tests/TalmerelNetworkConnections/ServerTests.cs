@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -72,6 +74,60 @@ namespace Talmerel.Tests.TalmerelNetworkConnections
                     second.Close();
                     Assert.Equal("closed " + secondPort, log.Next());
                 }
+            }
+        }
+
+        /// <summary>
+        /// A server whose OnReceived handler throws on type 7, in a process of its own: a client
+        /// sends 7 then 8, and the program prints whether 8 was still raised.
+        /// </summary>
+        private const string ThrowingHandler = @"
+using System;
+using System.Net;
+using System.Threading;
+using Talmerel.NetworkConnections;
+
+static class ThrowingHandler
+{
+    static int Main()
+    {
+        Server server = new Server();
+        server.StartListening(0);
+        ManualResetEvent received = new ManualResetEvent(false);
+        server.OnReceived += (s, remote, local, type, data) =>
+        {
+            if (type == 7) throw new InvalidOperationException(""handler fails"");
+            received.Set();
+        };
+        ManualResetEvent connected = new ManualResetEvent(false);
+        Client client = new Client();
+        client.OnConnected += (s, remote, local, succeeded) => connected.Set();
+        client.Connect(new IPEndPoint(IPAddress.Loopback, server.ServerIPEndPoint.Port));
+        connected.WaitOne(5000);
+        client.Send(7);
+        client.Send(8);
+        Console.WriteLine(received.WaitOne(5000) ? ""received"" : ""lost"");
+        client.Dispose();
+        server.Dispose();
+        return 0;
+    }
+}";
+
+        [Fact]
+        public void AHandlerThatThrowsDoesNotEndTheProcessOrStopLaterEvents()
+        {
+            string exe = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".exe");
+            try
+            {
+                using (ChildProgram program = new ChildProgram(ThrowingHandler, exe, typeof(Server).Assembly.Location))
+                {
+                    Assert.Equal("received", program.ReadLine(20000));
+                    Assert.True(program.WaitForExit(20000));
+                }
+            }
+            finally
+            {
+                File.Delete(exe);
             }
         }
     }
