@@ -16,6 +16,7 @@ namespace CustomControls
         /// calls.
         /// </summary>
         private static Image _combobutton_normal;
+        private static Image _combobutton_inactive;
         private static Image _checkbox_normal;
         private static Image _checkbox_inactive;
         private static Image _checkbox_checked;
@@ -53,10 +54,8 @@ namespace CustomControls
                 switch (state)
                 {
                     case ButtonState.All:
-                        // Only one cached image is kept for every state, so whichever state is
-                        // drawn first decides the image: if Inactive comes first, ComboButton1 is
-                        // used for all states afterwards, and otherwise ComboButton is used even
-                        // for Inactive.
+                        // Inactive keeps its own cached image (ComboButton1); every other state
+                        // shares the cached ComboButton image.
                         if (_combobutton_normal == null)
                             _combobutton_normal = Resources.ComboButton;
                         break;
@@ -69,8 +68,8 @@ namespace CustomControls
                             _combobutton_normal = Resources.ComboButton;
                         break;
                     case ButtonState.Inactive:
-                        if (_combobutton_normal == null)
-                            _combobutton_normal = Resources.ComboButton1;
+                        if (_combobutton_inactive == null)
+                            _combobutton_inactive = Resources.ComboButton1;
                         break;
                     case ButtonState.Normal:
                         if (_combobutton_normal == null)
@@ -90,7 +89,7 @@ namespace CustomControls
                 imgAttrs.SetColorKey(Color.Magenta, Color.Magenta);
                 // The 14x14 image is placed at the right edge of the area and centred vertically,
                 // rather than stretched to fill it.
-                graphics.DrawImage(_combobutton_normal, new Rectangle(x + width - 14, y + (height - 14) / 2, 14, 14), 0, 0, 14, 14, GraphicsUnit.Pixel, imgAttrs);
+                graphics.DrawImage(state == ButtonState.Inactive ? _combobutton_inactive : _combobutton_normal, new Rectangle(x + width - 14, y + (height - 14) / 2, 14, 14), 0, 0, 14, 14, GraphicsUnit.Pixel, imgAttrs);
             }
             else
             {
@@ -129,12 +128,11 @@ namespace CustomControls
                         break;
                 }
 
-                // The arrow points use only width and height, not x and y, so the triangle lands
-                // in the right spot only when the area is drawn at the origin. Example: width 16,
-                // height 17 gives (6,7), (10,7), (8,9).
-                points[0] = new Point(width / 2 - 2, (height - 3) / 2);
-                points[1] = new Point(width / 2 + 2, (height - 3) / 2);
-                points[2] = new Point(width / 2, (height - 3) / 2 + 2);
+                // The arrow points are offset by x and y so the triangle lands inside the area.
+                // Example: at the origin, width 16, height 17 gives (6,7), (10,7), (8,9).
+                points[0] = new Point(x + width / 2 - 2, y + (height - 3) / 2);
+                points[1] = new Point(x + width / 2 + 2, y + (height - 3) / 2);
+                points[2] = new Point(x + width / 2, y + (height - 3) / 2 + 2);
 
                 graphics.FillRectangle(brh, x, y, width, height);
                 // DrawRectangle with the full width and height outlines one pixel past the filled
