@@ -373,15 +373,14 @@ namespace CustomControls
                     _date = _maxDate;
                 if (_date < _minDate)
                     _date = _minDate;
-                // The text is built from the value that was passed in, not the clamped _date. If
-                // the value is out of range, the text and DateTime disagree.
+                // The text is built from the clamped _date, so the text and DateTime agree.
                 if (this.Style == CellStyles.Date)
                 {
-                    this._text = value.ToLongDateString();
+                    this._text = _date.ToLongDateString();
                 }
                 else if (this.Style == CellStyles.Time)
                 {
-                    this._text = value.ToLongTimeString();
+                    this._text = _date.ToLongTimeString();
                 }
             }
         }
@@ -1051,13 +1050,13 @@ namespace CustomControls
                 return "00";
             }
             string tem = mac.ToUpper();
-            // The range check runs on the original characters, so a lowercase 'a' to 'f' is above
-            // 'F' and is rejected. Only upper-case input passes.
-            if ((mac[0] < '0') || (((mac[0] > '9') && (mac[0] < 'A')) || (mac[0] > 'F')))
+            // The range check runs on the upper-cased characters, so a lowercase 'a' to 'f' is
+            // accepted as well.
+            if ((tem[0] < '0') || (((tem[0] > '9') && (tem[0] < 'A')) || (tem[0] > 'F')))
             {
                 return "00";
             }
-            if ((mac[1] < '0') || (((mac[1] > '9') && (mac[1] < 'A')) || (mac[1] > 'F')))
+            if ((tem[1] < '0') || (((tem[1] > '9') && (tem[1] < 'A')) || (tem[1] > 'F')))
             {
                 return "00";
             }
@@ -1212,15 +1211,17 @@ namespace CustomControls
         {
             this._cells.Remove(cell);
             // Reassigning the old percents drops the last entry and rescales the rest to 100. This
-            // goes by position, not by which cell was removed. If the last cell is removed, the
-            // setter throws on a null array.
-            this.WidthPercents = this._widthPercents;
+            // goes by position, not by which cell was removed. When no percents were set, they
+            // stay unset.
+            if (this._widthPercents != null)
+                this.WidthPercents = this._widthPercents;
             this.ResizeChildren();
         }
         public void RemoveAt(int index)
         {
             this._cells.RemoveAt(index);
-            this.WidthPercents = this._widthPercents;
+            if (this._widthPercents != null)
+                this.WidthPercents = this._widthPercents;
             this.ResizeChildren();
         }
         public int IndexOf(CustomGridCell cell)

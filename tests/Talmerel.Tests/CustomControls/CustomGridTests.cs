@@ -51,5 +51,33 @@ namespace Talmerel.Tests.CustomControls
                 Assert.Equal("", grid[0, 2].Text);
             }
         }
+
+        [Fact]
+        public void MacCellKeepsLowerCaseHexDigits()
+        {
+            CustomGridCell cell = new CustomGridCell();
+            cell.Style = CellStyles.MACInput;
+            cell.Text = "0a-1b-2c-3d-4e-ff";
+            Assert.Equal("0A-1B-2C-3D-4E-FF", cell.Text);
+        }
+
+        [Fact]
+        public void RemovingAFixedWidthChildLeavesTheOthersLaidOut()
+        {
+            CustomGridCell parent = new CustomGridCell();
+            parent.Style = CellStyles.Parent;
+            parent.Width = 100;
+            parent.ChildCell.FixWidth = true;
+            parent.ChildCell.Widths = new int[] { 40, 60 };
+            CustomGridCell first = new CustomGridCell();
+            CustomGridCell second = new CustomGridCell();
+            parent.ChildCell.Add(first);
+            parent.ChildCell.Add(second);
+
+            parent.ChildCell.Remove(second);
+
+            Assert.Equal(1, parent.ChildCell.Count);
+            Assert.Equal(100, first.Width);
+        }
     }
 }
