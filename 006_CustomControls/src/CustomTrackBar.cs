@@ -142,8 +142,8 @@ namespace CustomControls
 
 			int maxHeight = Math.Max(_leftImage.Height,_rightImage.Height);
 			Rectangle allRect = new Rectangle(HPadding, (this.Height-maxHeight)/2, this.Width-HPadding*2,maxHeight);
-			Rectangle leftRect = new Rectangle(HPadding, (this.Height-_leftImage.Height)/2,pos,_leftImage.Height);	
-			Rectangle rightRect = new Rectangle(pos, (this.Height- _rightImage.Height)/2,this.Width-HPadding*2 - pos, _rightImage.Height);
+			Rectangle leftRect = new Rectangle(HPadding, (this.Height-_leftImage.Height)/2,pos-HPadding,_leftImage.Height);	
+			Rectangle rightRect = new Rectangle(pos, (this.Height- _rightImage.Height)/2,this.Width-HPadding - pos, _rightImage.Height);
 
 			Rectangle buttonRect = new Rectangle(pos-_trackButtonSize.Width/2,(Height-_trackButtonSize.Height)/2,_trackButtonSize.Width,_trackButtonSize.Height);
 
@@ -250,8 +250,8 @@ namespace CustomControls
 		}
 
 		/// <summary>
-		/// Taking the key here keeps Left and Right from moving focus to another control. Returning
-		/// true swallows every dialog key, including Tab.
+		/// Taking the arrow keys here keeps them from moving focus to another control. Other
+		/// dialog keys, such as Tab, are passed on to the base handling.
 		/// </summary>
 		protected override bool ProcessDialogKey(Keys keyData)
 		{
@@ -277,7 +277,7 @@ namespace CustomControls
 						m_OnValueChanged(this,EventArgs.Empty);
 				}
 			}
-			return true;
+			return (keyData==Keys.Left || keyData==Keys.Right || keyData==Keys.Up || keyData==Keys.Down) || base.ProcessDialogKey(keyData);
 		}
 
 		protected override void OnLostFocus(EventArgs e)

@@ -75,5 +75,21 @@ namespace Talmerel.Tests.CustomControls
                 control.Dispose();
             }
         }
+
+        [Fact]
+        public void EscapeOnATrackBarReachesTheFormsCancelButton()
+        {
+            CustomTrackBar bar = new CustomTrackBar();
+            Button cancel = new Button();
+            bool cancelled = false;
+            cancel.Click += delegate { cancelled = true; };
+            using (Form form = Ui.Show(bar, cancel))
+            {
+                form.CancelButton = cancel;
+                typeof(CustomTrackBar).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(bar, new object[] { Keys.Escape });
+                Assert.True(cancelled);
+            }
+        }
     }
 }
