@@ -832,6 +832,7 @@ namespace CustomControls.Graph
             }
             set
             {
+                base.MinY = value;
                 if (_autoRefresh)
                 {
                     Redraw();
@@ -847,6 +848,7 @@ namespace CustomControls.Graph
             }
             set
             {
+                base.MaxY = value;
                 if (_autoRefresh)
                 {
                     Redraw();

@@ -269,8 +269,6 @@ namespace CustomControls.Graph
 		public override float MaxX
 		{
 			get { return base.MaxX; }
-			// Unlike MinY and MaxY, the X bounds are stored, because the scale is laid out from
-			// them.
 			set{base.MaxX=value;if(_autoRefresh) Redraw();}
 		}
 		public override float MinX
@@ -282,13 +280,13 @@ namespace CustomControls.Graph
 		public override float MinY
 		{
 			get { return base.MinY; }
-			set{if(_autoRefresh)Redraw();}
+			set{base.MinY=value;if(_autoRefresh)Redraw();}
 		}
 
 		public override float MaxY
 		{
 			get { return base.MaxY; }
-			set{if(_autoRefresh)Redraw();}
+			set{base.MaxY=value;if(_autoRefresh)Redraw();}
 		}
 		public bool QAMVisible
 		{

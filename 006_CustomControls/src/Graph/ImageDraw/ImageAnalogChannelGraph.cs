@@ -61,9 +61,7 @@ namespace CustomControls.Graph.ImageDraw
         bool _autorefresh = true;
 
         /// <summary>
-        /// The default X range of -20..40 gives ten scale ticks from -15 to +30 (see Redraw). MaxY
-        /// and MinY are set through base because the overrides in this class do not store their
-        /// value.
+        /// The default X range of -20..40 gives ten scale ticks from -15 to +30 (see Redraw).
         /// </summary>
         public ImageAnalogChannelGraph(Image img)
             : base(img)
@@ -715,9 +713,6 @@ namespace CustomControls.Graph.ImageDraw
             }
         }
 
-        /// <summary>
-        /// The setter only redraws; it does not pass the value on to base.MinY.
-        /// </summary>
         public override float MinY
         {
             get
@@ -726,14 +721,12 @@ namespace CustomControls.Graph.ImageDraw
             }
             set
             {
+                base.MinY = value;
                 if (_autorefresh)
                     this.Redraw();
             }
         }
 
-        /// <summary>
-        /// The setter only redraws; it does not pass the value on to base.MaxY.
-        /// </summary>
         public override float MaxY
         {
             get
@@ -742,6 +735,7 @@ namespace CustomControls.Graph.ImageDraw
             }
             set
             {
+                base.MaxY = value;
                 if (_autorefresh)
                     this.Redraw();
             }

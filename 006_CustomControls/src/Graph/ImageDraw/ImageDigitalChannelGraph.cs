@@ -449,11 +449,10 @@ namespace CustomControls.Graph.ImageDraw
         /// </summary>
         public override float MinY
         {
-            // MinY and MaxY ignore the incoming value, so the vertical range stays as set in the
-            // constructor.
             get { return base.MinY; }
             set
             {
+                base.MinY = value;
                 if (_autorefresh)
                 {
                     this.Redraw();
@@ -469,6 +468,7 @@ namespace CustomControls.Graph.ImageDraw
             get { return base.MaxY; }
             set
             {
+                base.MaxY = value;
                 if (_autorefresh)
                 {
                     this.Redraw();
