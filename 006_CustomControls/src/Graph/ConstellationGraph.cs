@@ -282,7 +282,14 @@ namespace CustomControls.Graph
                 _autoRefresh = value;
                 if (value)
                 {
-                    Redraw();
+                    if (_isOnDemand)
+                    {
+                        StartOnDemandDraw();
+                    }
+                    else
+                    {
+                        Redraw();
+                    }
                 }
             }
         }
@@ -450,6 +457,8 @@ namespace CustomControls.Graph
 		/// </summary>
 		public void AddOnDemandData(sbyte[] data)
 		{
+            lock (_onDemandData)
+            {
             for (int i = 0; i < data.Length; i += 2)
                      {
                          if ((i + 1) < data.Length)
@@ -467,8 +476,6 @@ namespace CustomControls.Graph
                              }
                          }
                      }
-            lock (_onDemandData)
-            {
                 _onDemandData.Add(data);
             }
         }

@@ -206,7 +206,9 @@ namespace CustomControls.Graph.ImageDraw
             get { return _autorefresh; }
             set { 
                 _autorefresh=value;
-                if(value==true)
+                if(value==true && _isondemand==true)
+                    StartOnDemandDraw();
+                else if(value==true)
                     Redraw();
             }
         }
