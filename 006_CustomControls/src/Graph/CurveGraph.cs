@@ -386,7 +386,7 @@ namespace CustomControls.Graph
                 {
                     // Labels beyond the data length are ignored and missing labels are simply not
                     // drawn; each label is centred in its slot just below the X axis.
-                    if (i < _labels.Length) DrawString(_labels[i], this.Font, this.ForeColor, (float)((xn * (i * 2 + 0.5))), -10, xn * 2, 10);
+                    if (_labels != null && i < _labels.Length) DrawString(_labels[i], this.Font, this.ForeColor, (float)((xn * (i * 2 + 0.5))), -10, xn * 2, 10);
                 }
             }
             DrawString(_descriptionX, this.Font, this.ForeColor, -20, -20, 130, 10);

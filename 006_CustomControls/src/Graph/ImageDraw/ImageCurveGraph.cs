@@ -356,7 +356,7 @@ namespace CustomControls.Graph.ImageDraw
                 {
                     // Labels beyond the number of values are never drawn, and values without a
                     // label get none.
-                    if(i<_labels.Length)
+                    if(_labels != null && i<_labels.Length)
                         DrawString(_labels[i], Font, ForeColor, (float)(x * (i * 2 + 0.5f)), -10, x * 2, 10);
                 }
             }
