@@ -190,7 +190,7 @@ namespace CustomControls.Graph
 			float offset=(_max-_min)/4;
 			for(int loop=-1;loop<5;loop++)
 			{
-				DrawLine(Color.Black,1,0,loop*10,-1,loop*10);
+				DrawLine(Color.Black,1,0,(loop+1)*10,-1,(loop+1)*10);
 				DrawString(((float)(_min+loop*offset)).ToString("f1"),Font,ForeColor,-10,(float)(loop+1)*10-3,10,6);
 			}
 			
