@@ -363,15 +363,18 @@ namespace CustomControls.Graph.ImageDraw
                         // The key uses the centred position, so changing PointsX or PointsY later
                         // does not re-key points already recorded.
                         TmpPoint tp = new TmpPoint((short)(data[i] + _pointsX / 2), (short)(data[i + 1] + _pointsY / 2));
-                        if (_existsp.Contains(tp) == false)
+                        lock (_ondemanddata)
                         {
-                            _existsp.Add(tp);
-                            FillRectangle(_pointcolor, data[i] + _pointsX / 2, data[i + 1] + _pointsY / 2, 1, 1);
+                            if (_existsp.Contains(tp) == false)
+                            {
+                                _existsp.Add(tp);
+                                FillRectangle(_pointcolor, data[i] + _pointsX / 2, data[i + 1] + _pointsY / 2, 1, 1);
+                            }
                         }
                     }
                 }
             }            
-            // Only the list update is locked. The _existsp checks above run outside the lock.
+            // The list update and the _existsp checks above both use the same lock.
             lock (_ondemanddata)
             {
                 _ondemanddata.Add(data);
