@@ -149,7 +149,7 @@ namespace CustomControls.Graph
 
         /// <summary>
         /// Each curve's point array is sorted by X in place, so the caller's arrays are reordered
-        /// too. Array.Sort throws if a curve's Data is null.
+        /// too. A curve whose Data is null is left as it is.
         /// </summary>
         public CurveData[] Data
         {
@@ -161,7 +161,10 @@ namespace CustomControls.Graph
                 {
                     for (int i = 0; i < _data.Length; i++)
                     {
-                        Array.Sort(_data[i].Data, new PointFCmp());
+                        if (_data[i].Data != null)
+                        {
+                            Array.Sort(_data[i].Data, new PointFCmp());
+                        }
                     }
                 }
                 if (_autoRefresh)

@@ -52,5 +52,62 @@ namespace Talmerel.Tests.CustomControls
                 }
             }
         }
+
+        [Fact]
+        public void MultiCurveDataMayHoldACurveWithoutPoints()
+        {
+            using (Bitmap bitmap = new Bitmap(320, 240))
+            {
+                ImageMultiCurveGraph g = new ImageMultiCurveGraph(bitmap);
+                g.ResumeDraw();
+                g.Data = new[] { new CurveData(null, Color.Red, Color.Blue, "empty"), new CurveData(new[] { new PointF(5, 5), new PointF(1, 2) }, Color.Red, Color.Blue, "two") };
+                Assert.Equal(1, g.Data[1].Data[0].X);
+            }
+        }
+
+        [Fact]
+        public void CurveGraphDrawsWithoutLabels()
+        {
+            using (CurveGraph g = new CurveGraph())
+            {
+                g.Max = 10;
+                g.Values = new float[] { 1, 5, 3 };
+                g.Labels = null;
+                g.ResumeDraw();
+            }
+        }
+
+        [Fact]
+        public void AnalogChannelGraphKeepsAnAssignedYRange()
+        {
+            using (AnalogChannelGraph g = new AnalogChannelGraph())
+            {
+                g.MaxY = 100;
+                g.MinY = 10;
+                Assert.Equal(new[] { 10f, 100f }, new[] { g.MinY, g.MaxY });
+            }
+        }
+
+        [Fact]
+        public void OnDemandPointsStayWhenAutoRefreshIsTurnedOn()
+        {
+            using (ConstellationGraph g = new ConstellationGraph())
+            {
+                g.Size = new Size(296, 296);
+                g.ColumnsCount = 4;
+                g.RowsCount = 4;
+                g.PointColor = Color.Red;
+                g.IsOnDemand = true;
+                g.ResumeDraw();
+                g.AddOnDemandData(new sbyte[] { 10, 10 });
+                g.AutoRefresh = true;
+                Bitmap image = (Bitmap)g.Image;
+                bool red = false;
+                for (int y = 0; y < image.Height; y++)
+                    for (int x = 0; x < image.Width; x++)
+                        if (image.GetPixel(x, y).ToArgb() == Color.Red.ToArgb()) red = true;
+                Assert.True(red);
+            }
+        }
     }
 }

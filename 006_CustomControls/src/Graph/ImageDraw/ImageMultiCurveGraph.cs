@@ -159,7 +159,10 @@ namespace CustomControls.Graph.ImageDraw
                         // Each curve's points are sorted by X so consecutive segments run left to
                         // right. Points with equal X compare as equal, so their relative order
                         // after sorting is not fixed.
-                        Array.Sort(_data[i].Data, new PointFCmp());
+                        if (_data[i].Data != null)
+                        {
+                            Array.Sort(_data[i].Data, new PointFCmp());
+                        }
                     }
                 }
                 if (_autorefresh)
