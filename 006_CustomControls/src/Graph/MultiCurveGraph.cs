@@ -426,6 +426,8 @@ namespace CustomControls.Graph
                             FillPie(_data[i].PointColors, (_data[i].Data[j].X + (i + 1) * step) - 0.5f,
                                 (_data[i].Data[j].Y + (i + 1) * 2 * step) - 1, 1, 2, 0, 360);
                         }
+                        FillPie(_data[i].PointColors, (_data[i].Data[j].X + (i + 1) * step) - 0.5f,
+                            (_data[i].Data[j].Y + (i + 1) * 2 * step) - 1, 1, 2, 0, 360);
                     }
                 }
             }

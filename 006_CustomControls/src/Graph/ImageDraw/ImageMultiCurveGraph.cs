@@ -421,14 +421,18 @@ namespace CustomControls.Graph.ImageDraw
                                              _data[j].Data[k + 1].X + (j + 1)*u,
                                              _data[j].Data[k + 1].Y + (j + 1)*2*u);
 
-                                    // Marker for each point except the last, since the loop stops
-                                    // one short. The 1x2 size in world units appears round because
+                                    // Marker for each point but the last, which is marked after
+                                    // the loop. The 1x2 size in world units appears round because
                                     // the Y scale is compressed.
                                     FillPie(_data[j].PointColors,
                                             _data[j].Data[k].X + (j + 1)*u - 0.5f,
                                             _data[j].Data[k].Y + (j + 1)*2*u - 1,
                                             1, 2, 0, 360);
                                 }
+                                FillPie(_data[j].PointColors,
+                                        _data[j].Data[k].X + (j + 1)*u - 0.5f,
+                                        _data[j].Data[k].Y + (j + 1)*2*u - 1,
+                                        1, 2, 0, 360);
                             }
                         }
                     }
