@@ -468,7 +468,11 @@ namespace CustomControls.Graph
             {
                 value = _minValue;
             }
-            // Divides by zero when MinValue equals MaxValue, which both setters allow.
+            // MinValue equal to MaxValue, which both setters allow, leaves no span, so every value maps to 0.
+            if (_maxValue == _minValue)
+            {
+                return 0;
+            }
             return ((value - _minValue) / (_maxValue - _minValue)) * 100;
         }
 	}
