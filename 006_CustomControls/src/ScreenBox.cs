@@ -19,6 +19,9 @@ namespace CustomControls
         {
             if (!_isDisposed)
             {
+                _timer.Stop();
+                _timer.Dispose();
+
                 if (_image != null)
                 {
                     _image.Dispose();

@@ -70,5 +70,21 @@ namespace Talmerel.Tests.CustomControls
                 Assert.Equal(Color.Red.ToArgb(), Shown(box, 0, 0).ToArgb());
             }
         }
+
+        [Fact]
+        public void DisposingDuringACaptureStopsTheCapture()
+        {
+            ScreenBox box = new ScreenBox();
+            box.Data = Frame(0xF800);
+            box.StartCapture();
+            box.Dispose();
+            // The capture timer ticks every second; a tick after Dispose must not touch the box.
+            for (int i = 0; i < 150; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.Equal(0, box.CapturedImageCount);
+        }
     }
 }
