@@ -519,9 +519,10 @@ namespace CustomControls
                         g.DrawString(_title, Font, brush, new RectangleF(locationX, drawY, drawWidth, titleHeight), sf);
                     }
 
-                    // The line starts 3 px after the title's single-line width and stops 5 px
-                    // short of the right edge of the area.
-                    float lineX = locationX + g.MeasureString(_title, Font).Width + 3;
+                    // The line starts 3 px after the end of the title's single line (centred
+                    // above or below an image) and stops 5 px short of the right edge of the area.
+                    float titleWidth = g.MeasureString(_title, Font).Width;
+                    float lineX = locationX + (sf.Alignment == StringAlignment.Center ? (drawWidth + titleWidth) / 2 : titleWidth) + 3;
                     float lineY = drawY + titleHeight/2;
                     using (Pen pen = new Pen(_lineColor, 1))
                     {
@@ -562,7 +563,8 @@ namespace CustomControls
                     }
 
                     // Here the gap between title and line is 6 px.
-                    float lineX = locationX + g.MeasureString(_title, Font).Width + 6;
+                    float titleWidth = g.MeasureString(_title, Font).Width;
+                    float lineX = locationX + (sf.Alignment == StringAlignment.Center ? (drawWidth + titleWidth) / 2 : titleWidth) + 6;
                     float lineY = drawY + titleHeight / 2;
                     using (Pen pen = new Pen(_lineColor, 1))
                     {
