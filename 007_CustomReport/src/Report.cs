@@ -1,9 +1,13 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 
@@ -87,6 +91,7 @@ namespace CustomReport
 			using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
 			{
 				BinaryFormatter formatter = new BinaryFormatter();
+				formatter.Binder = new ReportBinder();
 				_thumbnail = (Image)formatter.Deserialize(fileStream);
 				_fileiInfo = (string)formatter.Deserialize(fileStream);
 				_accessory = (ArrayList)formatter.Deserialize(fileStream);
@@ -256,6 +261,7 @@ namespace CustomReport
 			using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
 			{
 				BinaryFormatter formatter = new BinaryFormatter();
+				formatter.Binder = new ReportBinder();
 				return ((Image)formatter.Deserialize(fileStream));
 			}
 		}
@@ -265,6 +271,7 @@ namespace CustomReport
 			using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
 			{
 				BinaryFormatter formatter = new BinaryFormatter();
+				formatter.Binder = new ReportBinder();
 				formatter.Deserialize(fileStream);
 				return ((string)formatter.Deserialize(fileStream));
 			}
@@ -275,9 +282,45 @@ namespace CustomReport
 			using (FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
 			{
 				BinaryFormatter formatter = new BinaryFormatter();
+				formatter.Binder = new ReportBinder();
 				formatter.Deserialize(fileStream);
 				formatter.Deserialize(fileStream);
 				return ((ArrayList)formatter.Deserialize(fileStream));
+			}
+		}
+
+		private sealed class ReportBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				string simpleName = new AssemblyName(assemblyName).Name;
+				foreach (Assembly assembly in new Assembly[] { typeof(Report).Assembly, typeof(Image).Assembly, typeof(DataTable).Assembly, typeof(object).Assembly })
+				{
+					if (assembly.GetName().Name != simpleName) continue;
+					Type type = assembly.GetType(typeName);
+					if (type != null && IsAllowed(type)) return type;
+					break;
+				}
+				throw new SerializationException("Unexpected type in report file: " + typeName);
+			}
+
+			private static bool IsAllowed(Type type)
+			{
+				if (type.IsArray) return IsAllowed(type.GetElementType());
+				if (type.IsGenericType)
+				{
+					Type definition = type.GetGenericTypeDefinition();
+					if (definition != typeof(List<>) && definition.Assembly != typeof(Report).Assembly) return false;
+					foreach (Type argument in type.GetGenericArguments())
+					{
+						if (!IsAllowed(argument)) return false;
+					}
+					return true;
+				}
+				if (type.Assembly == typeof(Report).Assembly || type.Assembly == typeof(Image).Assembly) return true;
+				return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
+					|| type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(ArrayList)
+					|| type == typeof(DataTable) || type == typeof(Version);
 			}
 		}
 
