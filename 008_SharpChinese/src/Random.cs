@@ -7,6 +7,8 @@ namespace SharpChinese
     /// </summary>
     public static class 随机数生成器
     {
+        private static readonly Random _随机 = new Random();
+
         public static Random 创建(int 种子)
         {
             return new Random(种子);
@@ -17,10 +19,9 @@ namespace SharpChinese
         /// </summary>
         public static int 获取随机数()
         {
-            // A new Random is created on every call; calls close together can get the same
-            // time-based seed and return equal values.
-            var random = new Random();
-            return random.Next();
+            // A single shared Random is used, so calls close together return different values.
+            var random = _随机;
+            lock (random) { return random.Next(); }
         }
 
         /// <summary>
@@ -44,6 +45,7 @@ namespace SharpChinese
     /// </summary>
     public class 随机数获取对象
     {
+        private static readonly Random _随机 = new Random();
         private double _最小值;
         private double _最大值;
         public 随机数获取对象(double 最小值, double 最大值)
@@ -58,10 +60,10 @@ namespace SharpChinese
         /// <returns></returns>
         public int 的整数()
         {
-            var random = new Random();
+            var random = _随机;
             // Both bounds are truncated to int and the upper bound is made inclusive, e.g. (1.9,
             // 5.2) gives 1..5. A maximum of int.MaxValue overflows when 1 is added.
-            return random.Next((int)_最小值, (int)_最大值 + 1);
+            lock (random) { return random.Next((int)_最小值, (int)_最大值 + 1); }
         }
 
         /// <summary>
@@ -70,9 +72,9 @@ namespace SharpChinese
         /// <returns></returns>
         public double 的小数()
         {
-            var random = new Random();
+            var random = _随机;
             // The result lies in [最小值, 最大值), because NextDouble never reaches 1.
-            return _最小值 + (random.NextDouble() * (_最大值 - _最小值));
+            lock (random) { return _最小值 + (random.NextDouble() * (_最大值 - _最小值)); }
         }
     }
 
