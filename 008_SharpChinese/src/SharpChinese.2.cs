@@ -102,15 +102,22 @@ namespace SharpChinese
             // The registry maps object, then port, then a list of class names. Registering the
             // same object, port and class again returns early, before the channel and service are
             // touched.
+            if (_远程对象字典.ContainsKey(_对象) &&
+                _远程对象字典[_对象].ContainsKey(端口) &&
+                _远程对象字典[_对象][端口].Contains(当前类))
+            {
+                return;
+            }
+
+            // The TCP channel for the port is obtained before the object is published under 当前类;
+            // the registry is updated only once both have succeeded.
+            Remoting频道.获取Tcp频道(端口);
+            Remoting服务.注册服务对象(当前类, _对象);
+
             if (_远程对象字典.ContainsKey(_对象))
             {
                 if (_远程对象字典[_对象].ContainsKey(端口))
                 {
-                    if (_远程对象字典[_对象][端口].Contains(当前类))
-                    {
-                        return;
-                    }
-
                     _远程对象字典[_对象][端口].Add(当前类);
                 }
                 else
@@ -125,10 +132,6 @@ namespace SharpChinese
                 _远程对象字典[_对象][端口] = new List<string>();
                 _远程对象字典[_对象][端口].Add(当前类);
             }
-
-            // The TCP channel for the port is obtained before the object is published under 当前类.
-            Remoting频道.获取Tcp频道(端口);
-            Remoting服务.注册服务对象(当前类, _对象);
         }
 
         /// <summary>
