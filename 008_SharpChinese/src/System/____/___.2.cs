@@ -33,8 +33,11 @@ namespace SharpChinese.System.同步对象
             {
                 if (_值.ToString() != value)
                 {
-                    _值.Remove(0, _值.Length);
-                    _值.Append(value);
+                    lock (_值)
+                    {
+                        _值.Remove(0, _值.Length);
+                        _值.Append(value);
+                    }
                     通知更改(_值.ToString());
                 }
             }
@@ -47,13 +50,19 @@ namespace SharpChinese.System.同步对象
         {
             if (_值.Length > 长度)
             {
-                _值.Remove(0, _值.Length - 长度);
+                lock (_值)
+                {
+                    _值.Remove(0, _值.Length - 长度);
+                }
                 通知更改(_值.ToString());
             }
         }
         public void 追加(string 值)
         {
-            _值.Append(值);
+            lock (_值)
+            {
+                _值.Append(值);
+            }
             通知更改(_值.ToString());
         }
 
@@ -63,11 +72,14 @@ namespace SharpChinese.System.同步对象
         /// </summary>
         public void 瘦身追加(int 长度, string 值)
         {
-            if (_值.Length > 长度)
+            lock (_值)
             {
-                _值.Remove(0, _值.Length - 长度);
+                if (_值.Length > 长度)
+                {
+                    _值.Remove(0, _值.Length - 长度);
+                }
+                _值.Append(值);
             }
-            _值.Append(值);
             通知更改(_值.ToString());
         }
 
@@ -78,17 +90,25 @@ namespace SharpChinese.System.同步对象
         /// </summary>
         public void 瘦身延时追加(int 长度, int 延时, string 值)
         {
-            if (_值.Length > 长度)
+            lock (_值)
             {
-                _值.Remove(0, _值.Length - 长度);
+                if (_值.Length > 长度)
+                {
+                    _值.Remove(0, _值.Length - 长度);
+                }
+                _值.Append(值);
             }
-            _值.Append(值);
 
             if (_timer == null)
             {
                 _timer = new Timer((o) =>
                 {
-                    通知更改(_值.ToString());
+                    string 文本;
+                    lock (_值)
+                    {
+                        文本 = _值.ToString();
+                    }
+                    通知更改(文本);
                 });
             }
             
@@ -103,8 +123,11 @@ namespace SharpChinese.System.同步对象
         {
             String 旧值 = _值.ToString();
             
-            _值.Remove(0, _值.Length);
-            _值.Append(源值 == null ? String.Empty : 源值.ToString());
+            lock (_值)
+            {
+                _值.Remove(0, _值.Length);
+                _值.Append(源值 == null ? String.Empty : 源值.ToString());
+            }
 
             触发被更改事件(旧值, 源值);
         }
