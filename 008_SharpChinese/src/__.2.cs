@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Data.SqlClient;
 using System.Collections.Generic;
+using System.Threading;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
@@ -56,16 +57,25 @@ namespace SharpChinese
 
         public virtual void 通知更改(同步对象基类 源, object 源值)
         {
-            __遍历器<同步对象基类>.遍历(this._同步对象列表).对每一个元素执行((对象) =>
+            if (Interlocked.CompareExchange(ref this._正在通知, 1, 0) != 0) return;
+            try
             {
-                if (对象.ID != 源.ID)
+                __遍历器<同步对象基类>.遍历(this._同步对象列表).对每一个元素执行((对象) =>
                 {
-                    对象.更新(源值);
-                    对象.通知其他链更改(this, 源值);
-                }
-            }).等待();
+                    if (对象.ID != 源.ID)
+                    {
+                        对象.更新(源值);
+                        对象.通知其他链更改(this, 源值);
+                    }
+                }).等待();
+            }
+            finally
+            {
+                Interlocked.Exchange(ref this._正在通知, 0);
+            }
         }
 
+        private int _正在通知 = 0;
         private List<同步对象基类> _同步对象列表 = new List<同步对象基类>();
     }
 
@@ -123,18 +133,26 @@ namespace SharpChinese
         {
             //检查源
             if (源.ID != this._源对象.ID) return;
-
-            __遍历器<单向同步对象基类>.遍历(this._同步对象列表).对每一个元素执行((对象) =>
+            if (Interlocked.CompareExchange(ref this._正在通知, 1, 0) != 0) return;
+            try
             {
-                if (对象.ID != 源.ID)
+                __遍历器<单向同步对象基类>.遍历(this._同步对象列表).对每一个元素执行((对象) =>
                 {
-                    对象.更新(源值);
-                    if (对象 is 同步对象基类)
-                        ((同步对象基类)对象).通知其他链更改(this, 源值);
-                }
-            }).等待();
+                    if (对象.ID != 源.ID)
+                    {
+                        对象.更新(源值);
+                        if (对象 is 同步对象基类)
+                            ((同步对象基类)对象).通知其他链更改(this, 源值);
+                    }
+                }).等待();
+            }
+            finally
+            {
+                Interlocked.Exchange(ref this._正在通知, 0);
+            }
         }
 
+        private int _正在通知 = 0;
         private 同步对象基类 _源对象;
         private List<单向同步对象基类> _同步对象列表 = new List<单向同步对象基类>();
     }
@@ -260,18 +278,19 @@ namespace SharpChinese
         /// <param name="名称">这几个名称</param>
         public void 端口和名称为(ushort 端口, string 名称)
         {
+            if (_远程对象字典.ContainsKey(this._对象) &&
+                _远程对象字典[this._对象].ContainsKey(端口) &&
+                _远程对象字典[this._对象][端口].Contains(名称))
+            {
+                return;
+            }
+            Remoting频道.获取Tcp频道(端口);
+            Remoting服务.注册服务对象(名称, this._对象);
             if (_远程对象字典.ContainsKey(this._对象))
             {
                 if (_远程对象字典[this._对象].ContainsKey(端口))
                 {
-                    if (_远程对象字典[this._对象][端口].Contains(名称))
-                    {
-                        return;
-                    }
-                    else
-                    {
-                        _远程对象字典[this._对象][端口].Add(名称);
-                    }
+                    _远程对象字典[this._对象][端口].Add(名称);
                 }
                 else
                 {
@@ -285,8 +304,6 @@ namespace SharpChinese
                 _远程对象字典[this._对象][端口] = new List<string>();
                 _远程对象字典[this._对象][端口].Add(名称);
             }
-            Remoting频道.获取Tcp频道(端口);
-            Remoting服务.注册服务对象(名称, this._对象);
         }
 
         private 单向同步对象基类 _对象;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Remoting.Channels;
+using System.Threading.Tasks;
 using SharpChinese;
 using SharpChinese.System.同步对象;
 using Xunit;
@@ -53,6 +54,22 @@ namespace Talmerel.Tests.SharpChinese
             丙.值 = "9";
             Assert.Equal(7, 甲.值);
             丙.Dispose();
+        }
+
+        [Fact]
+        public void GroupsSharingTwoValuesAllFollowAChange()
+        {
+            var 甲 = new 整数(0);
+            var 乙 = new 整数(0);
+            var 丙 = new 整数(0);
+            var 丁 = new 整数(0);
+            同步.同步更新(甲, 乙);
+            同步.同步更新(甲, 乙, 丙);
+            同步.根据(丙).来更新(丁);
+            同步.根据(丁).来更新(丙);
+            // Forwarding between the groups must come to an end.
+            Assert.True(Task.Run(() => 甲.值 = 5).Wait(10000));
+            Assert.Equal(new[] { 5, 5, 5, 5 }, new[] { 甲.值, 乙.值, 丙.值, 丁.值 });
         }
 
         /// <summary>
@@ -110,6 +127,28 @@ static class 调用方
                 同步.注销远程同步对象(服务端值);
                 关闭频道(端口);
                 File.Delete(程序);
+            }
+        }
+
+        [Fact]
+        public void RemoteExecutionIsPublishedWhenRegisteredAgainAfterItsPortWasBusy()
+        {
+            ushort 端口 = 空闲端口();
+            var 计算 = new 计算器();
+            var 占用 = new TcpListener(IPAddress.Any, 端口);
+            占用.Start();
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => 远程执行.注册远程执行对象(计算).到端口(端口));
+                占用.Stop();
+                远程执行.注册远程执行对象(计算).到端口(端口);
+                Assert.Equal(5, 远程执行.从("127.0.0.1", 端口).获取<计算器>().加(2, 3));
+            }
+            finally
+            {
+                占用.Stop();
+                远程执行.注销远程执行对象(计算);
+                关闭频道(端口);
             }
         }
 
