@@ -149,7 +149,7 @@ namespace CustomControls.Graph
 
         /// <summary>
         /// Each curve's point array is sorted by X in place, so the caller's arrays are reordered
-        /// too. Array.Sort throws if a curve's Data is null.
+        /// too. A curve whose Data is null is left as it is.
         /// </summary>
         public CurveData[] Data
         {
@@ -161,7 +161,10 @@ namespace CustomControls.Graph
                 {
                     for (int i = 0; i < _data.Length; i++)
                     {
-                        Array.Sort(_data[i].Data, new PointFCmp());
+                        if (_data[i].Data != null)
+                        {
+                            Array.Sort(_data[i].Data, new PointFCmp());
+                        }
                     }
                 }
                 if (_autoRefresh)
@@ -423,6 +426,8 @@ namespace CustomControls.Graph
                             FillPie(_data[i].PointColors, (_data[i].Data[j].X + (i + 1) * step) - 0.5f,
                                 (_data[i].Data[j].Y + (i + 1) * 2 * step) - 1, 1, 2, 0, 360);
                         }
+                        FillPie(_data[i].PointColors, (_data[i].Data[j].X + (i + 1) * step) - 0.5f,
+                            (_data[i].Data[j].Y + (i + 1) * 2 * step) - 1, 1, 2, 0, 360);
                     }
                 }
             }
