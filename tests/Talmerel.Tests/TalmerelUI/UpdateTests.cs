@@ -105,9 +105,12 @@ static class Driver
             Button install = (Button)upgrade.Controls[""btnInstall""];
             if (!checking)
             {
-                // The first check comes after 2 to 10 minutes: the timer is set to fire now.
+                // The first check comes after 2 to 10 minutes: the timer is set to fire now, once,
+                // as it does then (left repeating every millisecond, it starts checks side by side).
                 object utility = frame.GetField(""_updateUtility"", Private).GetValue(main);
-                ((System.Timers.Timer)utility.GetType().GetField(""_checktimer"", Private).GetValue(utility)).Interval = 1;
+                System.Timers.Timer check = (System.Timers.Timer)utility.GetType().GetField(""_checktimer"", Private).GetValue(utility);
+                check.AutoReset = false;
+                check.Interval = 1;
                 checking = true;
                 Console.WriteLine(""install: "" + install.Text);
             }
