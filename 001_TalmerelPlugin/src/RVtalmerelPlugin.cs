@@ -214,13 +214,13 @@ namespace Talmerel.Plugin
         /// <param name="path">The path where the plugins are stored.</param>
         public void LoadPlugin(string path)
         {
-            System.IO.DirectoryInfo dirs = new System.IO.DirectoryInfo(path);
+            System.IO.DirectoryInfo dir = new System.IO.DirectoryInfo(path);
             System.AppDomain.CurrentDomain.AppendPrivatePath(path);
             // Any earlier load is discarded first, so after this call the dictionary holds only
             // the plugins found in this directory.
             _pluginDic.Clear();
 
-            foreach (System.IO.FileInfo file in dirs.GetFiles("*.plug"))
+            foreach (System.IO.FileInfo file in dir.GetFiles("*.plug"))
             {
                 // Adds the package's own folder as a probing path, so assemblies a plugin depends
                 // on can be found beside it. Removing 5 characters strips the ".plug" extension,
@@ -248,14 +248,14 @@ namespace Talmerel.Plugin
                             // CreateInstance needs a public parameterless constructor. Abstract
                             // types and interfaces that implement IPlugin are skipped, since they
                             // cannot be instantiated.
-                            IPlugin plat = (IPlugin)System.Activator.CreateInstance(t);
+                            IPlugin plugin = (IPlugin)System.Activator.CreateInstance(t);
                             // The host is linked before the plugin is stored and before any Load
                             // call, so plugins can reach Application during loading.
-                            plat.Application = this;
+                            plugin.Application = this;
                             // The key is the package file name, ": " and the full type name, for
                             // example "Foo.plug: Ns.MyPlugin". GetPlugin and IsPluginExist rebuild
                             // keys in the same format, so all three must change together.
-                            _pluginDic[file.Name + ": " + t.FullName] = plat;
+                            _pluginDic[file.Name + ": " + t.FullName] = plugin;
                         }
                     }
                 }

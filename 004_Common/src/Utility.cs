@@ -187,31 +187,31 @@ namespace Common
             float step;
 
             Random rand = new Random();
-            int rand1;
+            int stepIndex;
             for (int i = 0; i < data.Length - 1; i++)
             {
                 list.Add(data[i]);
                 step = (data[i + 1] - data[i]) / (count + 1);
                 if (step >= 0)
                 {
-                    rand1 = 1;
+                    stepIndex = 1;
                     for (int j = 0; j < count / 2; j++)
                     {
-                        list.Add(data[i] + step * rand1 + (float)(rand.NextDouble() * step));
-                        ++rand1;
-                        list.Add(data[i] + step * rand1 - (float)(rand.NextDouble() * step));
-                        ++rand1;
+                        list.Add(data[i] + step * stepIndex + (float)(rand.NextDouble() * step));
+                        ++stepIndex;
+                        list.Add(data[i] + step * stepIndex - (float)(rand.NextDouble() * step));
+                        ++stepIndex;
                     }
                 }
                 else
                 {
-                    rand1 = 1;
+                    stepIndex = 1;
                     for (int j = 0; j < count / 2; j++)
                     {
-                        list.Add(data[i] + step * rand1 - (float)(rand.NextDouble() * step));
-                        ++rand1;
-                        list.Add(data[i] + step * rand1 + (float)(rand.NextDouble() * step));
-                        ++rand1;
+                        list.Add(data[i] + step * stepIndex - (float)(rand.NextDouble() * step));
+                        ++stepIndex;
+                        list.Add(data[i] + step * stepIndex + (float)(rand.NextDouble() * step));
+                        ++stepIndex;
                     }
                 }
             }
@@ -257,24 +257,24 @@ namespace Common
                 step = (data[i + 1] - data[i]) / (count + 1);
                 if (step >= 0)
                 {
-                    int rand1 = 1;
+                    int stepIndex = 1;
                     for (int j = 0; j < count / 2; j++)
                     {
-                        list.Add(data[i] + step * rand1 + (float)(rand.NextDouble() * step));
-                        ++rand1;
-                        list.Add(data[i] + step * rand1 - (float)(rand.NextDouble() * step));
-                        ++rand1;
+                        list.Add(data[i] + step * stepIndex + (float)(rand.NextDouble() * step));
+                        ++stepIndex;
+                        list.Add(data[i] + step * stepIndex - (float)(rand.NextDouble() * step));
+                        ++stepIndex;
                     }
                 }
                 else
                 {
-                    int rand1 = 1;
+                    int stepIndex = 1;
                     for (int j = 0; j < count / 2; j++)
                     {
-                        list.Add(data[i] + step * rand1 - (float)(rand.NextDouble() * step));
-                        ++rand1;
-                        list.Add(data[i] + step * rand1 + (float)(rand.NextDouble() * step));
-                        ++rand1;
+                        list.Add(data[i] + step * stepIndex - (float)(rand.NextDouble() * step));
+                        ++stepIndex;
+                        list.Add(data[i] + step * stepIndex + (float)(rand.NextDouble() * step));
+                        ++stepIndex;
                     }
                 }
             }
@@ -328,24 +328,24 @@ namespace Common
                 step = (data[i + 1] - data[i]) / (count + 1);
                 if (step >= 0)
                 {
-                    int rand1 = 1;
+                    int stepIndex = 1;
                     for (int j = 0; j < count / 2; j++)
                     {
-                        list.Add(data[i] + step * rand1 + (float)(rand.NextDouble() * step));
-                        ++rand1;
-                        list.Add(data[i] + step * rand1 - (float)(rand.NextDouble() * step));
-                        ++rand1;
+                        list.Add(data[i] + step * stepIndex + (float)(rand.NextDouble() * step));
+                        ++stepIndex;
+                        list.Add(data[i] + step * stepIndex - (float)(rand.NextDouble() * step));
+                        ++stepIndex;
                     }
                 }
                 else
                 {
-                    int rand1 = 1;
+                    int stepIndex = 1;
                     for (int j = 0; j < count / 2; j++)
                     {
-                        list.Add(data[i] + step * rand1 - (float)(rand.NextDouble() * step));
-                        ++rand1;
-                        list.Add(data[i] + step * rand1 + (float)(rand.NextDouble() * step));
-                        ++rand1;
+                        list.Add(data[i] + step * stepIndex - (float)(rand.NextDouble() * step));
+                        ++stepIndex;
+                        list.Add(data[i] + step * stepIndex + (float)(rand.NextDouble() * step));
+                        ++stepIndex;
                     }
                 }
             }
@@ -559,12 +559,12 @@ namespace Common
 
             //数字系统显示的数字小数点是“.”
             string str = value.ToString("F2", new CultureInfo("en-us"));
-            string[] str2 = str.Split('.');
-            if (str2.Length != 2)
+            string[] parts = str.Split('.');
+            if (parts.Length != 2)
                 return null;
 
             int temp = 0;
-            int.TryParse(str2[0], out temp);
+            int.TryParse(parts[0], out temp);
             if (0 == temp)
             {
                 if (value < 0)
@@ -580,7 +580,7 @@ namespace Common
             {
                 data[0] = (byte)temp;
             }
-            byte.TryParse(str2[1], out data[1]);
+            byte.TryParse(parts[1], out data[1]);
             return data;
         }
 

@@ -406,7 +406,7 @@ namespace Talmerel.NetworkConnections
             readonly EventExecuter<SocketExceptionData> _acceptErrorExe;
 
         // 成员
-            private Socket _listeningSockets;
+            private Socket _listeningSocket;
             private bool _isDisposed;
             private int _closeWaitMs;
             private Thread _checkConnectionThread;
@@ -504,7 +504,7 @@ namespace Talmerel.NetworkConnections
         {
             lock(_startLocker)
             {
-                if(_listeningSockets != null)
+                if(_listeningSocket != null)
                     return false;
 
                 IPEndPoint ipe = new IPEndPoint(IPAddress.Any, port);
@@ -559,7 +559,7 @@ namespace Talmerel.NetworkConnections
                     return false;
                 }
 
-                _listeningSockets = listener;
+                _listeningSocket = listener;
 
                 return true;
             }
@@ -573,7 +573,7 @@ namespace Talmerel.NetworkConnections
         {
             lock (_startLocker)
             {
-                if (_listeningSockets != null)
+                if (_listeningSocket != null)
                     return false;
 
                 IPEndPoint ipe = new IPEndPoint(IPAddress.IPv6Any, port);
@@ -629,7 +629,7 @@ namespace Talmerel.NetworkConnections
                     return false;
                 }
 
-                _listeningSockets = listener;
+                _listeningSocket = listener;
 
                 return true;
             }
@@ -642,19 +642,19 @@ namespace Talmerel.NetworkConnections
         {
             lock(_startLocker)
             {
-                if (_listeningSockets == null)
+                if (_listeningSocket == null)
                     return;
 
                 try
                 {
-                    _listeningSockets.Shutdown(SocketShutdown.Both);
+                    _listeningSocket.Shutdown(SocketShutdown.Both);
                 }
                 catch
                 {
                 }
 
-                _listeningSockets.Close(500);
-                _listeningSockets = null;
+                _listeningSocket.Close(500);
+                _listeningSocket = null;
 
                 // Stop all executers
                 lock(_executers)
@@ -1337,7 +1337,7 @@ namespace Talmerel.NetworkConnections
                 IPEndPoint ret;
                 try
                 {
-                    ret = new IPEndPoint(ipAddr, (_listeningSockets.LocalEndPoint as IPEndPoint).Port);
+                    ret = new IPEndPoint(ipAddr, (_listeningSocket.LocalEndPoint as IPEndPoint).Port);
                 }
                 catch
                 {
@@ -1463,9 +1463,9 @@ namespace Talmerel.NetworkConnections
                 }
 
                 // 安排下次连接
-                if (_listeningSockets != null)
+                if (_listeningSocket != null)
                 {
-                    StartAccept(_listeningSockets, arg);
+                    StartAccept(_listeningSocket, arg);
                 }
 
                 return;
@@ -1498,7 +1498,7 @@ namespace Talmerel.NetworkConnections
                 }
 
                 // 安排下次连接
-                StartAccept(_listeningSockets, arg);
+                StartAccept(_listeningSocket, arg);
 
                 return;
             }
@@ -1526,13 +1526,13 @@ namespace Talmerel.NetworkConnections
                 }
 
                 // 安排下次连接
-                StartAccept(_listeningSockets, arg);
+                StartAccept(_listeningSocket, arg);
 
                 return;
             }
 
             // 安排下次连接
-            StartAccept(_listeningSockets, arg);
+            StartAccept(_listeningSocket, arg);
 
             AddConnection(clientTemp, key, true);
         }

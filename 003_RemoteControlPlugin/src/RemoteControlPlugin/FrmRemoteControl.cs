@@ -1144,8 +1144,8 @@ namespace RemoteControlPlugin
                         this._stopRunning = false;
                         DateTime now = DateTime.Now;
                         CommandWithTimestamp[] cmds = null;
-                        List<CommandWithTimestamp> list2;
-                        Monitor.Enter(list2 = this._cmdList);
+                        List<CommandWithTimestamp> lockedList;
+                        Monitor.Enter(lockedList = this._cmdList);
                         try
                         {
                             // Replay works on an array copy taken under the lock. A later
@@ -1155,7 +1155,7 @@ namespace RemoteControlPlugin
                         }
                         finally
                         {
-                            Monitor.Exit(list2);
+                            Monitor.Exit(lockedList);
                         }
                         // Replay runs on its own thread so the UI stays responsive while it sleeps
                         // between commands. Every control change goes through Invoke. IsBackground
@@ -1163,20 +1163,20 @@ namespace RemoteControlPlugin
                         new Thread(new ThreadStart(delegate {
                             try
                             {
-                                MethodInvoker method = null;
-                                MethodInvoker invoker4 = null;
-                                MethodInvoker invoker5 = null;
-                                MethodInvoker invoker6 = null;
-                                MethodInvoker invoker7 = null;
-                                foreach (CommandWithTimestamp timestamp in cmds)
+                                MethodInvoker showMouseDownFailed = null;
+                                MethodInvoker showMouseUpFailed = null;
+                                MethodInvoker showKeyDownFailed = null;
+                                MethodInvoker showKeyUpFailed = null;
+                                MethodInvoker hideDotAndRestoreMenus = null;
+                                foreach (CommandWithTimestamp command in cmds)
                                 {
-                                    MethodInvoker invoker3 = null;
+                                    MethodInvoker moveDotToKey = null;
                                     // Time is an offset from the start of recording, so each
                                     // command waits until that much time has passed since replay
                                     // started and then goes out. Polling every millisecond lets a
                                     // stop request take effect within about a millisecond, even
                                     // during a long gap.
-                                    while ((!this._stopRunning && (((DateTime.Now - now)).TotalMilliseconds < timestamp.Time)))
+                                    while ((!this._stopRunning && (((DateTime.Now - now)).TotalMilliseconds < command.Time)))
                                     {
                                         Thread.Sleep(1);
                                     }
@@ -1188,7 +1188,7 @@ namespace RemoteControlPlugin
                                     // 4 key up. For mouse types, Arg0 and Arg1 are device x and y.
                                     // For key types, Arg0 is the key code and Arg1 is 0. Any other
                                     // type sends nothing but is still waited for.
-                                    if (timestamp.Type == 1)
+                                    if (command.Type == 1)
                                     {
                                         try
                                         {
@@ -1197,59 +1197,59 @@ namespace RemoteControlPlugin
                                             // example, (400, 240) on a 1000x600 box gives (500,
                                             // 300). The 800 and 480 literals equal OriginalWidth
                                             // and OriginalHeight and must change with them.
-                                            int x = (int) ((((float) timestamp.Arg0) / 800f) * screenWidth);
-                                            int y = (int) ((((float) timestamp.Arg1) / 480f) * screenHeight);
+                                            int x = (int) ((((float) command.Arg0) / 800f) * screenWidth);
+                                            int y = (int) ((((float) command.Arg1) / 480f) * screenHeight);
                                             base.Invoke(new MethodInvoker(delegate {
                                                 this.redDot1.Location = new Point(x - this.redDot1.Width, (y - this.redDot1.Height) + this.screenBox.Location.Y);
                                             }));
-                                            ServicesHelper.SendMouseDown(this._plugin.Application, this._plugin, timestamp.Arg0, timestamp.Arg1);
+                                            ServicesHelper.SendMouseDown(this._plugin.Application, this._plugin, command.Arg0, command.Arg1);
                                         }
                                         catch (Exception exception)
                                         {
                                             Console.WriteLine(exception.ToString());
-                                            if (method == null)
+                                            if (showMouseDownFailed == null)
                                             {
-                                                method = delegate {
+                                                showMouseDownFailed = delegate {
                                                     MyMessageBox.Show(this, ServicesHelper.GetLanguage(this._plugin.Application, this._plugin, "msgFail2SendCommand"), ServicesHelper.GetLanguage(this._plugin.Application, this._plugin, "titleError"), MessageBoxButtons.OK, MyMessageBoxIcon.Exclamation);
                                                 };
                                             }
                                             // Invoke holds the replay thread until the message box
                                             // is closed. The break then ends replay, and the menus
                                             // are still restored below.
-                                            base.Invoke(method);
+                                            base.Invoke(showMouseDownFailed);
                                             break;
                                         }
                                     }
-                                    else if (timestamp.Type == 2)
+                                    else if (command.Type == 2)
                                     {
                                         try
                                         {
-                                            ServicesHelper.SendMouseUp(this._plugin.Application, this._plugin, timestamp.Arg0, timestamp.Arg1);
+                                            ServicesHelper.SendMouseUp(this._plugin.Application, this._plugin, command.Arg0, command.Arg1);
                                         }
                                         catch
                                         {
-                                            if (invoker4 == null)
+                                            if (showMouseUpFailed == null)
                                             {
-                                                invoker4 = delegate {
+                                                showMouseUpFailed = delegate {
                                                     MyMessageBox.Show(this, ServicesHelper.GetLanguage(this._plugin.Application, this._plugin, "msgFail2SendCommand"), ServicesHelper.GetLanguage(this._plugin.Application, this._plugin, "titleError"), MessageBoxButtons.OK, MyMessageBoxIcon.Exclamation);
                                                 };
                                             }
-                                            base.Invoke(invoker4);
+                                            base.Invoke(showMouseUpFailed);
                                             break;
                                         }
                                     }
-                                    else if (timestamp.Type == 3)
+                                    else if (command.Type == 3)
                                     {
                                         try
                                         {
-                                            if (invoker3 == null)
+                                            if (moveDotToKey == null)
                                             {
-                                                invoker3 = delegate {
+                                                moveDotToKey = delegate {
                                                     // These case values are the same numbers as the Key*
                                                     // constants. Adding or renumbering a key needs a
                                                     // matching case here. A code not listed leaves the
                                                     // dot where it was, but the key is still sent.
-                                                    switch (timestamp.Arg0)
+                                                    switch (command.Arg0)
                                                     {
                                                         case 1:
                                                             this.SetRedToButtonLocation(this.ibtEsc);
@@ -1302,36 +1302,36 @@ namespace RemoteControlPlugin
                                             }
                                             // Invoke blocks until the dot has moved, so the marker
                                             // is in place before the key-down goes to the device.
-                                            base.Invoke(invoker3);
-                                            ServicesHelper.SendKeyDown(this._plugin.Application, this._plugin, timestamp.Arg0);
+                                            base.Invoke(moveDotToKey);
+                                            ServicesHelper.SendKeyDown(this._plugin.Application, this._plugin, command.Arg0);
                                         }
                                         catch
                                         {
-                                            if (invoker5 == null)
+                                            if (showKeyDownFailed == null)
                                             {
-                                                invoker5 = delegate {
+                                                showKeyDownFailed = delegate {
                                                     MyMessageBox.Show(this, ServicesHelper.GetLanguage(this._plugin.Application, this._plugin, "msgFail2SendCommand"), ServicesHelper.GetLanguage(this._plugin.Application, this._plugin, "titleError"), MessageBoxButtons.OK, MyMessageBoxIcon.Exclamation);
                                                 };
                                             }
-                                            base.Invoke(invoker5);
+                                            base.Invoke(showKeyDownFailed);
                                             break;
                                         }
                                     }
-                                    else if (timestamp.Type == 4)
+                                    else if (command.Type == 4)
                                     {
                                         try
                                         {
-                                            ServicesHelper.SendKeyUp(this._plugin.Application, this._plugin, timestamp.Arg0);
+                                            ServicesHelper.SendKeyUp(this._plugin.Application, this._plugin, command.Arg0);
                                         }
                                         catch
                                         {
-                                            if (invoker6 == null)
+                                            if (showKeyUpFailed == null)
                                             {
-                                                invoker6 = delegate {
+                                                showKeyUpFailed = delegate {
                                                     MyMessageBox.Show(this, ServicesHelper.GetLanguage(this._plugin.Application, this._plugin, "msgFail2SendCommand"), ServicesHelper.GetLanguage(this._plugin.Application, this._plugin, "titleError"), MessageBoxButtons.OK, MyMessageBoxIcon.Exclamation);
                                                 };
                                             }
-                                            base.Invoke(invoker6);
+                                            base.Invoke(showKeyUpFailed);
                                             break;
                                         }
                                     }
@@ -1339,9 +1339,9 @@ namespace RemoteControlPlugin
                                 // This runs whether the loop finished, was stopped, or broke on a
                                 // send failure. It hides the dot and restores the idle menu state
                                 // on the UI thread.
-                                if (invoker7 == null)
+                                if (hideDotAndRestoreMenus == null)
                                 {
-                                    invoker7 = delegate {
+                                    hideDotAndRestoreMenus = delegate {
                                         this.redDot1.Visible = false;
                                         this.startRecordingToolStripMenuItem.Enabled = true;
                                         this.stopMacroToolStripMenuItem.Enabled = false;
@@ -1349,7 +1349,7 @@ namespace RemoteControlPlugin
                                         this.stopRecordingToolStripMenuItem.Enabled = false;
                                     };
                                 }
-                                base.Invoke(invoker7);
+                                base.Invoke(hideDotAndRestoreMenus);
                             }
                             catch
                             {

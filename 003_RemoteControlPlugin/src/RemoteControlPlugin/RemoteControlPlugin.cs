@@ -9,7 +9,7 @@ namespace RemoteControlPlugin
 {
     public class RemoteControlPlugin : PluginBase
     {
-        FrmRemoteControl remoteControlFrom;
+        FrmRemoteControl remoteControlForm;
 
         public override string Description
         {
@@ -61,14 +61,14 @@ namespace RemoteControlPlugin
                 {
                     enable = false;
                 }
-                bool isTx2000 = false;
+                bool notTx300S = false;
                 try
                 {
-                    isTx2000 = ServicesHelper.NotTX300S(this.Application, this);
+                    notTx300S = ServicesHelper.NotTX300S(this.Application, this);
                 }
                 catch
                 {
-                    isTx2000 = false;
+                    notTx300S = false;
                 }
                 Form mainForm = null;
                 try
@@ -87,28 +87,28 @@ namespace RemoteControlPlugin
 
                 // A closed modal form is hidden, not disposed, so it is reused. Only the enable
                 // flag is refreshed, and the third argument keeps its first value.
-                if (remoteControlFrom == null)
+                if (remoteControlForm == null)
                 {
-                    remoteControlFrom = new FrmRemoteControl(this, enable, !isTx2000);
+                    remoteControlForm = new FrmRemoteControl(this, enable, !notTx300S);
                 }
-                else if (remoteControlFrom.IsDisposed)
+                else if (remoteControlForm.IsDisposed)
                 {
-                    remoteControlFrom = new FrmRemoteControl(this, enable, !isTx2000);
+                    remoteControlForm = new FrmRemoteControl(this, enable, !notTx300S);
                 }
                 else
                 {
-                    remoteControlFrom.SetControlEnable(enable);
+                    remoteControlForm.SetControlEnable(enable);
                 }
 
                 // ShowDialog on an already visible form throws, so a visible one is only restored.
-                if (!remoteControlFrom.Visible)
+                if (!remoteControlForm.Visible)
                 {
-                    remoteControlFrom.ShowDialog(mainForm);
+                    remoteControlForm.ShowDialog(mainForm);
                 }
-                else if (remoteControlFrom.WindowState !=
+                else if (remoteControlForm.WindowState !=
                     FormWindowState.Normal)
                 {
-                    remoteControlFrom.WindowState = FormWindowState.Normal;
+                    remoteControlForm.WindowState = FormWindowState.Normal;
                 }
 
                 // ShowDialog blocks, so the main window reappears only after the dialog closes.

@@ -226,8 +226,8 @@ namespace Common.Network {
                 if (!sr.ReadLine().StartsWith(MailReceiver.OK)) {
                     return null;
                 }
-                foreach (string str2 in ids) {
-                    buffer = Encoding.ASCII.GetBytes("TOP " + str2 + " 0" + MailReceiver.CRLF);
+                foreach (string id in ids) {
+                    buffer = Encoding.ASCII.GetBytes("TOP " + id + " 0" + MailReceiver.CRLF);
                     ns.Write(buffer, 0, buffer.Length);
                     string msg = sr.ReadLine();
                     if (msg.StartsWith(MailReceiver.ERR)) {

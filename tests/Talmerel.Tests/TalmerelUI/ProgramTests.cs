@@ -22,7 +22,7 @@ namespace Talmerel.Tests.TalmerelUI
         private const int GetScreen = 122;
         private const int SendKeyDown = 125;
         private const int SendKeyUp = 126;
-        private const int KeyDown = 0x6c;
+        private const int DownKeyCode = 0x6c;
 
         /// <summary>
         /// The program's own output folder, with its languages, settings and plugins/.
@@ -74,8 +74,8 @@ namespace Talmerel.Tests.TalmerelUI
                     byte[] before = (byte[])host.Invoke(null, GetScreen);
                     Assert.Equal(800 * 480 * 2, before.Length);
 
-                    Assert.Equal(true, host.Invoke(null, SendKeyDown, KeyDown));
-                    Assert.Equal(true, host.Invoke(null, SendKeyUp, KeyDown));
+                    Assert.Equal(true, host.Invoke(null, SendKeyDown, DownKeyCode));
+                    Assert.Equal(true, host.Invoke(null, SendKeyUp, DownKeyCode));
                     byte[] after = (byte[])host.Invoke(null, GetScreen);
                     Assert.Equal(before.Length, after.Length);
                     Assert.False(before.SequenceEqual(after));
