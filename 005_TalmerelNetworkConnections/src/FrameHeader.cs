@@ -55,7 +55,7 @@ namespace Talmerel.NetworkConnections
             {
                 throw new ArgumentException("headerData can not be null", "headerData");
             }
-            if (headerData.Length < 32)
+            if (headerData.Length < DataConst.SIZE_OF_FRAMEHEADER)
             {
                 throw new ArgumentException("headerData must be 32 bytes", "headerData");
             }
@@ -92,7 +92,7 @@ namespace Talmerel.NetworkConnections
 
         public byte[] ToBytes()
         {
-            byte[] headerData = new byte[32];
+            byte[] headerData = new byte[DataConst.SIZE_OF_FRAMEHEADER];
             _md5_hash.ToBytes().CopyTo(headerData, 0);
             if (_application_flag != null)
             {

@@ -10,7 +10,7 @@ namespace Talmerel.NetworkConnections
 {
     public class Server : IDisposable
     {
-        private readonly static TCP_KeepAlive KeepAliveSetting = new TCP_KeepAlive(true, 10000, 1000);
+        private readonly static TCP_KeepAlive KeepAliveSetting = new TCP_KeepAlive(true, DataConst.KEEPALIVE_TIMEOUT, DataConst.KEEPALIVE_INTERVAL);
 
         // 事件类
             /// <summary>
@@ -653,7 +653,7 @@ namespace Talmerel.NetworkConnections
                 {
                 }
 
-                _listeningSocket.Close(500);
+                _listeningSocket.Close(DataConst.CLOSE_TIME_OUT);
                 _listeningSocket = null;
 
                 // Stop all executers
@@ -696,7 +696,7 @@ namespace Talmerel.NetworkConnections
                         }
                         finally
                         {
-                            client.Close(500);
+                            client.Close(DataConst.CLOSE_TIME_OUT);
                         }
                     }
                     _connectedSockets.Clear();
@@ -871,15 +871,15 @@ namespace Talmerel.NetworkConnections
                     {
                         if (data == null)
                         {
-                            frame = new byte[32];
+                            frame = new byte[DataConst.SIZE_OF_FRAMEHEADER];
 
                             // Head
                             {
-                                FrameHeader head = new FrameHeader("CX180", 0, type, default(MD5Hash));
-                                Array.Copy(head.ToBytes(), frame, 32);
+                                FrameHeader head = new FrameHeader(DataConst.APP_FLAG, 0, type, default(MD5Hash));
+                                Array.Copy(head.ToBytes(), frame, DataConst.SIZE_OF_FRAMEHEADER);
                             }
 
-                            var hashCode = MD5Hash.ComputeHash(frame, FrameHeader.DataStartIndex, (32 - FrameHeader.DataStartIndex));
+                            var hashCode = MD5Hash.ComputeHash(frame, FrameHeader.DataStartIndex, (DataConst.SIZE_OF_FRAMEHEADER - FrameHeader.DataStartIndex));
 
                             if (hashCode == null)
                             {
@@ -895,15 +895,15 @@ namespace Talmerel.NetworkConnections
                                 return false;
                             }
 
-                            frame = new byte[length + 32];
+                            frame = new byte[length + DataConst.SIZE_OF_FRAMEHEADER];
                             // Head
                             {
-                                FrameHeader head = new FrameHeader("CX180", length, type, default(MD5Hash));
-                                Array.Copy(head.ToBytes(), frame, 32);
+                                FrameHeader head = new FrameHeader(DataConst.APP_FLAG, length, type, default(MD5Hash));
+                                Array.Copy(head.ToBytes(), frame, DataConst.SIZE_OF_FRAMEHEADER);
                             }
                             // Data
                             {
-                                Array.Copy(data, offset, frame, 32, length);
+                                Array.Copy(data, offset, frame, DataConst.SIZE_OF_FRAMEHEADER, length);
                             }
                             // Hash
                             {
@@ -1045,15 +1045,15 @@ namespace Talmerel.NetworkConnections
                     {
                         if (data == null)
                         {
-                            frame = new byte[32];
+                            frame = new byte[DataConst.SIZE_OF_FRAMEHEADER];
 
                             // Head
                             {
-                                FrameHeader head = new FrameHeader("CX180", 0, type, default(MD5Hash));
-                                Array.Copy(head.ToBytes(), frame, 32);
+                                FrameHeader head = new FrameHeader(DataConst.APP_FLAG, 0, type, default(MD5Hash));
+                                Array.Copy(head.ToBytes(), frame, DataConst.SIZE_OF_FRAMEHEADER);
                             }
 
-                            var hashCode = MD5Hash.ComputeHash(frame, FrameHeader.DataStartIndex, (32 - FrameHeader.DataStartIndex));
+                            var hashCode = MD5Hash.ComputeHash(frame, FrameHeader.DataStartIndex, (DataConst.SIZE_OF_FRAMEHEADER - FrameHeader.DataStartIndex));
                             if (hashCode == null)
                             {
                                 return false;
@@ -1063,18 +1063,18 @@ namespace Talmerel.NetworkConnections
                         }
                         else
                         {
-                            frame = new byte[data.Length + 32];
+                            frame = new byte[data.Length + DataConst.SIZE_OF_FRAMEHEADER];
 
                             // Head
                             {
-                                FrameHeader head = new FrameHeader("CX180", (UInt32)data.Length, type, default(MD5Hash));
-                                Array.Copy(head.ToBytes(), frame, 32);
+                                FrameHeader head = new FrameHeader(DataConst.APP_FLAG, (UInt32)data.Length, type, default(MD5Hash));
+                                Array.Copy(head.ToBytes(), frame, DataConst.SIZE_OF_FRAMEHEADER);
                             }
                             // Data
                             {
                                 if (data.Length > 0)
                                 {
-                                    Array.Copy(data, 0, frame, 32, data.Length);
+                                    Array.Copy(data, 0, frame, DataConst.SIZE_OF_FRAMEHEADER, data.Length);
                                 }
                             }
                             // Hash
@@ -1494,7 +1494,7 @@ namespace Talmerel.NetworkConnections
                 }
                 finally
                 {
-                    clientTemp.Close(500);
+                    clientTemp.Close(DataConst.CLOSE_TIME_OUT);
                 }
 
                 // 安排下次连接
@@ -1522,7 +1522,7 @@ namespace Talmerel.NetworkConnections
                 }
                 finally
                 {
-                    clientTemp.Close(500);
+                    clientTemp.Close(DataConst.CLOSE_TIME_OUT);
                 }
 
                 // 安排下次连接
@@ -1577,14 +1577,14 @@ namespace Talmerel.NetworkConnections
             // 处理接收
             if (ClientSocketInvoke(clientTemp, true, () =>
                 {
-                    StateObject state = new StateObject(32, clientTemp);
+                    StateObject state = new StateObject(DataConst.SIZE_OF_FRAMEHEADER, clientTemp);
 
                     SocketAsyncEventArgs arg_ex = new SocketAsyncEventArgs();
                     arg_ex.UserToken = state;
 
                     _receiveArgs[handle] = arg_ex;
 
-                    arg_ex.SetBuffer(state.Buffer, 0, 32);
+                    arg_ex.SetBuffer(state.Buffer, 0, DataConst.SIZE_OF_FRAMEHEADER);
                     arg_ex.Completed += new EventHandler<SocketAsyncEventArgs>(ReceiveCallback);
 
                     if (clientTemp.ReceiveAsync(arg_ex) == false)
@@ -1744,7 +1744,7 @@ namespace Talmerel.NetworkConnections
                     state.FrameHeader = new FrameHeader(state.Buffer);
 
                     // 判断是否是正确的头
-                    if (state.FrameHeader.ApplicationFlag != "CX180")
+                    if (state.FrameHeader.ApplicationFlag != DataConst.APP_FLAG)
                     {
                         RaiseUnknownSocketErrorEvent(handler, new Exception("server receive unknown app flag, error"), true);
                         return;
@@ -1759,7 +1759,7 @@ namespace Talmerel.NetworkConnections
                         }
 
                         // 带有数据, 继续读取数据部分
-                        state.BufferSize = (Int32)state.FrameHeader.DataLength + 16;
+                        state.BufferSize = (Int32)state.FrameHeader.DataLength + FrameHeader.DataSize;
                         try
                         {
                             state.Buffer = new byte[state.BufferSize];
@@ -1769,8 +1769,8 @@ namespace Talmerel.NetworkConnections
                             RaiseUnknownSocketErrorEvent(handler, ex, true);
                             return;
                         }
-                        Array.Copy(state.FrameHeader.ToBytes(), 16, state.Buffer, 0, 16);
-                        state.ReadOffset = 16;
+                        Array.Copy(state.FrameHeader.ToBytes(), FrameHeader.DataStartIndex, state.Buffer, 0, FrameHeader.DataSize);
+                        state.ReadOffset = FrameHeader.DataSize;
                         state.IsHeadFrame = false;
 
                         ClientSocketInvoke(handler, true, () =>
@@ -1785,7 +1785,7 @@ namespace Talmerel.NetworkConnections
                         return;
                     }
 
-                    if (state.FrameHeader.Type == 0)
+                    if (state.FrameHeader.Type == DefinedMessages.MSG_DATA_CORRECT)
                     {
                         // 判断是否收到了回应请求
                         SendState sendState = null;
@@ -1810,7 +1810,7 @@ namespace Talmerel.NetworkConnections
                             }
                         }
                     }
-                    else if (state.FrameHeader.Type == 1)
+                    else if (state.FrameHeader.Type == DefinedMessages.MSG_DATA_ERROR)
                     {
                         SendState sendState = null;
                         lock (_sendStates)
@@ -1849,9 +1849,9 @@ namespace Talmerel.NetworkConnections
                 // 再次安排接收
                 ClientSocketInvoke(handler, true, () =>
                     {
-                        StateObject state_ex = new StateObject(32, handler);
+                        StateObject state_ex = new StateObject(DataConst.SIZE_OF_FRAMEHEADER, handler);
                         arg.UserToken = state_ex;
-                        arg.SetBuffer(state_ex.Buffer, 0, 32);
+                        arg.SetBuffer(state_ex.Buffer, 0, DataConst.SIZE_OF_FRAMEHEADER);
                         if (handler.ReceiveAsync(arg) == false)
                         {
                             ReceiveCallback(handler, arg);
@@ -1869,9 +1869,9 @@ namespace Talmerel.NetworkConnections
         /// </summary>
         private void Reply(Socket handler, MD5Hash hash, Boolean successful)
         {
-            UInt32 type = successful ? 0U : 1U;
+            UInt32 type = successful ? DefinedMessages.MSG_DATA_CORRECT : DefinedMessages.MSG_DATA_ERROR;
 
-            FrameHeader head = new FrameHeader("CX180", 0, type, hash);
+            FrameHeader head = new FrameHeader(DataConst.APP_FLAG, 0, type, hash);
             var data = head.ToBytes();
             try
             {
@@ -1884,7 +1884,7 @@ namespace Talmerel.NetworkConnections
         
         private void AcceptConnection(Socket handler)
         {
-            FrameHeader head = new FrameHeader("CX180", 0, 2, default(MD5Hash));
+            FrameHeader head = new FrameHeader(DataConst.APP_FLAG, 0, DefinedMessages.MSG_CONNECT, default(MD5Hash));
             var data = head.ToBytes();
             try
             {
@@ -2196,7 +2196,7 @@ namespace Talmerel.NetworkConnections
             }
             finally
             {
-                client.Close(500);
+                client.Close(DataConst.CLOSE_TIME_OUT);
             }
 
             SocketAsyncEventArgs arg;

@@ -1195,10 +1195,9 @@ namespace RemoteControlPlugin
                                             // This maps a recorded device coordinate back to the
                                             // screenBox size read before the thread started. For
                                             // example, (400, 240) on a 1000x600 box gives (500,
-                                            // 300). The 800 and 480 literals equal OriginalWidth
-                                            // and OriginalHeight and must change with them.
-                                            int x = (int) ((((float) command.Arg0) / 800f) * screenWidth);
-                                            int y = (int) ((((float) command.Arg1) / 480f) * screenHeight);
+                                            // 300).
+                                            int x = (int) ((((float) command.Arg0) / OriginalWidth) * screenWidth);
+                                            int y = (int) ((((float) command.Arg1) / OriginalHeight) * screenHeight);
                                             base.Invoke(new MethodInvoker(delegate {
                                                 this.redDot1.Location = new Point(x - this.redDot1.Width, (y - this.redDot1.Height) + this.screenBox.Location.Y);
                                             }));

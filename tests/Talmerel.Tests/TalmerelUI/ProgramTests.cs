@@ -19,9 +19,6 @@ namespace Talmerel.Tests.TalmerelUI
     /// </summary>
     public class ProgramTests
     {
-        private const int GetScreen = 122;
-        private const int SendKeyDown = 125;
-        private const int SendKeyUp = 126;
         private const int DownKeyCode = 0x6c;
 
         /// <summary>
@@ -71,12 +68,12 @@ namespace Talmerel.Tests.TalmerelUI
                 using (DeviceLink link = Connect(port, true))
                 {
                     TalmerelApplication host = new TalmerelApplication(link);
-                    byte[] before = (byte[])host.Invoke(null, GetScreen);
-                    Assert.Equal(800 * 480 * 2, before.Length);
+                    byte[] before = (byte[])host.Invoke(null, MethodConst.GetScreen);
+                    Assert.Equal(DeviceScreen.Width * DeviceScreen.Height * 2, before.Length);
 
-                    Assert.Equal(true, host.Invoke(null, SendKeyDown, DownKeyCode));
-                    Assert.Equal(true, host.Invoke(null, SendKeyUp, DownKeyCode));
-                    byte[] after = (byte[])host.Invoke(null, GetScreen);
+                    Assert.Equal(true, host.Invoke(null, MethodConst.SendKeyDown, DownKeyCode));
+                    Assert.Equal(true, host.Invoke(null, MethodConst.SendKeyUp, DownKeyCode));
+                    byte[] after = (byte[])host.Invoke(null, MethodConst.GetScreen);
                     Assert.Equal(before.Length, after.Length);
                     Assert.False(before.SequenceEqual(after));
                     Assert.Equal(true, host.Invoke(null, (int)InvokeType.RemoteControlPluginIsAllow));
@@ -92,7 +89,7 @@ namespace Talmerel.Tests.TalmerelUI
             {
                 TalmerelApplication host = NewHost(link);
                 Assert.Equal(false, host.Invoke(null, (int)InvokeType.RemoteControlPluginIsAllow));
-                Assert.Null(host.Invoke(null, GetScreen));
+                Assert.Null(host.Invoke(null, MethodConst.GetScreen));
 
                 IPlugin plugin = host.AllPlugins.Single();
                 string[] opened = RunClosingDialogs(plugin.Load);
