@@ -84,9 +84,7 @@ namespace Common
 			{
 				if(_currentLanguage.Contains(item))
 				{
-					string content = (string)_currentLanguage[item];
-
-					return content;
+					return (string)_currentLanguage[item];
 				}
 				else
 				{

@@ -89,8 +89,7 @@ namespace Common
         /// <returns></returns>
         public static float AnotherBytes2Float(byte data1, byte data2)
         {
-            float result = ((sbyte)data1 << 8 | data2) / 100f;
-            return result;
+            return ((sbyte)data1 << 8 | data2) / 100f;
         }
 
         /// <summary>
@@ -428,8 +427,7 @@ namespace Common
             try
             {
                 Marshal.Copy(data, 0, pBuffer, data.Length);
-                object result = Marshal.PtrToStructure(pBuffer, type);
-                return result;
+                return Marshal.PtrToStructure(pBuffer, type);
             }
             finally
             {
@@ -456,8 +454,7 @@ namespace Common
             try
             {
                 Marshal.Copy(data, 0, pBuffer, data.Length);
-                T result = (T)Marshal.PtrToStructure(pBuffer, type);
-                return result;
+                return (T)Marshal.PtrToStructure(pBuffer, type);
             }
             finally
             {
@@ -484,8 +481,7 @@ namespace Common
             try
             {
                 Marshal.Copy(data, 0, pBuffer, data.Length);
-                T result = (T)Marshal.PtrToStructure(pBuffer, type);
-                return result;
+                return (T)Marshal.PtrToStructure(pBuffer, type);
             }
             finally
             {
@@ -512,8 +508,7 @@ namespace Common
             try
             {
                 Marshal.Copy(data, 0, pBuffer, data.Length);
-                T result = (T)Marshal.PtrToStructure(pBuffer, type);
-                return result;
+                return (T)Marshal.PtrToStructure(pBuffer, type);
             }
             finally
             {

@@ -1690,7 +1690,7 @@ namespace Talmerel.NetworkConnections
                     // 可以解决的问题, 安排下次
                     ClientSocketInvoke(handler, true, () =>
                         {
-                            arg.SetBuffer(state.Buffer, state.ReadOffset, (Int32)state.BufferSize - (Int32)state.ReadOffset);
+                            arg.SetBuffer(state.Buffer, state.ReadOffset, state.BufferSize - state.ReadOffset);
 
                             if (handler.ReceiveAsync(arg) == false)
                             {
@@ -1726,8 +1726,8 @@ namespace Talmerel.NetworkConnections
                 // 未完整, 继续读
                 ClientSocketInvoke(handler, true, () =>
                     {
-                        state.ReadOffset += (Int32)bytesRead;
-                        arg.SetBuffer(state.Buffer, (Int32)state.ReadOffset, (Int32)state.BufferSize - (Int32)state.ReadOffset);
+                        state.ReadOffset += bytesRead;
+                        arg.SetBuffer(state.Buffer, state.ReadOffset, state.BufferSize - state.ReadOffset);
 
                         if (handler.ReceiveAsync(arg) == false)
                         {
@@ -1775,7 +1775,7 @@ namespace Talmerel.NetworkConnections
 
                         ClientSocketInvoke(handler, true, () =>
                             {
-                                arg.SetBuffer(state.Buffer, (Int32)state.ReadOffset, (Int32)state.BufferSize - (Int32)state.ReadOffset);
+                                arg.SetBuffer(state.Buffer, state.ReadOffset, state.BufferSize - state.ReadOffset);
 
                                 if (handler.ReceiveAsync(arg) == false)
                                 {
@@ -1919,7 +1919,7 @@ namespace Talmerel.NetworkConnections
                 {
                     // 取出数据部分
                     data = new byte[(long)state.BufferSize - (long)FrameHeader.DataSize];
-                    Array.Copy(state.Buffer, (Int32)(FrameHeader.DataSize), data, 0, data.Length);
+                    Array.Copy(state.Buffer, FrameHeader.DataSize, data, 0, data.Length);
                 }
 
                 IPEndPoint remote;

@@ -213,8 +213,7 @@ namespace CustomControls
 
 				// .0889 centers the box throwing size to the correct value
 				// .0889 there was a bug when appearing to center the last digit
-				int fontw = (TextRenderer.MeasureText("255", this.Font)).Width;
-				ipwidth = fontw;
+				ipwidth = (TextRenderer.MeasureText("255", this.Font)).Width;
 				dotwidth = (TextRenderer.MeasureText(".", this.Font)).Width;
 				portwidth = (TextRenderer.MeasureText("65536", this.Font)).Width;
 				colonwidth = (TextRenderer.MeasureText(":", this.Font)).Width;
@@ -282,8 +281,7 @@ namespace CustomControls
 
 			// .0889 centers the box throwing size to the correct value
 			// .0889 there was a bug when appearing to center the last digit
-			int fontw = (TextRenderer.MeasureText("255", this.Font)).Width;
-			ipwidth = fontw;
+			ipwidth = (TextRenderer.MeasureText("255", this.Font)).Width;
 			dotwidth = (TextRenderer.MeasureText(".", this.Font)).Width;
 			portwidth = (TextRenderer.MeasureText("65536", this.Font)).Width;
 			colonwidth = (TextRenderer.MeasureText(":", this.Font)).Width;

@@ -200,8 +200,7 @@ namespace CustomControls
         protected override void OnFontChanged(EventArgs e)
         {
         	int textLength, labelLength;
-        	Size sz = TextRenderer.MeasureText("FF", this.Font);
-            textLength = sz.Width;
+            textLength = TextRenderer.MeasureText("FF", this.Font).Width;
             labelLength = TextRenderer.MeasureText("-", this.Font).Width;
             tbMAC1.Width = tbMAC2.Width = tbMAC3.Width = tbMAC4.Width = tbMAC5.Width = tbMAC6.Width = textLength;
             label1.Width = label2.Width = label3.Width = label4.Width = label5.Width = labelLength + 1;

@@ -2324,19 +2324,19 @@ namespace CustomReport
                     // Custom page sides are clamped to at least 200 pt.
                     if (pageFormat.Height < 200d)
                     {
-                        _pdfHeight = (int)200;
+                        _pdfHeight = 200;
                     }
                     else
                     {
-                        _pdfHeight = (double)pageFormat.Height;
+                        _pdfHeight = pageFormat.Height;
                     }
                     if (pageFormat.Width < 200d)
                     {
-                        _pdfWidth = (int)200;
+                        _pdfWidth = 200;
                     }
                     else
                     {
-                        _pdfWidth = (double)pageFormat.Width;
+                        _pdfWidth = pageFormat.Width;
                     }
                 }
                 return _pageSize;

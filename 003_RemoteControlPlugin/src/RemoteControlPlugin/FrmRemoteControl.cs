@@ -231,8 +231,8 @@ namespace RemoteControlPlugin
                     // This scales from screenBox pixels to the device's 800x480 space, truncating
                     // toward zero. For example, a click at (500, 300) on a 1000x600 box becomes
                     // (400, 240). A click inside the box always gives 0..799 by 0..479.
-                    int x = (int) ((((double) e.X) / ((double) this.screenBox.Width)) * OriginalWidth);
-                    int y = (int) ((((double) e.Y) / ((double) this.screenBox.Height)) * OriginalHeight);
+                    int x = (int) ((((double) e.X) / this.screenBox.Width) * OriginalWidth);
+                    int y = (int) ((((double) e.Y) / this.screenBox.Height) * OriginalHeight);
                     ServicesHelper.SendMouseDown(this._plugin.Application, this._plugin, x, y);
                     if (this._isRecord)
                     {
@@ -270,8 +270,8 @@ namespace RemoteControlPlugin
             {
                 try
                 {
-                    int x = (int) ((((double) e.X) / ((double) this.screenBox.Width)) * OriginalWidth);
-                    int y = (int) ((((double) e.Y) / ((double) this.screenBox.Height)) * OriginalHeight);
+                    int x = (int) ((((double) e.X) / this.screenBox.Width) * OriginalWidth);
+                    int y = (int) ((((double) e.Y) / this.screenBox.Height) * OriginalHeight);
                     ServicesHelper.SendMouseUp(this._plugin.Application, this._plugin, x, y);
                     if (this._isRecord)
                     {

@@ -231,7 +231,7 @@ namespace Common.Network {
                     ns.Write(buffer, 0, buffer.Length);
                     string msg = sr.ReadLine();
                     if (msg.StartsWith(MailReceiver.ERR)) {
-                        retList.Add((string)null);
+                        retList.Add(null);
                         continue;
                     }
                     string subject = null;
@@ -241,7 +241,7 @@ namespace Common.Network {
                         }
                     }
                     if (subject == null) {
-                        retList.Add((string)null);
+                        retList.Add(null);
                         continue;
                     }
                     msg = subject;

@@ -99,7 +99,7 @@ namespace CustomControls.Base
 
                     // The item's ToString() is what the list shows; items with no overridden
                     // ToString show their type name.
-                    e.Graphics.DrawString((string)Items[e.Index].ToString(), e.Font, br, new RectangleF((float)e.Bounds.X, (float)e.Bounds.Y, (float)e.Bounds.Width, (float)e.Bounds.Height), sft);
+                    e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, br, new RectangleF((float)e.Bounds.X, (float)e.Bounds.Y, (float)e.Bounds.Width, (float)e.Bounds.Height), sft);
                 }
             }
 

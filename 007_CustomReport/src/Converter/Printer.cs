@@ -872,7 +872,7 @@ namespace CustomReport.Converter
             }
             finally
             {
-                if (sf != null) ((IDisposable)sf).Dispose();
+                if (sf != null) sf.Dispose();
             }
             // A 10 unit gap after the table, which matches the gap reserved while queueing.
             _startHeight += 10;
@@ -934,7 +934,7 @@ namespace CustomReport.Converter
             }
             finally
             {
-                if (sf != null) ((IDisposable)sf).Dispose();
+                if (sf != null) sf.Dispose();
             }
             _startHeight += 10;
         }
