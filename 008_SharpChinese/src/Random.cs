@@ -20,8 +20,7 @@ namespace SharpChinese
         public static int 获取随机数()
         {
             // A single shared Random is used, so calls close together return different values.
-            var random = _随机;
-            lock (random) { return random.Next(); }
+            lock (_随机) { return _随机.Next(); }
         }
 
         /// <summary>
@@ -60,10 +59,9 @@ namespace SharpChinese
         /// <returns></returns>
         public int 的整数()
         {
-            var random = _随机;
             // Both bounds are truncated to int and the upper bound is made inclusive, e.g. (1.9,
             // 5.2) gives 1..5. A maximum of int.MaxValue overflows when 1 is added.
-            lock (random) { return random.Next((int)_最小值, (int)_最大值 + 1); }
+            lock (_随机) { return _随机.Next((int)_最小值, (int)_最大值 + 1); }
         }
 
         /// <summary>
@@ -72,9 +70,8 @@ namespace SharpChinese
         /// <returns></returns>
         public double 的小数()
         {
-            var random = _随机;
             // The result lies in [最小值, 最大值), because NextDouble never reaches 1.
-            lock (random) { return _最小值 + (random.NextDouble() * (_最大值 - _最小值)); }
+            lock (_随机) { return _最小值 + (_随机.NextDouble() * (_最大值 - _最小值)); }
         }
     }
 
