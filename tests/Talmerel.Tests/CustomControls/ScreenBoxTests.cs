@@ -79,10 +79,9 @@ namespace Talmerel.Tests.CustomControls
             box.StartCapture();
             box.Dispose();
             // The capture timer ticks every second; a tick after Dispose must not touch the box.
-            for (int i = 0; i < 150; i++)
+            for (int i = 0; i < 8; i++)
             {
-                System.Windows.Forms.Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
+                Ui.Pump();
             }
             Assert.Equal(0, box.CapturedImageCount);
         }
