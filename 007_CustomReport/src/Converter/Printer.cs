@@ -249,7 +249,7 @@ namespace CustomReport.Converter
                 _printCommands.Enqueue(parameters);
 
                 //Dectect if the table has been printed to next page.
-                _startHeight += (int)(table.Rows.Count * rowHeight + 10 + HEAD_HEIGHT);
+                _startHeight += (int)(height + 10 + HEAD_HEIGHT);
                 return;
             }
 
@@ -445,7 +445,7 @@ namespace CustomReport.Converter
                 _printCommands.Enqueue(parameters);
 
                 //Detect if the table print to next page.
-                _startHeight += (int)(table.Rows.Count * rowHeight + 10 + HEAD_HEIGHT);
+                _startHeight += (int)(height + 10 + HEAD_HEIGHT);
                 return;
             }
 
@@ -863,9 +863,9 @@ namespace CustomReport.Converter
                         g.DrawLine(pen, rowx + j * (int)columnWidth, _startHeight, rowx + j * (int)columnWidth, _startHeight + height);
                         x = (int)(rowx + j * columnWidth);
                         y = _startHeight;
-                        // Cells are cast to string, so the tables drawn here are expected to hold
-                        // string values.
-                        g.DrawString((string)data.Rows[i][j], font, fontbrush, new RectangleF(x, y, columnWidth, height), sf);
+                        // Cells are drawn as their text, as GetRowHeight measures them; an empty
+                        // (DBNull) cell is drawn as no text.
+                        g.DrawString(data.Rows[i][j].ToString(), font, fontbrush, new RectangleF(x, y, columnWidth, height), sf);
                     }
                     _startHeight += (int)height;
                 }
@@ -926,7 +926,7 @@ namespace CustomReport.Converter
                         g.DrawLine(pen, tmp, _startHeight, tmp, _startHeight + height);
                         x = (int)tmp;
                         y = _startHeight;
-                        g.DrawString((string)data.Rows[i][j], font, fontbrush, new RectangleF(x, y, columnWidths[j], height), sf);
+                        g.DrawString(data.Rows[i][j].ToString(), font, fontbrush, new RectangleF(x, y, columnWidths[j], height), sf);
                         tmp += columnWidths[j];
                     }
                     _startHeight += (int)height;

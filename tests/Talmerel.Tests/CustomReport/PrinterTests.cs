@@ -83,6 +83,39 @@ namespace Talmerel.Tests.CustomReport
             }
         }
 
+        private static int StartHeight()
+        {
+            return (int)typeof(Printer).GetField("_startHeight", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        }
+
+        [Fact]
+        public void TablesWithWrappedAndEmptyCellsTakeTheRoomTheyWereGiven()
+        {
+            lock (Printer.Locker)
+            {
+                try
+                {
+                    Printer.Init(500, 700);
+                    DataTable table = new DataTable();
+                    table.Columns.Add("A");
+                    table.Columns.Add("B");
+                    table.Rows.Add("a text that wraps over several lines of its narrow cell", null);
+                    Printer.AddTable(table, null, TextFont, TextFont, 60, 20);
+                    Printer.AddTable(table, null, TextFont, TextFont, new uint[] { 60, 60 }, 20);
+                    int queued = StartHeight();
+                    Printer.Finish();
+
+                    Assert.Single(PrintToBitmaps());
+                    // Drawing ends where queueing left off.
+                    Assert.Equal(queued, StartHeight());
+                }
+                finally
+                {
+                    Printer.Close();
+                }
+            }
+        }
+
         [Fact]
         public void QueueingNeedsInitAndStopsAtFinish()
         {
