@@ -1259,7 +1259,7 @@ namespace CustomReport
                 if ((_startY + heightPercent * image.Height) > _currentPageMaxHeight)
                 {
                     limitheight = (float)((_currentPageMaxHeight - _startY) / image.Height);
-                    if (limitheight < _imagefitlimitpercent)
+                    if (limitheight < _imagefitlimitpercent * heightPercent)
                     {
                         NewPage();
                         if ((_startY + heightPercent * image.Height) > _currentPageMaxHeight)
@@ -1764,7 +1764,7 @@ namespace CustomReport
                 _xBrush = XBrushes.Black;
                 for (int i = 0; i < iColumnsCount; i++)
                 {
-                    if (dicHeaderColumnsLine[i] != null)
+                    if (dicHeaderColumnsLine[i] != null && dicHeaderColumnsLine[i].Length > 0)
                     {
                         _xGraphics.DrawString(dicHeaderColumnsLine[i][0], dicHeaderColumnsFont[i], _xBrush,
                             new XRect(startx + 1, starty, columnWidths[i] - 2, iMaxHeaderHeight),
@@ -2122,11 +2122,8 @@ namespace CustomReport
                                 new XRect(_textstartX, _startY, width + _startX - _textstartX, xFont.Height + _iTextLineSpace),
                                 xStringFormat);
 
-                            // After the first continued piece, _textstartX is measured from
-                            // _startX, which is exact only when the piece is the first on its
-                            // line; later pieces of the same line are placed from the left margin
-                            // plus this piece.
-                            _textstartX = _startX + _xGraphics.MeasureString(lines[i], xFont).Width + 8;
+                            // The next continued piece of the same line starts after this one.
+                            _textstartX += _xGraphics.MeasureString(lines[i], xFont).Width;
                             _textLastLineHeight = _textLastLineHeight > (xFont.Height + _iTextLineSpace) ? _textLastLineHeight : xFont.Height + _iTextLineSpace;
 
                             _startY += _textLastLineHeight;

@@ -4,7 +4,9 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Windows.Forms.VisualStyles;
 using CustomReport.Converter;
 using Xunit;
 
@@ -54,6 +56,70 @@ namespace Talmerel.Tests.CustomReport
             Assert.Equal(3, pages.Length);
             Assert.Matches(@"Report header[\s\S]*Chapter\.+2[\s\S]*Intro text[\s\S]*Values[\s\S]*alpha +1[\s\S]*Graph[\s\S]*After graph[\s\S]*Page 1", pages[0]);
             Assert.Matches(@"Report header[\s\S]*Chapter[\s\S]*Page 2", pages[1]);
+        }
+
+        [Fact]
+        public void ATableWithFewerWidthsThanColumnsIsWritten()
+        {
+            string file = NewFile();
+            DataTable table = new DataTable();
+            table.Columns.Add("Name");
+            table.Columns.Add("Value");
+            table.Rows.Add("alpha", "1");
+            lock (PDFConverter.Locker)
+            {
+                PDFConverter.Create(file, PDFDocumentFormat.A4);
+                // The second column gets no width, so its caption has no room for a line.
+                PDFConverter.AddTable(table, "Values", new Font("Arial", 9), new[] { 100 }, -1, HorizontalAlign.Center, null);
+                PDFConverter.AddText("After table", 10, FontStyle.Regular);
+                PDFConverter.Save();
+            }
+            string text = Run("pdftotext", "\"" + file + "\" -");
+            File.Delete(file);
+
+            Assert.Matches(@"Name[\s\S]*alpha[\s\S]*After table", text);
+        }
+
+        [Fact]
+        public void ContinuedTextGoesOnAfterEachEarlierPieceOfItsLine()
+        {
+            string file = NewFile();
+            lock (PDFConverter.Locker)
+            {
+                PDFConverter.Create(file, PDFDocumentFormat.A4);
+                PDFConverter.AddText("First", 10, FontStyle.Regular);
+                PDFConverter.AddContinueLineText("Second", 10, FontStyle.Regular);
+                PDFConverter.AddContinueLineText("Third", 10, FontStyle.Regular);
+                PDFConverter.Save();
+            }
+            string words = Run("pdftotext", "-bbox \"" + file + "\" -");
+            File.Delete(file);
+
+            Func<string, string, double> edge = (word, side) => double.Parse(
+                Regex.Match(words, side + "=\"([0-9.]+)\"[^>]*>" + word + "<").Groups[1].Value, CultureInfo.InvariantCulture);
+            Assert.True(edge("Second", "xMin") > edge("First", "xMax"));
+            Assert.True(edge("Third", "xMin") > edge("Second", "xMax"));
+        }
+
+        [Fact]
+        public void AnImageALittleTooTallForTheRestOfThePageIsShrunkOntoIt()
+        {
+            string file = NewFile();
+            lock (PDFConverter.Locker)
+            {
+                PDFConverter.Create(file, PDFDocumentFormat.A4);
+                PDFConverter.AddText("Before", 10, FontStyle.Regular);
+                BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
+                double room = (double)typeof(PDFConverter).GetField("_currentPageMaxHeight", flags).GetValue(null)
+                    - (double)typeof(PDFConverter).GetField("_startY", flags).GetValue(null);
+                // At 96 dpi a pixel is 0.75 pt: this image is 5% taller than the room left.
+                PDFConverter.AddGraph(new Bitmap(100, (int)(room * 1.05 / 0.75)), null, 1, 1);
+                PDFConverter.Save();
+            }
+            string info = Run("pdfinfo", "\"" + file + "\"");
+            File.Delete(file);
+
+            Assert.Matches(@"Pages: +1\s", info);
         }
 
         [Fact]
