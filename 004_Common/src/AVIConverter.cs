@@ -29,7 +29,7 @@ namespace Common
             [DllImport("avifil32.dll")]
             public static extern int AVIFileCreateStream(int pfile, out IntPtr ppavi, ref AVISTREAMINFO ptr_streaminfo);
             [DllImport("avifil32.dll")]
-            public static extern int AVIStreamSetFormat(IntPtr aviStream, int lPos, ref BITMAPINFOHEADER lpFormat, int cbFormat);
+            public static extern int AVIStreamSetFormat(IntPtr aviStream, int lPos, IntPtr lpFormat, int cbFormat);
             [DllImport("avifil32.dll")]
             public static extern int AVIStreamWrite(IntPtr aviStream, int lStart, int lSamples, IntPtr lpBuffer, int cbBuffer, int dwFlags, int dummy1, int dummy2);
             [DllImport("avifil32.dll")]
@@ -220,16 +220,17 @@ namespace Common
             IntPtr optsBlock = Marshal.AllocHGlobal(Marshal.SizeOf(opts));
             Marshal.StructureToPtr(opts, optsBlock, false);
             AVIConverter.AVI.AVISaveOptions(IntPtr.Zero, 0, 1, ref uncompStream, ref optsBlock);
-            // Frees the buffers the dialog allocated for lpFormat and lpParms. ToStruct runs after
-            // this and copies those pointer values as they are.
-            AVIConverter.AVI.AVISaveOptionsFree(1, ref optsBlock);
             Marshal.PtrToStructure(optsBlock, opts);
-            Marshal.FreeHGlobal(optsBlock);
 
             AVIConverter.AVI.AVICOMPRESSOPTIONS opts2 = opts.ToStruct();
             // Make compressed stream from uncompressed
             IntPtr compressedStream;
-            if ((hr = AVIConverter.AVI.AVIMakeCompressedStream(out compressedStream, uncompStream, ref opts2, 0)) != 0)
+            hr = AVIConverter.AVI.AVIMakeCompressedStream(out compressedStream, uncompStream, ref opts2, 0);
+            // Frees the buffers the dialog allocated for lpFormat and lpParms, once the compressed
+            // stream has been made with them.
+            AVIConverter.AVI.AVISaveOptionsFree(1, ref optsBlock);
+            Marshal.FreeHGlobal(optsBlock);
+            if (hr != 0)
             {
                 throw new Exception("Exception in AVIMakeCompressedStream: " + hr);
             }
@@ -278,8 +279,21 @@ namespace Common
                     throw new Exception("Unknown pixel format: " + bitmaps[0].PixelFormat);
             }
             bitmapinfoheader.biSizeImage = rawsize;
+            // Indexed formats carry their colour table after the header, one RGBQUAD (blue, green,
+            // red, 0) per palette entry.
+            Color[] palette = (bitmaps[0].PixelFormat & PixelFormat.Indexed) != 0 ? bitmaps[0].Palette.Entries : new Color[0];
+            bitmapinfoheader.biClrUsed = palette.Length;
+            int headerSize = Marshal.SizeOf(bitmapinfoheader);
+            IntPtr format = Marshal.AllocHGlobal(headerSize + palette.Length * 4);
+            Marshal.StructureToPtr(bitmapinfoheader, format, false);
+            for (int i = 0; i < palette.Length; i++)
+            {
+                Marshal.WriteInt32(format, headerSize + i * 4, palette[i].ToArgb() & 0xFFFFFF);
+            }
             // Set stream format
-            if ((hr = AVIConverter.AVI.AVIStreamSetFormat(compressedStream, 0, ref bitmapinfoheader, Marshal.SizeOf(bitmapinfoheader))) != 0)
+            hr = AVIConverter.AVI.AVIStreamSetFormat(compressedStream, 0, format, headerSize + palette.Length * 4);
+            Marshal.FreeHGlobal(format);
+            if (hr != 0)
             {
                 throw new Exception("Exception in AVIStreamSetFormat: " + hr);
             }

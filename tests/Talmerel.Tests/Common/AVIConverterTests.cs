@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using Xunit;
@@ -99,6 +100,32 @@ namespace Talmerel.Tests.Common
                     // The bitmap is handed back the way it came.
                     Assert.Equal(expected[i], BottomUp(bitmaps[i]));
                 }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void Bitmaps2AVIWritesTheColourTableOfAnIndexedBitmap()
+        {
+            Bitmap bitmap = new Bitmap(4, 2, PixelFormat.Format8bppIndexed);
+            ColorPalette palette = bitmap.Palette;
+            palette.Entries[1] = Color.FromArgb(10, 20, 30);
+            bitmap.Palette = palette;
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".avi");
+            try
+            {
+                global::Common.AVIConverter.Bitmaps2AVI(new[] { bitmap }, path);
+                byte[] file = File.ReadAllBytes(path);
+                Tuple<string, int, int> strf = Chunks(file, 0, file.Length).Find(c => c.Item1 == "strf");
+                int entries = palette.Entries.Length;
+                Assert.Equal(40 + 4 * entries, strf.Item3);
+                Assert.Equal(8, BitConverter.ToInt16(file, strf.Item2 + 14));
+                Assert.Equal(entries, BitConverter.ToInt32(file, strf.Item2 + 32));
+                // RGBQUAD: blue, green, red, 0.
+                Assert.Equal(new byte[] { 30, 20, 10, 0 }, new ArraySegment<byte>(file, strf.Item2 + 40 + 4, 4).ToArray());
             }
             finally
             {
