@@ -171,7 +171,9 @@ namespace CustomControls
                 {
                     if (_images.Count > value)
                     {
-                        // The list is oldest first, so shrinking drops the oldest snapshots.
+                        // The list is oldest first, so shrinking disposes and drops the oldest
+                        // snapshots.
+                        _images.GetRange(0, _images.Count - value).ForEach(b => b.Dispose());
                         _images.RemoveRange(0, _images.Count - value);
                     }
                 }
@@ -256,7 +258,8 @@ namespace CustomControls
                 if (_images.Count >= _imageBufferCount)
                 {
                     // Trims so that after the Add below the buffer holds exactly _imageBufferCount
-                    // frames: with a limit of 5 and 5 stored, one oldest frame is removed.
+                    // frames: with a limit of 5 and 5 stored, one oldest frame is disposed and removed.
+                    _images.GetRange(0, _images.Count - _imageBufferCount + 1).ForEach(b => b.Dispose());
                     _images.RemoveRange(0, _images.Count - _imageBufferCount + 1);
                 }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using CustomControls;
 using Xunit;
 
@@ -84,6 +85,26 @@ namespace Talmerel.Tests.CustomControls
                 Ui.Pump();
             }
             Assert.Equal(0, box.CapturedImageCount);
+        }
+
+        [Fact]
+        public void ACaptureBeyondItsBufferDisposesTheFramesItDrops()
+        {
+            using (ScreenBox box = new ScreenBox())
+            {
+                box.Data = Frame(0xF800);
+                box.ImageBufferCount = 2;
+                MethodInfo tick = typeof(ScreenBox).GetMethod("_timer_Tick", BindingFlags.Instance | BindingFlags.NonPublic);
+                tick.Invoke(box, new object[] { null, EventArgs.Empty });
+                Bitmap oldest = box.GetImages()[0];
+                tick.Invoke(box, new object[] { null, EventArgs.Empty });
+                tick.Invoke(box, new object[] { null, EventArgs.Empty });
+
+                Assert.Equal(2, box.CapturedImageCount);
+                Assert.DoesNotContain(oldest, box.GetImages());
+                // A disposed Bitmap has no size any more.
+                Assert.Throws<ArgumentException>(() => oldest.Width);
+            }
         }
     }
 }
