@@ -248,7 +248,7 @@ namespace Common.Network {
                     // Keeps the text after the first colon and drops one leading space. For
                     // example "Subject: Hello" becomes "Hello".
                     msg = msg.Substring(msg.IndexOf(":") + 1);
-                    if (msg[0] == ' ') {
+                    if (msg.StartsWith(" ")) {
                         msg = msg.Substring(1);
                     }
                     retList.Add(msg);

@@ -61,20 +61,22 @@ namespace Talmerel.Tests.Common
                     MailSender.Completed -= completed;
                 }
                 Assert.Null(error);
-                // A second message without a Subject header, put straight into the mailbox.
+                // Two more messages, put straight into the mailbox: one with an empty Subject
+                // header, one without a Subject header.
+                File.WriteAllText(Path.Combine(servers.MailFolder, "new", "9999999998.M1P1Q1.test"), "From: a@example.org\nSubject:\n\nempty subject\n");
                 File.WriteAllText(Path.Combine(servers.MailFolder, "new", "9999999999.M1P1Q1.test"), "From: a@example.org\n\nno subject\n");
 
                 string[] uids = MailReceiver.GetAllMailUID("127.0.0.1", servers.Pop3Port, StandIns.User, StandIns.Password);
-                Assert.Equal(2, uids.Length);
+                Assert.Equal(3, uids.Length);
                 DateTime start = DateTime.Now;
-                string[] subjects = MailReceiver.GetMailSubject("127.0.0.1", servers.Pop3Port, StandIns.User, StandIns.Password, new[] { 1, 2 });
-                Assert.Equal(new[] { "Hello POP3", null }, subjects);
+                string[] subjects = MailReceiver.GetMailSubject("127.0.0.1", servers.Pop3Port, StandIns.User, StandIns.Password, new[] { 1, 2, 3 });
+                Assert.Equal(new[] { "Hello POP3", "", null }, subjects);
                 Assert.True((DateTime.Now - start).TotalSeconds < 5);
                 Assert.Null(MailReceiver.GetAllMailUID("127.0.0.1", servers.Pop3Port, StandIns.User, "wrong"));
 
                 Assert.True(MailReceiver.DeleteMail("127.0.0.1", servers.Pop3Port, StandIns.User, StandIns.Password, new[] { 1 }));
                 uids = MailReceiver.GetAllMailUID("127.0.0.1", servers.Pop3Port, StandIns.User, StandIns.Password);
-                Assert.Equal(new[] { "1 9999999999.M1P1Q1.test" }, uids);
+                Assert.Equal(new[] { "1 9999999998.M1P1Q1.test", "2 9999999999.M1P1Q1.test" }, uids);
             }
         }
     }
