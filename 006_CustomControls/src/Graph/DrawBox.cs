@@ -618,7 +618,8 @@ namespace CustomControls.Graph
 									(float)operate[4] == (float)operate1[4] && 
 									(float)operate[5] == (float)operate1[5] &&
 									(float)operate[6] == (float)operate1[6] &&
-									(float)operate[7] == (float)operate1[7])
+									(float)operate[7] == (float)operate1[7] &&
+									(float)operate[8] == (float)operate1[8])
 								{
 									_operates.RemoveAt(i);
 									i--;
@@ -654,8 +655,8 @@ namespace CustomControls.Graph
 							case DrawCommand.FillEllipse:
 								// The earlier ellipse is dropped when its bounding box lies inside
 								// the later one's box; colour is not compared.
-								if((float)operate[2] <= (float)operate1[2] &&
-									(float)operate[3] <= (float)operate1[3] && 
+								if((float)operate[2] >= (float)operate1[2] &&
+									(float)operate[3] >= (float)operate1[3] && 
 									(float)operate[2]+(float)operate[4] <= (float)operate1[2]+(float)operate1[4] && 
 									(float)operate[3]+(float)operate[5] <= (float)operate1[3]+(float)operate1[5])
 								{
@@ -669,8 +670,8 @@ namespace CustomControls.Graph
 								// sweep at least as large and an enclosing bounding box.
 								if((float)operate[6] ==(float) operate1[6] && 
 									(float)operate[7] <=(float)operate1[7] && 
-									(float)operate[2] <= (float)operate1[2] &&
-									(float)operate[3] <=(float)operate1[3] && 
+									(float)operate[2] >= (float)operate1[2] &&
+									(float)operate[3] >=(float)operate1[3] && 
 									(float)operate[2]+(float)operate[4] <= (float)operate1[2]+(float)operate1[4] && 
 									(float)operate[3]+(float)operate[5] <= (float)operate1[3]+(float)operate1[5])
 								{
@@ -698,13 +699,15 @@ namespace CustomControls.Graph
 								}
 								break;
 							case DrawCommand.FillRectangle:
-								if((float)operate[2] <=(float) operate1[2] && 
+								if(j == i+1 && (Color)operate[1] == (Color)operate1[1] &&
+									(float)operate[2] <=(float) operate1[2] && 
 									(float)operate[3] <=(float) operate1[3] && 
 									(float)operate[2]+(float)operate[4] >= (float)operate1[2]+(float)operate1[4] && 
 									(float)operate[3]+(float)operate[5] >= (float)operate1[3]+(float)operate1[5])
 								{
-									// Here the earlier rectangle encloses the later one, so the
-									// later one is removed; j is stepped back so the element that
+									// Here the earlier rectangle encloses the later one, drawn
+									// right after it in the same colour, so the later one adds
+									// nothing and is removed; j is stepped back so the element that
 									// shifted into j is still checked. performed stays false
 									// because i is unchanged.
 									_operates.RemoveAt(j);
@@ -754,6 +757,7 @@ namespace CustomControls.Graph
 			// positive size first.
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				using(Pen pen = new Pen(color, width))
 				{
 					if(_smooth)g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
@@ -781,12 +785,13 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				width = TransformWidth(width);
 				height = TransformHeight(height);
-				// x is overwritten here before the next line reads it through TransformX(x), so y
-				// is worked out from the new x, not the caller's.
-				x = (float)(TransformY(y) * Math.Sin(_rotateAngle/180*Math.PI) + TransformX(x) * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
+				// Both parts of the anchor are worked out from the caller's x and y.
+				float rx = (float)(TransformY(y) * Math.Sin(_rotateAngle/180*Math.PI) + TransformX(x) * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
 				y = (float)(TransformY(y) * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)) - TransformX(x) * Math.Sin(_rotateAngle/180*Math.PI));
+				x = rx;
 				// The command has already been stored, so an empty string is still kept and
 				// replayed; it is just not drawn now.
 				if(s == null)return;
@@ -863,10 +868,12 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				width = TransformWidth(width);
 				height = TransformHeight(height);
-				x = (float)(TransformY(y) * Math.Sin(_rotateAngle/180*Math.PI) + TransformX(x) * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
+				float rx = (float)(TransformY(y) * Math.Sin(_rotateAngle/180*Math.PI) + TransformX(x) * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
 				y = (float)(TransformY(y) * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)) - TransformX(x) * Math.Sin(_rotateAngle/180*Math.PI));
+				x = rx;
 				using(Pen pen = new Pen(color, pwidth))
 				{
 					if(_smooth)g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
@@ -887,6 +894,7 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				if(_smooth)g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 				g.DrawImage(image, new Rectangle((int)TransformX(destRect.X), (int)TransformY(destRect.Y)-(int)TransformHeight(destRect.Height), 
 					(int)TransformWidth(destRect.Width), (int)TransformHeight(destRect.Height)), 
@@ -911,12 +919,14 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				x = TransformX(x);
 				y = TransformY(y);
 				width = TransformWidth(width);
 				height = TransformHeight(height);
-				x = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
+				float rx = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
 				y = (float)(y * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)) - x * Math.Sin(_rotateAngle/180*Math.PI));
+				x = rx;
 				using(Pen pen = new Pen(color, pwidth))
 				{
 					if(_smooth)g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
@@ -936,6 +946,7 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				if(_smooth)g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 				PointF[] newPoints = new PointF[points.Length];
 				for(int i=0; i<points.Length; i++)
@@ -963,13 +974,15 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				if(_smooth)g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 				x = TransformX(x);
 				y = TransformY(y);
 				width = TransformWidth(width);
 				height = TransformHeight(height);
-				x = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
+				float rx = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
 				y = (float)(y * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)) - x * Math.Sin(_rotateAngle/180*Math.PI));
+				x = rx;
 
 				using(Pen pen = new Pen(color, pwidth))
 				{
@@ -994,6 +1007,7 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				if(_smooth)g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 				x = TransformX(x);
 				y = TransformY(y);
@@ -1002,8 +1016,9 @@ namespace CustomControls.Graph
 				float vlength = TransformHeight(length/(float)Math.Sqrt(2));
 				width = TransformWidth(width);
 				height = TransformHeight(height);
-				x = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
+				float rx = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
 				y = (float)(y * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)) - x * Math.Sin(_rotateAngle/180*Math.PI));	
+				x = rx;
 				//calcute other vertax around a vertax
 				PointF[] points = new PointF[6];
 				points[0] = new PointF(x,y-height);//left bottom vertax
@@ -1044,12 +1059,14 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				x = TransformX(x);
 				y = TransformY(y);
 				width = TransformWidth(width);
 				height = TransformHeight(height);
-				x = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
+				float rx = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
 				y = (float)(y * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)) - x * Math.Sin(_rotateAngle/180*Math.PI));
+				x = rx;
 				using(Brush brush = new SolidBrush(color))
 				{
 					if(_smooth)g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
@@ -1074,12 +1091,14 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				x = TransformX(x);
 				y = TransformY(y);
 				width = TransformWidth(width);
 				height = TransformHeight(height);
-				x = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
+				float rx = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
 				y = (float)(y * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)) - x * Math.Sin(_rotateAngle/180*Math.PI));
+				x = rx;
 				using(Brush brush = new SolidBrush(color))
 				{
 					if(_smooth)g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
@@ -1098,6 +1117,7 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				PointF[] newPoints = new PointF[points.Length];
 				for(int i=0; i<points.Length; i++)
 				{
@@ -1124,12 +1144,14 @@ namespace CustomControls.Graph
 			_operates.Add(operate);
 			using(Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateAngle);
 				x = TransformX(x);
 				y = TransformY(y);
 				width = TransformWidth(width);
 				height = TransformHeight(height);
-				x = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
+				float rx = (float)(y * Math.Sin(_rotateAngle/180*Math.PI) + x * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)));
 				y = (float)(y * Math.Abs(Math.Cos(_rotateAngle/180*Math.PI)) - x * Math.Sin(_rotateAngle/180*Math.PI));
+				x = rx;
 				using(Brush brush = new SolidBrush(color))
 				{
 					if(_smooth)g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;

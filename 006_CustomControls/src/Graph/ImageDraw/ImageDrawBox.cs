@@ -814,7 +814,8 @@ namespace CustomControls.Graph.ImageDraw
 										(float)first[4] == (float)next[4] &&
 										(float)first[5] == (float)next[5] &&
 										(float)first[6] == (float)next[6] &&
-										(float)first[7] == (float)next[7])
+										(float)first[7] == (float)next[7] &&
+										(float)first[8] == (float)next[8])
 									{
 										_operates.RemoveAt(i);
 										i--;
@@ -855,8 +856,8 @@ namespace CustomControls.Graph.ImageDraw
 									// The earlier ellipse is dropped when its x, y, right edge and
 									// top edge do not stick out past the later one's box.
 									if (
-										(float)first[2] <= (float)next[2] &&
-										(float)first[3] <= (float)next[3] &&
+										(float)first[2] >= (float)next[2] &&
+										(float)first[3] >= (float)next[3] &&
 										(float)first[2] + (float)first[4] <= (float)next[2] + (float)next[4] &&
 										(float)first[3] + (float)first[5] <= (float)next[3] + (float)next[5])
 									{
@@ -872,8 +873,8 @@ namespace CustomControls.Graph.ImageDraw
 									if (
 										(float)first[6] == (float)next[6] &&
 										(float)first[7] <= (float)next[7] &&
-										(float)first[2] <= (float)next[2] &&
-										(float)first[3] <= (float)next[3] &&
+										(float)first[2] >= (float)next[2] &&
+										(float)first[3] >= (float)next[3] &&
 										(float)first[2] + (float)first[4] <= (float)next[2] + (float)next[4] &&
 										(float)first[3] + (float)first[5] <= (float)next[3] + (float)next[5])
 									{
@@ -908,17 +909,15 @@ namespace CustomControls.Graph.ImageDraw
 									break;
 								case DrawCommand.FillRectangle:
 									// The rectangle case works both ways. If the earlier rectangle
-									// contains the later one, the later one is removed and j steps
-									// back; if it is contained, the earlier one is removed.
-									if (
+									// contains the later one, drawn right after it in the same
+									// color, the later one is removed and j steps back; if it is
+									// contained, the earlier one is removed.
+									if (j == i + 1 && (Color)first[1] == (Color)next[1] &&
 										(float)first[2] <= (float)next[2] &&
 										(float)first[3] <= (float)next[3] &&
 										(float)first[2] + (float)first[4] >= (float)next[2] + (float)next[4] &&
 										(float)first[3] + (float)first[5] >= (float)next[3] + (float)next[5])
 									{
-										// The later rectangle is dropped even though it was
-										// painted on top, so on replay the earlier rectangle's
-										// color shows in that area.
 										_operates.RemoveAt(j);
 										j--;
 									}
@@ -972,11 +971,13 @@ namespace CustomControls.Graph.ImageDraw
 			operate.Add(y2);
 			// Recorded before painting, so the call is kept even if the painting below throws.
 			_operates.Add(operate);
-			// Each call opens a fresh Graphics with no transform. The accumulated rotation is
-			// therefore added by hand for the box-based shapes; lines and polygons do not get it.
+			// Each call opens a fresh Graphics with no transform, so the accumulated rotation is
+			// applied to it as Draw() applies it on replay; the box-based shapes also move their
+			// anchors by hand, as Draw() does.
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			using(Pen p=new Pen(color, width))
 			{
+				g.RotateTransform(_rotateangle);
 				g.SmoothingMode = SmoothingMode.AntiAlias;
 				g.DrawLine(p, TransformX(x1),
 						TransformY(y1),
@@ -1033,6 +1034,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(Operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				width = TransformWidth(width);
 				height = TransformHeight(height);				
 				float rx = (float)(TransformY(y) * Math.Sin(_rotateangle / 180 * Math.PI) +
@@ -1152,6 +1154,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				width = TransformWidth(width);
 				height = TransformHeight(height);
 				float rx = (float)(TransformY(y) * Math.Sin(_rotateangle / 180 * Math.PI) +
@@ -1192,6 +1195,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(Operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				g.SmoothingMode = SmoothingMode.AntiAlias;
 				// Unlike the other shapes, the image is placed without the accumulated rotation.
 				g.DrawImage(image, new Rectangle((int)TransformX(destRect.X),
@@ -1230,6 +1234,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				x=TransformX(x);
 				y=TransformY(y);
 				width = TransformWidth(width);
@@ -1271,6 +1276,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(Operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				g.SmoothingMode = SmoothingMode.AntiAlias;
 				PointF[] points2 = new PointF[points.Length];
 				for (int i = 0; i < points.Length; i++)
@@ -1310,6 +1316,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(Operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				g.SmoothingMode = SmoothingMode.AntiAlias;
 				x = TransformX(x);
 				y = TransformY(y);
@@ -1362,6 +1369,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(Operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				g.SmoothingMode = SmoothingMode.AntiAlias;
 				x = TransformX(x);
 				y = TransformY(y);
@@ -1426,6 +1434,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(Operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				x = TransformX(x);
 				y = TransformY(y);
 				width = TransformWidth(width);
@@ -1475,6 +1484,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(Operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				x = TransformX(x);
 				y = TransformY(y);
 				width = TransformWidth(width);
@@ -1513,6 +1523,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(Operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				PointF[] points2 = new PointF[points.Length];
 				for (int i = 0; i < points.Length; i++)
 				{
@@ -1549,6 +1560,7 @@ namespace CustomControls.Graph.ImageDraw
 			_operates.Add(Operate);
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
+				g.RotateTransform(_rotateangle);
 				x = TransformX(x);
 				y = TransformY(y);
 				width = TransformWidth(width);
@@ -1607,8 +1619,9 @@ namespace CustomControls.Graph.ImageDraw
 			using (Graphics g = Graphics.FromImage(_bitmap))
 			{
 				g.SmoothingMode = SmoothingMode.AntiAlias;
-				// Rotating this short-lived Graphics has no effect on later calls; only the stored
-				// angle and the recorded entry carry the rotation forward.
+				// Rotating this short-lived Graphics has no effect on later calls; the stored angle,
+				// which each later draw call applies to its own Graphics, and the recorded entry
+				// carry the rotation forward.
 				g.RotateTransform(angle);
 				_rotateangle += angle;
 			}
