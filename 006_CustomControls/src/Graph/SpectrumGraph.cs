@@ -2346,7 +2346,7 @@ namespace CustomControls.Graph {
 				CoordinateColor = numcolors[3];
                 int i = 4;
 				// Series colours from index 4 are assigned in order, one per series. A series with
-				// no colours still uses up a slot.
+				// no colours is skipped, as it was when the slots were filled.
 				if (i < numcolors.Length && _data != null) {
 					for (int j = 0; j < _data.Length; j++) {
 						if (i >= numcolors.Length) {
@@ -2354,8 +2354,8 @@ namespace CustomControls.Graph {
 						}
 						if (_data[j].Colors != null) {
                             _data[j].Colors = new Color[] { numcolors[i] };
+							i++;
 						}
-						i++;
 					}
 				}
 				ResumeDraw();

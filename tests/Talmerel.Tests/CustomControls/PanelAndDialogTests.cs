@@ -66,6 +66,43 @@ namespace Talmerel.Tests.CustomControls
         }
 
         [Fact]
+        public void ConfirmingTheColourDialogGivesEachSeriesTheColourListedForIt()
+        {
+            PointF[] points = { new PointF(0, 1), new PointF(1, 2) };
+            using (SpectrumGraph graph = new SpectrumGraph())
+            using (Form owner = Ui.Show(graph))
+            using (Timer timer = new Timer())
+            {
+                graph.SpectrumColorCount = 2;
+                graph.Data = new[]
+                {
+                    new SpectrumData(points, null, SpectrumStyles.Line, true),
+                    new SpectrumData(points, new[] { Color.Blue }, SpectrumStyles.Line, true),
+                };
+                Color[] listed = null;
+                timer.Interval = 100;
+                timer.Tick += delegate
+                {
+                    FrmChangeColor dialog = Application.OpenForms.OfType<FrmChangeColor>().FirstOrDefault();
+                    if (dialog == null) return;
+                    timer.Stop();
+                    listed = dialog.Colors;
+                    dialog.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+                };
+                timer.Start();
+
+                typeof(SpectrumGraph).GetMethod("changeColorsToolStripMenuItem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(graph, new object[] { null, System.EventArgs.Empty });
+
+                // The series without colours is not listed: the first series slot is the second
+                // series' colour, and it is confirmed unchanged.
+                Assert.Equal(Color.Blue, listed[4]);
+                Assert.Null(graph.Data[0].Colors);
+                Assert.Equal(new[] { Color.Blue }, graph.Data[1].Colors);
+            }
+        }
+
+        [Fact]
         public void FormsFindTheirResources()
         {
             Control[] controls = { new NewTable(), new IngressGraph(), new ScanGraph(), new DelayGraph(), new ToolPannel() };
