@@ -29,14 +29,38 @@ namespace Talmerel.Tests.CustomReport
             return Path.Combine(Path.GetTempPath(), "report-" + Guid.NewGuid().ToString("N") + ".pdf");
         }
 
-        [Fact]
-        public void SaveWritesTheContentOnPagesWithHeaderFooterAndOutlinePageNumbers()
+        /// <summary>
+        /// Writes an A4 document with the given content and returns what the tool prints of it;
+        /// {0} in the arguments is the file.
+        /// </summary>
+        private static string WriteA4(Action content, string tool, string arguments)
         {
             string file = NewFile();
+            lock (PDFConverter.Locker)
+            {
+                PDFConverter.Create(file, PDFDocumentFormat.A4);
+                content();
+                PDFConverter.Save();
+            }
+            string output = Run(tool, string.Format(arguments, "\"" + file + "\""));
+            File.Delete(file);
+            return output;
+        }
+
+        private static DataTable NameAndValueTable()
+        {
             DataTable table = new DataTable();
             table.Columns.Add("Name");
             table.Columns.Add("Value");
             table.Rows.Add("alpha", "1");
+            return table;
+        }
+
+        [Fact]
+        public void SaveWritesTheContentOnPagesWithHeaderFooterAndOutlinePageNumbers()
+        {
+            string file = NewFile();
+            DataTable table = NameAndValueTable();
             lock (PDFConverter.Locker)
             {
                 PDFConverter.Create(file, "Report header", "Page (*)", PDFDocumentFormat.A4);
@@ -61,21 +85,12 @@ namespace Talmerel.Tests.CustomReport
         [Fact]
         public void ATableWithFewerWidthsThanColumnsIsWritten()
         {
-            string file = NewFile();
-            DataTable table = new DataTable();
-            table.Columns.Add("Name");
-            table.Columns.Add("Value");
-            table.Rows.Add("alpha", "1");
-            lock (PDFConverter.Locker)
+            string text = WriteA4(() =>
             {
-                PDFConverter.Create(file, PDFDocumentFormat.A4);
                 // The second column gets no width, so its caption has no room for a line.
-                PDFConverter.AddTable(table, "Values", new Font("Arial", 9), new[] { 100 }, -1, HorizontalAlign.Center, null);
+                PDFConverter.AddTable(NameAndValueTable(), "Values", new Font("Arial", 9), new[] { 100 }, -1, HorizontalAlign.Center, null);
                 PDFConverter.AddText("After table", 10, FontStyle.Regular);
-                PDFConverter.Save();
-            }
-            string text = Run("pdftotext", "\"" + file + "\" -");
-            File.Delete(file);
+            }, "pdftotext", "{0} -");
 
             Assert.Matches(@"Name[\s\S]*alpha[\s\S]*After table", text);
         }
@@ -83,17 +98,12 @@ namespace Talmerel.Tests.CustomReport
         [Fact]
         public void ContinuedTextGoesOnAfterEachEarlierPieceOfItsLine()
         {
-            string file = NewFile();
-            lock (PDFConverter.Locker)
+            string words = WriteA4(() =>
             {
-                PDFConverter.Create(file, PDFDocumentFormat.A4);
                 PDFConverter.AddText("First", 10, FontStyle.Regular);
                 PDFConverter.AddContinueLineText("Second", 10, FontStyle.Regular);
                 PDFConverter.AddContinueLineText("Third", 10, FontStyle.Regular);
-                PDFConverter.Save();
-            }
-            string words = Run("pdftotext", "-bbox \"" + file + "\" -");
-            File.Delete(file);
+            }, "pdftotext", "-bbox {0} -");
 
             Func<string, string, double> edge = (word, side) => double.Parse(
                 Regex.Match(words, side + "=\"([0-9.]+)\"[^>]*>" + word + "<").Groups[1].Value, CultureInfo.InvariantCulture);
@@ -104,20 +114,15 @@ namespace Talmerel.Tests.CustomReport
         [Fact]
         public void AnImageALittleTooTallForTheRestOfThePageIsShrunkOntoIt()
         {
-            string file = NewFile();
-            lock (PDFConverter.Locker)
+            string info = WriteA4(() =>
             {
-                PDFConverter.Create(file, PDFDocumentFormat.A4);
                 PDFConverter.AddText("Before", 10, FontStyle.Regular);
                 BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
                 double room = (double)typeof(PDFConverter).GetField("_currentPageMaxHeight", flags).GetValue(null)
                     - (double)typeof(PDFConverter).GetField("_startY", flags).GetValue(null);
                 // At 96 dpi a pixel is 0.75 pt: this image is 5% taller than the room left.
                 PDFConverter.AddGraph(new Bitmap(100, (int)(room * 1.05 / 0.75)), null, 1, 1);
-                PDFConverter.Save();
-            }
-            string info = Run("pdfinfo", "\"" + file + "\"");
-            File.Delete(file);
+            }, "pdfinfo", "{0}");
 
             Assert.Matches(@"Pages: +1\s", info);
         }
