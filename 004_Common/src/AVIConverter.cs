@@ -25,9 +25,9 @@ namespace Common
             [DllImport("avifil32.dll")]
             public static extern void AVIFileInit();
             [DllImport("avifil32.dll")]
-            public static extern int AVIFileOpen(ref int ppfile, String szFile, int uMode, int pclsidHandler);
+            public static extern int AVIFileOpen(ref IntPtr ppfile, String szFile, int uMode, int pclsidHandler);
             [DllImport("avifil32.dll")]
-            public static extern int AVIFileCreateStream(int pfile, out IntPtr ppavi, ref AVISTREAMINFO ptr_streaminfo);
+            public static extern int AVIFileCreateStream(IntPtr pfile, out IntPtr ppavi, ref AVISTREAMINFO ptr_streaminfo);
             [DllImport("avifil32.dll")]
             public static extern int AVIStreamSetFormat(IntPtr aviStream, int lPos, IntPtr lpFormat, int cbFormat);
             [DllImport("avifil32.dll")]
@@ -35,7 +35,7 @@ namespace Common
             [DllImport("avifil32.dll")]
             public static extern int AVIStreamRelease(IntPtr aviStream);
             [DllImport("avifil32.dll")]
-            public static extern int AVIFileRelease(int pfile);
+            public static extern int AVIFileRelease(IntPtr pfile);
             [DllImport("avifil32.dll")]
             public static extern void AVIFileExit();
             [DllImport("avifil32.dll")]
@@ -173,7 +173,7 @@ namespace Common
             AVIConverter.AVI.AVIFileInit();
             int hr = 0;
             // Open file for writing
-            int file = 0;
+            IntPtr file = IntPtr.Zero;
             // A nonzero HRESULT means failure; the library has already been initialised by then,
             // and AVIFileExit is not called on this path.
             if ((hr = AVIConverter.AVI.AVIFileOpen(ref file, fileName, AVIConverter.AVI.OF_CREATE | AVIConverter.AVI.OF_WRITE, 0)) != 0)

@@ -104,15 +104,6 @@ typedef struct avifile
     int failed;
 } AVIFILE;
 
-/* AVIFileOpen hands back an int, so files are kept in a table and named by slot + 1. */
-#define MAX_FILES 256
-static AVIFILE *files[MAX_FILES];
-
-static AVIFILE *file_of(int handle)
-{
-    return handle > 0 && handle <= MAX_FILES ? files[handle - 1] : NULL;
-}
-
 static void put32(FILE *fp, uint32_t v)
 {
     fwrite(&v, 4, 1, fp);
@@ -192,11 +183,9 @@ static int finish_file(AVIFILE *f)
 
 static int release_file(AVIFILE *f)
 {
-    int i, hr = 0;
+    int hr = 0;
     if (--f->refs > 0) return f->refs;
     hr = finish_file(f);
-    for (i = 0; i < MAX_FILES; i++)
-        if (files[i] == f) files[i] = NULL;
     free(f->format);
     free(f->index);
     free(f);
@@ -215,17 +204,14 @@ void AVIFileExit(void)
     if (init_count > 0) init_count--;
 }
 
-int32_t AVIFileOpen(int32_t *ppfile, const char *szFile, int32_t uMode, int32_t pclsidHandler)
+int32_t AVIFileOpen(AVIFILE **ppfile, const char *szFile, int32_t uMode, int32_t pclsidHandler)
 {
-    int slot;
     AVIFILE *f;
     (void)pclsidHandler;
     if (!ppfile || !szFile) return AVIERR_BADPARAM;
-    *ppfile = 0;
+    *ppfile = NULL;
     /* Only new files are written; reading or editing an existing AVI is not stood in for. */
     if (!(uMode & OF_CREATE) || !(uMode & (OF_WRITE | OF_READWRITE))) return AVIERR_UNSUPPORTED;
-    for (slot = 0; slot < MAX_FILES && files[slot]; slot++) {}
-    if (slot == MAX_FILES) return AVIERR_MEMORY;
     f = calloc(1, sizeof *f);
     if (!f) return AVIERR_MEMORY;
     f->fp = fopen(szFile, "w+b");
@@ -235,20 +221,17 @@ int32_t AVIFileOpen(int32_t *ppfile, const char *szFile, int32_t uMode, int32_t 
         return AVIERR_FILEOPEN;
     }
     f->refs = 1;
-    files[slot] = f;
-    *ppfile = slot + 1;
+    *ppfile = f;
     return 0;
 }
 
-int32_t AVIFileRelease(int32_t pfile)
+int32_t AVIFileRelease(AVIFILE *f)
 {
-    AVIFILE *f = file_of(pfile);
     return f ? release_file(f) : AVIERR_BADHANDLE;
 }
 
-int32_t AVIFileCreateStream(int32_t pfile, AVISTREAM **ppavi, AVISTREAMINFO *psi)
+int32_t AVIFileCreateStream(AVIFILE *f, AVISTREAM **ppavi, AVISTREAMINFO *psi)
 {
-    AVIFILE *f = file_of(pfile);
     AVISTREAM *s;
     if (!ppavi) return AVIERR_BADPARAM;
     *ppavi = NULL;
