@@ -564,6 +564,11 @@ namespace CustomReport.Converter
             {
                 AddText(title, font);
             }
+            // An image that does not fit below the content already on the page starts a new one.
+            if (_startHeight > _initHeight && _startHeight + image.Height * heightPercent > _pageHeight - 100)
+            {
+                NewPage();
+            }
             var parameters = new ArrayList();
             parameters.Add(PrintCommand.PrintGraph);
             // The image is cloned so the queued command keeps its own copy.
@@ -624,7 +629,7 @@ namespace CustomReport.Converter
                     graphics.MeasureString(text, font, new SizeF(_pageWidth - 100, _pageHeight - 100 - _startHeight), new StringFormat(StringFormatFlags.LineLimit), out charsFitted, out linesFilled);
 
                     //If there is not enoungh space in current page, add a new page and print text.
-                    if (linesFilled < 1)
+                    if (linesFilled < 1 && text.Length > 0)
                     {
                         NewPage();
                         AddText(text, font);

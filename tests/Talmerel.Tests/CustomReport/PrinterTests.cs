@@ -117,6 +117,31 @@ namespace Talmerel.Tests.CustomReport
         }
 
         [Fact]
+        public void AnEmptyTextIsQueuedAndAGraphThatDoesNotFitStartsANewPage()
+        {
+            lock (Printer.Locker)
+            {
+                try
+                {
+                    Printer.Init(500, 700);
+                    Printer.AddText("", TextFont);
+                    using (Bitmap image = new Bitmap(100, 400))
+                    {
+                        Printer.AddGraph(image, null, TextFont, 1, 1);
+                        Printer.AddGraph(image, null, TextFont, 1, 1);
+                    }
+                    Printer.Finish();
+
+                    Assert.Equal(2, PrintToBitmaps().Count);
+                }
+                finally
+                {
+                    Printer.Close();
+                }
+            }
+        }
+
+        [Fact]
         public void QueueingNeedsInitAndStopsAtFinish()
         {
             lock (Printer.Locker)
