@@ -179,10 +179,10 @@ namespace CustomControls.Graph
 			if(_maxX == _minX)return 0;
 			if(_bitmap.Width == 0)return 0;
 			if(_smooth)return width/(_maxX-_minX)*ClientSize.Width;
-			// Without smoothing, the width and range are truncated to int before the division, and
-			// a result of 0 becomes 1 so a thin shape still covers one pixel. Example: width 0.4
-			// over range 10 at 100 px gives 0, then 1.
-			int result = (int)width*ClientSize.Width/(int)(_maxX-_minX);
+			// Without smoothing, the scaled width is truncated to whole pixels, and a result of 0
+			// becomes 1 so a thin shape still covers one pixel. Example: width 0.05 over range 10
+			// at 100 px gives 0.5, truncated to 0, then 1.
+			int result = (int)(width*ClientSize.Width/(_maxX-_minX));
 			return (result==0)?1:result;
 		}
 
@@ -191,7 +191,7 @@ namespace CustomControls.Graph
 			if(_maxY == _minY)return 0;
 			if(_bitmap.Height == 0)return 0;
 			if(_smooth)return height/(_maxY-_minY)*ClientSize.Height;
-			int result = (int)height*ClientSize.Height/(int)(_maxY-_minY);
+			int result = (int)(height*ClientSize.Height/(_maxY-_minY));
 			return (result==0)?1:result;
 		}
 

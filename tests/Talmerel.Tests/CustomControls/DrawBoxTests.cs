@@ -105,6 +105,33 @@ namespace Talmerel.Tests.CustomControls
             }
         }
 
+        /// <summary>A DrawBox that draws without smoothing, as ConstellationGraph can.</summary>
+        private class UnsmoothedDrawBox : DrawBox
+        {
+            public UnsmoothedDrawBox()
+            {
+                _smooth = false;
+            }
+        }
+
+        [Fact]
+        public void UnsmoothedShapesAreScaledOverARangeNarrowerThanOne()
+        {
+            using (DrawBox box = new UnsmoothedDrawBox())
+            {
+                box.MaxX = 0.5f;
+                box.MaxY = 0.5f;
+                box.BackColor = Color.White;
+                box.Clear();
+                box.ResumeDraw();
+                box.FillRectangle(Color.Red, 0.1f, 0.3f, 0.2f, 0.2f);
+
+                Bitmap bitmap = (Bitmap)box.BackgroundImage;
+                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(58, 38).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(62, 42).ToArgb());
+            }
+        }
+
         [Fact]
         public void ImageShapesDrawnAfterARotationLookAsTheirReplay()
         {
