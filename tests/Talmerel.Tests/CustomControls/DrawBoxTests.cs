@@ -17,12 +17,11 @@ namespace Talmerel.Tests.CustomControls
             return pixels;
         }
 
-        /// <summary>A box of 100 x 100 pixels over the range 0..100 both ways, cleared to white.</summary>
-        private static DrawBox NewDrawBox()
+        /// <summary>The box (100 x 100 pixels) over the range 0..max both ways, cleared to white.</summary>
+        private static DrawBox NewDrawBox(DrawBox box, float max)
         {
-            DrawBox box = new DrawBox();
-            box.MaxX = 100;
-            box.MaxY = 100;
+            box.MaxX = max;
+            box.MaxY = max;
             box.BackColor = Color.White;
             box.Clear();
             box.ResumeDraw();
@@ -43,7 +42,7 @@ namespace Talmerel.Tests.CustomControls
         [Fact]
         public void OptimizeKeepsEveryShapeThatShows()
         {
-            using (DrawBox box = NewDrawBox())
+            using (DrawBox box = NewDrawBox(new DrawBox(), 100))
             {
                 // Earlier shapes beside later ones, a smaller rectangle on a larger one, and a
                 // taller cuboid under a shorter one.
@@ -92,7 +91,7 @@ namespace Talmerel.Tests.CustomControls
         [Fact]
         public void ShapesDrawnAfterARotationLookAsTheirReplay()
         {
-            using (DrawBox box = NewDrawBox())
+            using (DrawBox box = NewDrawBox(new DrawBox(), 100))
             {
                 box.RotateTransform(30);
                 box.FillRectangle(Color.Red, 40, 20, 30, 10);
@@ -117,13 +116,8 @@ namespace Talmerel.Tests.CustomControls
         [Fact]
         public void UnsmoothedShapesAreScaledOverARangeNarrowerThanOne()
         {
-            using (DrawBox box = new UnsmoothedDrawBox())
+            using (DrawBox box = NewDrawBox(new UnsmoothedDrawBox(), 0.5f))
             {
-                box.MaxX = 0.5f;
-                box.MaxY = 0.5f;
-                box.BackColor = Color.White;
-                box.Clear();
-                box.ResumeDraw();
                 box.FillRectangle(Color.Red, 0.1f, 0.3f, 0.2f, 0.2f);
 
                 Bitmap bitmap = (Bitmap)box.BackgroundImage;
